@@ -1,0 +1,20 @@
+using UnityEngine;
+using Assets.BelnoFen.Scripts.Models.Enemies;
+using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
+namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
+{
+    public class EnemyBatModel : EnemyModel
+    {
+        private bool playerCollideed;
+
+        protected void OnTriggerEnter2D(Collider2D collider2D)
+        {
+            if (collider2D.gameObject.tag != "Player") return;
+            if (!playerCollideed)
+            {
+                Explode();
+                playerCollideed = true;
+            }
+        }
+    }
+}

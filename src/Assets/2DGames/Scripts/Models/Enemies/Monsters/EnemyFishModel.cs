@@ -1,0 +1,7 @@
+using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
+namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
+{
+    public class EnemyFishModel : EnemyModel
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Assets.BelnoFen.Scripts.DataObjects.WeaponObjects;
+using Assets.BelnoFen.Scripts.Models.BaseModels;
+
+namespace Assets.BelnoFen.Scripts.Models.Objects.Weapon
+{
+    public class WeaponTaleWaveModel : BaseMountAttackModel<ObjectWeaponTaleWave>
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
+using Assets.BelnoFen.Scripts.Enums.Sounds;
+
+namespace Assets.BelnoFen.Scripts.Models.Player.Mounts
+{
+    public class MountStyrakoModel : MountModel
+    {
+    }
+}

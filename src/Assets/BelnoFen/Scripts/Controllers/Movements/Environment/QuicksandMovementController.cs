@@ -1,0 +1,63 @@
+using UnityEngine;
+
+namespace Assets.BelnoFen.Scripts.Controllers.Movements.Environment
+{
+    public class QuicksandMovementController : IEnvironmentMovementController
+    {
+        private QuicksandMovementController() { }
+
+        public static readonly QuicksandMovementController Instance = new QuicksandMovementController();
+
+        public void Apply(PlayerMovementController movementController)
+        {
+            movementController.GravityLerpSpeed = 10;
+            movementController.GravityVelocity = -50;
+            movementController.JumpVelocityMultiplier = 20;
+            movementController.MaxJumpDuration = 0.2f;
+            movementController.MovementSpeed = 5;
+            movementController.PlayerRigidbody2D.drag = 0;
+            movementController.PlayerRigidbody2D.velocity = Vector2.zero;
+        }
+
+        public void Move(PlayerMovementController movementController)
+        {
+            if (movementController.IsMoving && movementController.Player.CanMove)
+            {
+                if (movementController.Player.IsCollidingWall)
+                {
+                    movementController.PlayerRigidbody2D.velocity = new Vector2(
+                        (movementController.Player.IsFacingRight ? -1 : 1)*0.1f,
+                        movementController.PlayerRigidbody2D.velocity.y);
+                }
+                else
+                {
+                    movementController.PlayerRigidbody2D.velocity = new Vector2(
+                        movementController.Direction*movementController.MovementSpeed,
+                        movementController.PlayerRigidbody2D.velocity.y);
+                }
+                movementController.PlayerRigidbody2D.AddForce(
+                    Vector2.right*movementController.Direction*movementController.MovementSpeed*
+                    Time.fixedDeltaTime, ForceMode2D.Force);
+                movementController.Animator.SetBool("isMoving", true);
+                movementController.Animator.SetFloat("movingSpeed", movementController.MovementSpeed/5);
+
+                if (movementController.Player.IsFacingRight && movementController.Direction < 0)
+                {
+                    movementController.Player.IsFacingRight = false;
+                }
+                if (!movementController.Player.IsFacingRight && movementController.Direction > 0)
+                {
+                    movementController.Player.IsFacingRight = true;
+                }
+            }
+            else if (!movementController.IsMoving || !movementController.Player.IsGrounded)
+            {
+                movementController.Animator.SetBool("isMoving", false);
+            }
+        }
+
+        public void MoveDown(PlayerMovementController movementController)
+        {
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
+{
+    public class DinoGod: BossModel
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects.Enemies.Monsters;
+using Assets.BelnoFen.Scripts.UI;
+using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
+using Assets.BelnoFen.Scripts.Enums.Sounds;
+
+namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
+{
+    public class EnemySnailModel : EnemyModel
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects.Enemies.Monsters;
+using UnityEngine;
+using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
+using Assets.BelnoFen.Scripts.Enums.Sounds;
+
+namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
+{
+    public class EnemySneakModel : EnemyModel
+    {
+    }
+}

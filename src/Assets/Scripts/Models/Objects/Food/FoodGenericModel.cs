@@ -1,0 +1,10 @@
+using Assets.BelnoFen.Scripts.DataObjects.FoodObjects;
+using Assets.BelnoFen.Scripts.Models.BaseModels;
+
+namespace Assets.BelnoFen.Scripts.Models.Objects.Food
+{
+    public class FoodGenericModel : BaseFoodModel<ObjectFoodGeneric>
+    {
+
+    }
+}

@@ -1,0 +1,10 @@
+using Assets.BelnoFen.Scripts.DataObjects.GemObjects;
+using Assets.BelnoFen.Scripts.Models.BaseModels;
+
+namespace Assets.BelnoFen.Scripts.Models.Objects.Gem
+{
+    public class GemWhiteSmallModel : BaseGemModel<GemWhiteSmall>
+    {
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Assets.BelnoFen.GameEngine.Common.DataStructures.LockFree
+{
+    internal class SingleLinkNode<T>
+    {
+        public SingleLinkNode<T> Next;
+
+        public T Item;
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Assets.BelnoFen.Scripts.Controllers.Objects
+{
+    public class WeaponRaptorClawsController : WeaponController
+    {
+    }
+}

@@ -1,0 +1,41 @@
+using Assets.BelnoFen.Scripts.Models.Player;
+using Assets.BelnoFen.Scripts.UI;
+using UnityEngine;
+
+namespace Assets.BelnoFen.Scripts.Controllers.Objects
+{
+    public class SurfaceResistanceController : MonoBehaviour
+    {
+        public float SpeedInWater = 7f;
+        private float originSpeed;
+
+        private void Start()
+        {
+            originSpeed = GameSessionModel.PlayerModel.MovementController.MovementSpeed;
+        }
+
+        private void OnTriggerExit2D(Collider2D collision2D)
+        {
+            if (collision2D.tag == "Player")
+            {
+                var player = collision2D.gameObject.GetComponent<PlayerModel>();
+                if (player != null)
+                {
+                    player.MovementController.MovementSpeed = originSpeed;
+                }
+            }
+        }
+
+        private void OnTriggerEnter2D(Collider2D collision2D)
+        {
+            if (collision2D.tag == "Player")
+            {
+                var player = collision2D.gameObject.GetComponent<PlayerModel>();
+                if (player != null)
+                {
+                    player.MovementController.MovementSpeed = SpeedInWater;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.BelnoFen.Scripts.Enums.Config
+{
+    /// <summary>
+    /// All game settings.
+    /// </summary>
+    public enum GameSetting
+    {
+        Input = 0
+    }
+}

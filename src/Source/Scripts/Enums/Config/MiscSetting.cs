@@ -1,0 +1,8 @@
+namespace Assets.BelnoFen.Scripts.Enums.Config
+{
+    public enum MiscSetting
+    {
+        Language = 0,
+        MinLogSeverity = 1
+    }
+}

@@ -1,0 +1,8 @@
+namespace Assets.BelnoFen.Scripts.Enums.Config
+{
+    public enum VideoSetting
+    {
+        ScreenMode = 0,
+        RenderMode = 1
+    }
+}

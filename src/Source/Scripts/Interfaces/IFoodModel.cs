@@ -1,0 +1,9 @@
+using Assets.BelnoFen.Scripts.DataObjects.BaseObjects;
+
+namespace Assets.BelnoFen.Scripts.Interfaces
+{
+    public interface IFoodModel
+    {
+        BaseFood AbstractFoodDataObject { get; }
+    }
+}

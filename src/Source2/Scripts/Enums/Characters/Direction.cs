@@ -1,0 +1,10 @@
+namespace Assets.BelnoFen.Scripts.Enums.Characters
+{
+    public enum Direction
+    {
+        Top = 0,
+        Bottom,
+        Right,
+        Left
+    }
+}
