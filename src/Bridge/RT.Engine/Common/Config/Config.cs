@@ -7,7 +7,7 @@ using System.Xml;
 using Assets.BelnoFen.GameEngine.Common.Extensions;
 using Assets.BelnoFen.GameEngine.Common.Helpers;
 using Assets.BelnoFen.GameEngine.Common.Logging;
-using Assets.BelnoFen.Scripts.Global;
+using static Assets.BelnoFen.Scripts.Global;
 
 namespace Assets.BelnoFen.GameEngine.Common.Config
 {

@@ -4,7 +4,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
     using Assets.BelnoFen.GameEngine.Common.Logging;
     using Assets.BelnoFen.GameEngine.Common.Primitives;
     using Assets.BelnoFen.GameEngine.Common.Threading;
-    using Assets.BelnoFen.Scripts.Global;
+    using static Assets.BelnoFen.Scripts.Global;
     using System;
     using System.Collections.Generic;
     using System.Linq;

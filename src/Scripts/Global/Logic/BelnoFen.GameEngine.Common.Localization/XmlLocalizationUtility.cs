@@ -11,7 +11,7 @@ using Assets.BelnoFen.GameEngine.Common.Logging;
 using Assets.BelnoFen.GameEngine.Common.VirtualFileSystem;
 using Assets.BelnoFen.GameEngine.Common.Xml;
 using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Localization;
-using Assets.BelnoFen.Scripts.Global;
+using static Assets.BelnoFen.Scripts.Global;
 
 namespace Assets.BelnoFen.GameEngine.Common.Localization
 {

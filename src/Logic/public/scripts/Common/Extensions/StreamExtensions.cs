@@ -2,7 +2,7 @@ namespace BelnoFen.GameEngine.Common.Extensions
 {
     using System.IO;
     using Assets.BelnoFen.GameEngine.Common.DataStructures;
-    using Assets.BelnoFen.Scripts.Global;
+    using static Assets.BelnoFen.Scripts.Global;
     using JetBrains.Annotations;
 
     /// <summary>

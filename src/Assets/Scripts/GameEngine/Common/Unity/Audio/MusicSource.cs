@@ -11,7 +11,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
     using Assets.BelnoFen.GameEngine.Common.Unity.Helpers;
     using Assets.BelnoFen.GameEngine.Common.Unity.Threading;
     using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
-    using Assets.BelnoFen.Scripts.Global;
+    using static Assets.BelnoFen.Scripts.Global;
 
     using UnityEngine;
 

@@ -6,7 +6,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
     using Assets.BelnoFen.GameEngine.Common.Logging;
     using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects;
     using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
-    using Assets.BelnoFen.Scripts.Global;
+    using static Assets.BelnoFen.Scripts.Global;
 
     using Random = Assets.BelnoFen.GameEngine.Common.Utils.Random;
 

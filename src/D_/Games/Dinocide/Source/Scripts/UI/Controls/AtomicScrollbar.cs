@@ -2,7 +2,7 @@ namespace Assets.BelnoFen.Scripts.UI.Controls
 {
     using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
     using Assets.BelnoFen.Scripts.Enums.Sounds;
-    using Assets.BelnoFen.Scripts.Global;
+    using static Assets.BelnoFen.Scripts.Global;
 
     using UnityEngine;
     using UnityEngine.UI;

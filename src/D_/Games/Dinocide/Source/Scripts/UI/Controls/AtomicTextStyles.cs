@@ -5,7 +5,7 @@ using System.Linq;
 using Assets.BelnoFen.GameEngine.Common.Logging;
 using Assets.BelnoFen.GameEngine.Common.Unity.MonoBehaviours;
 using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Localization;
-using Assets.BelnoFen.Scripts.Global;
+using static Assets.BelnoFen.Scripts.Global;
 using UnityEngine;
 
 namespace Assets.BelnoFen.Scripts.UI.Controls

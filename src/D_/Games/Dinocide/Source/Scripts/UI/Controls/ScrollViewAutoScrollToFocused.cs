@@ -3,7 +3,7 @@ using System.Collections;
 using Assets.BelnoFen.GameEngine.Common.Logging;
 using Assets.BelnoFen.GameEngine.Common.Unity.Extensions;
 using Assets.BelnoFen.GameEngine.Common.Unity.MonoBehaviours;
-using Assets.BelnoFen.Scripts.Global;
+using static Assets.BelnoFen.Scripts.Global;
 using Assets.BelnoFen.Scripts.UI;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.HideFlags, written for this project (Dinocide scripts on .NET); not Unity's code.
+// An object whose flags hold DontSave survives scene loads.
+using System;
+
+namespace UnityEngine
+{
+    [Flags]
+    public enum HideFlags
+    {
+        None = 0,
+        HideInHierarchy = 1,
+        HideInInspector = 2,
+        DontSaveInEditor = 4,
+        NotEditable = 8,
+        DontSaveInBuild = 16,
+        DontUnloadUnusedAsset = 32,
+        DontSave = 52,
+        HideAndDontSave = 61
+    }
+}
