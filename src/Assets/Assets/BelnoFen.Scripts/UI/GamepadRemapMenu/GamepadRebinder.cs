@@ -114,7 +114,7 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
             
             string tempFile = MapFilePath + ".temp";
             File.WriteAllBytes(tempFile, System.Text.Encoding.Unicode.GetBytes(xmlMapString));
-            FileHelper.MoveFile(tempFile, MapFilePath, updateTimestampTo: true);
+            FileHelper.MoveFile(tempFile, MapFilePath, overwrite: true);
 
             FocusManager.Focus(this.FocusedButton);
             this.buttonIndex = 0;

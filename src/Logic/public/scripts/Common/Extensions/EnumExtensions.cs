@@ -91,7 +91,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Extensions
         /// <returns>True if value is defined in the enum type, false otherwise.</returns>
         [PublicAPI]
         [DebuggerStepThrough]
-        public static bool IsDefined([NotNull] Type type, [NotNull] string valueToParse, bool ignoreCase = true)
+        public static bool IsDefined([NotNull] this Type type, [NotNull] string valueToParse, bool ignoreCase = true)
         {
             return Enum.GetNames(type)
                        .Any(name => name.Equals(

@@ -1,0 +1,40 @@
+namespace Assets.BelnoFen.GameEngine.Common.Unity.Threading
+{
+    using System.Collections;
+
+    using UnityEngine;
+
+    /// <summary>
+    /// Wait instructions for coroutines.
+    /// </summary>
+    public static class Wait
+    {
+        private static readonly WaitForEndOfFrame EndOfFrame = new WaitForEndOfFrame();
+
+        public static WaitForEndOfFrame ForEndOfFrame
+        {
+            get
+            {
+                return EndOfFrame;
+            }
+        }
+
+        /// <summary>
+        /// Waits for the real (unscaled) seconds to pass, as a coroutine of the owner
+        /// (so it stops together with the owner's coroutines).
+        /// </summary>
+        public static Coroutine ForRealSeconds(MonoBehaviour owner, float seconds)
+        {
+            return owner.StartCoroutine(WaitRealSeconds(seconds));
+        }
+
+        private static IEnumerator WaitRealSeconds(float seconds)
+        {
+            var endTime = Time.realtimeSinceStartup + seconds;
+            while (Time.realtimeSinceStartup < endTime)
+            {
+                yield return null;
+            }
+        }
+    }
+}
