@@ -18,7 +18,7 @@ namespace Assets.BelnoFen.Scripts.UI
 
             // file logger
             var fileLogger = new FileLogger(PathHelper.GetAbsolutePathAtDynamicData("Logs"),
-                                            filenameFormat: "Dinocide_{0}.log",
+                                            logFileNameFormat: "Dinocide_{0}.log",
                                             minSeverityToLog: LogSeverity.Info);
             var loggerForApp = new AsyncLoggerWrapper(fileLogger);
 

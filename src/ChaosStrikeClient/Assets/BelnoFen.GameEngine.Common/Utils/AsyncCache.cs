@@ -2,7 +2,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
 {
     using Assets.BelnoFen.GameEngine.Common.Extensions;
     using Assets.BelnoFen.GameEngine.Common.Logging;
-    using Assets.BelnoFen.GameEngine.Common.Primitives;
     using Assets.BelnoFen.GameEngine.Common.Threading;
     using static Assets.BelnoFen.Scripts.Global;
     using System;

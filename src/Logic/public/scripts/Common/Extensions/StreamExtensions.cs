@@ -1,7 +1,6 @@
 namespace BelnoFen.GameEngine.Common.Extensions
 {
     using System.IO;
-    using Assets.BelnoFen.GameEngine.Common.DataStructures;
     using static Assets.BelnoFen.Scripts.Global;
     using JetBrains.Annotations;
 
