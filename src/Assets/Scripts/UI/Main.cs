@@ -1,7 +1,5 @@
-using AssemblyCSharp.Scripts.UI;
 
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
-using Assets.BelnoFen.GameEngine.Common.Unity.Data;
 using Assets.BelnoFen.GameEngine.Common.Unity.MonoBehaviours;
 using UnityEngine;
 

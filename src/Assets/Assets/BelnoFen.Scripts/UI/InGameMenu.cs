@@ -10,7 +10,6 @@ using Assets.BelnoFen.Scripts.UI.Localization;
 using Assets.BelnoFen.Scripts.UI.Options;
 using Assets.BelnoFen.Scripts.UI.WorldMap;
 using System.Linq;
-using Assets.BelnoFen.Scripts.UI.Controls.InventoryControl;
 using UnityEngine;
 using UnityEngine.UI;
 

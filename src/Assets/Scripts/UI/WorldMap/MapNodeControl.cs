@@ -1,4 +1,3 @@
-using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Primitives;
 using Assets.BelnoFen.Scripts.DataObjects;
 using Assets.BelnoFen.Scripts.Enums;
 using Assets.BelnoFen.Scripts.UI.Controls;

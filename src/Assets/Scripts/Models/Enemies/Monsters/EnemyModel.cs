@@ -1,11 +1,9 @@
-using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects.Enemies.Monsters;
 using UnityEngine;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
 using Assets.BelnoFen.Scripts.Enums.Sounds;
 using Assets.BelnoFen.Scripts.Interfaces;
 using Assets.BelnoFen.Scripts.Models.Objects.Weapon.Enemies;
-using Assets.BelnoFen.Scripts.Models.Objects.CubeParts;
 using System.Collections;
 using Assets.BelnoFen.Scripts.Models.Objects.Weapon;
 

@@ -1,4 +1,3 @@
-using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects.Enemies.Monsters;
 using UnityEngine;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;

@@ -1,4 +1,3 @@
-using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects.Enemies.Monsters;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
 using Assets.BelnoFen.Scripts.Enums.Sounds;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects.Enemies.Monsters;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
 using Assets.BelnoFen.Scripts.Enums.Sounds;

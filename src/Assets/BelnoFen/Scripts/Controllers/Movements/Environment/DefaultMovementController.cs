@@ -1,4 +1,3 @@
-using Assets.BelnoFen.Scripts.Models.Mounts;
 using Assets.BelnoFen.Scripts.UI;
 using UnityEngine;
 

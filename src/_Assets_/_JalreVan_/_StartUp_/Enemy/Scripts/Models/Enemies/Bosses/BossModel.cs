@@ -1,4 +1,3 @@
-using Assets.BelnoFen.Scripts.Models.Enemies.BaseEnemyObjects;
 using UnityEngine;
 
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses

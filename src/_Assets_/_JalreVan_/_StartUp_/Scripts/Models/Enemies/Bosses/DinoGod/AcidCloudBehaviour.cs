@@ -1,12 +1,10 @@
 using System.Collections;
-using Assets.BelnoFen.GameEngine.Common.Prototypes;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
 using Assets.BelnoFen.Scripts.DataObjects.BaseObjects;
 using Assets.BelnoFen.Scripts.Enums.Sounds;
 using Assets.BelnoFen.Scripts.Interfaces;
 using Assets.BelnoFen.Scripts.Models.BaseModels;
-using Assets.BelnoFen.Scripts.Models.Enemies.BaseEnemyObjects;
 using Assets.BelnoFen.Scripts.Models.Player;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.Utilities;

@@ -1,9 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
-using Assets.BelnoFen.GameEngine.Editor.Utils;
 using Assets.BelnoFen.Scripts.Enums.Sounds;
-using Assets.BelnoFen.Scripts.Models.Enemies.BaseEnemyObjects;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

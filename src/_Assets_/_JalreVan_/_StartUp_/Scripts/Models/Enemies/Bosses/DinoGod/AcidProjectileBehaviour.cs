@@ -1,7 +1,5 @@
 using System.Collections;
-using Assets.BelnoFen.GameEngine.Common.Prototypes;
 using Assets.BelnoFen.Scripts.Models.BaseModels;
-using Assets.BelnoFen.Scripts.Models.Enemies.BaseEnemyObjects;
 using Assets.BelnoFen.Scripts.Models.Player;
 using Assets.BelnoFen.Scripts.Utilities;
 using UnityEngine;
