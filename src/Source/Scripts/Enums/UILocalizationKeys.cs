@@ -77,6 +77,8 @@ namespace Assets.BelnoFen.Scripts.Enums
         GameKey_Screenshot,
         ScreenshotCapturedNotification_Text,
         Url_VoidExpanseWebsite,
-        Button_VoidExpanseWebsite
+        Button_VoidExpanseWebsite,
+        InGameMenu_ExitToWorldMapConfirmation,
+        MainMenu_Speedrun_Mode_ExitSpeedrunConfirmation
     }
 }

@@ -66,8 +66,8 @@ namespace Assets.BelnoFen.Scripts.UI
             canvasGroup = GetComponent<CanvasGroup>();
             TextControl.text =
                 Localizer.Format(UILocalizationKeys.ScreenModeNotice_Text,
-                                 Localizer.Get(GetScreenModeKey(VideoSettingsManager.ScreenMode)),
-                                 Localizer.Get(GetRenderModeKey(VideoSettingsManager.RenderMode)));
+                                 new { ScreenMode = Localizer.Get(GetScreenModeKey(VideoSettingsManager.ScreenMode)),
+                                       RenderMode = Localizer.Get(GetRenderModeKey(VideoSettingsManager.RenderMode)) });
         }
 
         private UILocalizationKeys GetRenderModeKey(GameRenderMode renderMode)

@@ -1,0 +1,34 @@
+using Assets.BelnoFen.GameEngine.Common.Xml;
+using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects;
+
+namespace Assets.BelnoFen.Scripts.Xml.Parsing
+{
+    public class XmlPlaylistParser : BaseXmlParser<XmlPlaylist, XmlDataProvider>
+    {
+        public XmlPlaylistParser(XmlDataProvider provider)
+            : base(provider)
+        {
+        }
+
+        protected override string DataFolder
+        {
+            get { return "data/music/"; }
+        }
+
+        protected override XmlPlaylist ParseXml(XElementWrapper el)
+        {
+            var playlist = new XmlPlaylist(el);
+            if (playlist.Playlist.Length == 0)
+            {
+                this.tempErrorsList.Add("Playlist has no tracks");
+            }
+
+            return playlist;
+        }
+
+        protected override bool? SpecialFieldValidate(object obj)
+        {
+            return null;
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using Assets.BelnoFen.GameEngine.Common.Xml;
+using Assets.BelnoFen.Scripts.Xml.Sounds;
+
+namespace Assets.BelnoFen.Scripts.Xml.Parsing
+{
+    public class XmlSoundsListParser : BaseXmlParser<XmlSoundsList, XmlDataProvider>
+    {
+        public XmlSoundsListParser(XmlDataProvider provider)
+            : base(provider)
+        {
+        }
+
+        protected override string DataFolder
+        {
+            get { return "data/sounds/"; }
+        }
+
+        protected override XmlSoundsList ParseXml(XElementWrapper el)
+        {
+            var soundsList = new XmlSoundsList(el);
+            foreach (var missingValue in soundsList.MissingValues)
+            {
+                this.tempErrorsList.Add($"No sound file for {soundsList.EnumType.Name}.{missingValue}");
+            }
+
+            return soundsList;
+        }
+
+        protected override bool? SpecialFieldValidate(object obj)
+        {
+            return null;
+        }
+    }
+}

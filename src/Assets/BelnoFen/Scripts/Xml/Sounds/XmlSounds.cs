@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
+
+namespace Assets.BelnoFen.Scripts.Xml.Sounds
+{
+    /// <summary>
+    /// All the sounds lists: for each sound enum type, the sound file per enum value (as int).
+    /// </summary>
+    public class XmlSounds
+    {
+        public XmlSounds(IEnumerable<XmlSoundsList> soundsLists)
+        {
+            this.Sounds = new Dictionary<Type, Dictionary<int, XmlSoundResource>>();
+            foreach (var soundsList in soundsLists)
+            {
+                IXmlSoundsList list = soundsList;
+                this.Sounds[soundsList.EnumType] = list.GetGenericDictionary();
+            }
+        }
+
+        public Dictionary<Type, Dictionary<int, XmlSoundResource>> Sounds { get; }
+    }
+}

@@ -1,0 +1,87 @@
+using System;
+using System.Collections.Generic;
+using Assets.BelnoFen.GameEngine.Common.Xml;
+using Assets.BelnoFen.GameEngine.Common.Xml.Exceptions;
+using Assets.BelnoFen.GameEngine.Common.Xml.Validation;
+using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects;
+using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
+
+namespace Assets.BelnoFen.Scripts.Xml.Sounds
+{
+    /// <summary>
+    /// The sound files of one sound enum type; the file's id is the enum type's name, each element of data is
+    /// named after an enum value and holds the sound file path:
+    /// <code>
+    /// &lt;sounds&gt;
+    ///   &lt;header&gt;&lt;id&gt;SoundUI&lt;/id&gt;&lt;/header&gt;
+    ///   &lt;data&gt;
+    ///     &lt;MenuItemFocused&gt;data/sounds/ui_menu_item_focused.ogg&lt;/MenuItemFocused&gt;
+    ///   &lt;/data&gt;
+    /// &lt;/sounds&gt;
+    /// </code>
+    /// </summary>
+    public sealed class XmlSoundsList : BaseXmlObject, IXmlSoundsList
+    {
+        /// <summary>
+        /// The namespace holding the sound enum types.
+        /// </summary>
+        public const string SoundEnumsNamespace = "Assets.BelnoFen.Scripts.Enums.Sounds";
+
+        /// <summary>
+        /// Sound file per enum value (as int).
+        /// </summary>
+        public readonly Dictionary<int, XmlSoundResource> Sounds = new Dictionary<int, XmlSoundResource>();
+
+        /// <summary>
+        /// Enum values that have no sound file in the list.
+        /// </summary>
+        [XmlNotValidate]
+        public readonly List<string> MissingValues = new List<string>();
+
+        public XmlSoundsList(XElementWrapper xEl)
+            : base(xEl)
+        {
+            this.EnumType = typeof(XmlSoundsList).Assembly.GetType(SoundEnumsNamespace + "." + this.ID);
+            if (this.EnumType == null
+                || !this.EnumType.IsEnum)
+            {
+                throw new XElementException(
+                    $"Unknown sound enum type \"{this.ID}\" (expected an enum of {SoundEnumsNamespace})",
+                    xEl.Element("header").Element("id"));
+            }
+
+            foreach (var xSound in xEl.Element("data").Elements())
+            {
+                object value;
+                if (!Enum.TryParse(this.EnumType, xSound.Name, false, out value))
+                {
+                    throw new XElementException($"Unknown {this.EnumType.Name} value: \"{xSound.Name}\"", xSound);
+                }
+
+                var key = Convert.ToInt32(value);
+                if (this.Sounds.ContainsKey(key))
+                {
+                    throw new XElementException($"Sound {this.EnumType.Name}.{xSound.Name} is defined twice", xSound);
+                }
+
+                this.Sounds.Add(key, new XmlSoundResource(xSound));
+            }
+
+            foreach (var value in Enum.GetValues(this.EnumType))
+            {
+                if (!this.Sounds.ContainsKey(Convert.ToInt32(value)))
+                {
+                    this.MissingValues.Add(value.ToString());
+                }
+            }
+        }
+
+        [XmlNotValidate]
+        public Type EnumType { get; }
+
+        public Dictionary<int, XmlSoundResource> GetGenericDictionary()
+        {
+            return this.Sounds;
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.BelnoFen.GameEngine.Common.Xml;
+using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects;
+using Assets.BelnoFen.Scripts.Xml.Music;
+using Assets.BelnoFen.Scripts.Xml.Other;
+using Assets.BelnoFen.Scripts.Xml.Parsing;
+using Assets.BelnoFen.Scripts.Xml.Sounds;
+
+namespace Assets.BelnoFen.Scripts.Xml
+{
+    /// <summary>
+    /// The game's XML data: sounds lists ("data/sounds/"), music playlists ("data/music/")
+    /// and the world map ("data/other/").
+    /// </summary>
+    public class XmlDataProvider : BaseXmlDataProvider
+    {
+        public XmlDataProvider(XmlFilesProvider xmlFilesProvider)
+            : base(xmlFilesProvider)
+        {
+            this.Reload();
+        }
+
+        /// <summary>
+        /// The data provider in use (set when the data is loaded).
+        /// </summary>
+        public static XmlDataProvider Instance { get; set; }
+
+        public XmlMusic XmlMusic { get; private set; }
+
+        public XmlOther XmlOther { get; private set; }
+
+        public XmlSounds XmlSounds { get; private set; }
+
+        protected override List<BaseXmlObject> ReloadData(out IList<string> err, out IList<string> warns)
+        {
+            var errors = new List<string>();
+            var warnings = new List<string>();
+            err = errors;
+            warns = warnings;
+
+            var soundsLists = new XmlSoundsListParser(this).Parse(this.xmlFilesProvider, errors, warnings);
+            var playlists = new XmlPlaylistParser(this).Parse(this.xmlFilesProvider, errors, warnings);
+            var worldMaps = new XmlWorldMapParser(this).Parse(this.xmlFilesProvider, errors, warnings);
+
+            // every sound enum type needs its sounds list
+            var soundEnumTypes = typeof(XmlSoundsList).Assembly
+                                                      .GetTypes()
+                                                      .Where(t => t.IsEnum && t.Namespace == XmlSoundsList.SoundEnumsNamespace);
+            foreach (var soundEnumType in soundEnumTypes)
+            {
+                if (!soundsLists.ContainsKey(soundEnumType.Name))
+                {
+                    errors.Add($"No sounds list for {soundEnumType.Name} (expected file data/sounds/{soundEnumType.Name}.xml)");
+                }
+            }
+
+            if (worldMaps.Count != 1)
+            {
+                errors.Add($"Expected one world map in data/other/, found {worldMaps.Count}");
+            }
+
+            this.XmlSounds = new XmlSounds(soundsLists.Values);
+            this.XmlMusic = new XmlMusic(playlists);
+            this.XmlOther = new XmlOther(worldMaps.Values.FirstOrDefault());
+
+            return soundsLists.Values.Cast<BaseXmlObject>()
+                              .Concat(playlists.Values)
+                              .Concat(worldMaps.Values)
+                              .ToList();
+        }
+    }
+}
