@@ -1,0 +1,65 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Assets.BelnoFen.Scripts;
+using Assets.BelnoFen.Scripts.Audio;
+using Assets.BelnoFen.Scripts.Input;
+using Assets.BelnoFen.Scripts.UI;
+using Assets.BelnoFen.Scripts.Utilities;
+using Xunit;
+
+namespace Dinocide.Tests
+{
+    public class BootTests
+    {
+        [Fact]
+        public void HostStartsWritesSettingsAndLogAndASecondStartKeepsAChangedSetting()
+        {
+            var home = Path.Combine(Path.GetTempPath(), "dinocide-host-" + Guid.NewGuid().ToString("N"));
+            var settingsPath = Path.Combine(home, ".config", "BelnoFenStudio", "Dinocide", "Settings.xml");
+
+            Assert.Equal(0, RunHost(home));
+            var settings = XDocument.Load(settingsPath);
+            Assert.Equal("en_us", settings.Descendants("language").Single().Value);
+            Assert.Equal("Important", settings.Descendants("min_log_severity").Single().Value);
+            var log = File.ReadAllText(Directory.GetFiles(Path.Combine(home, ".config", "BelnoFenStudio", "Dinocide", "Logs")).Single());
+            Assert.Contains("requires selecting language", log);
+            Assert.Contains("Localization initialized for language en_us", log);
+
+            settings.Descendants("volume_music").Single().Value = "0.25";
+            settings.Save(settingsPath);
+            Assert.Equal(0, RunHost(home));
+            Assert.Equal("0.25", XDocument.Load(settingsPath).Descendants("volume_music").Single().Value);
+        }
+
+        [Fact]
+        public void BootedGameHoldsItsGlobalsAndRunsItsSingletonsWithTheFrames()
+        {
+            GameBoot.EnsureBooted();
+
+            Assert.True(GameInitializer.IsRequiresLanguageSelection);
+            Assert.Equal("en_us", Global.Localization.CurrentLanguage);
+            Assert.NotNull(Global.FileSystemProvider);
+            Assert.NotNull(CoroutineManager.Instance);
+            Assert.NotNull(GameInputUpdater.Instance);
+            Assert.NotNull(DinocideMusicManager.Instance);
+        }
+
+        private static int RunHost(string home)
+        {
+            var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Dinocide.dll") + "\" 30")
+                            {
+                                UseShellExecute = false,
+                                WorkingDirectory = AppContext.BaseDirectory
+                            };
+            start.Environment["HOME"] = home;
+            using (var process = Process.Start(start))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+    }
+}

@@ -1,0 +1,53 @@
+using System;
+using System.IO;
+using Assets.BelnoFen.Scripts.UI;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Dinocide.Tests
+{
+    /// <summary>
+    /// Boots the game in this process once, as the host does (an object holding Main), with HOME in a fresh
+    /// folder, and drives frames for the tests that need the booted game.
+    /// </summary>
+    internal static class GameBoot
+    {
+        public const float FrameSeconds = 1f / 60f;
+
+        public static string Home { get; private set; }
+
+        public static string DynamicDataPath
+        {
+            get { return Path.Combine(Home, ".config", "BelnoFenStudio", "Dinocide"); }
+        }
+
+        public static void EnsureBooted()
+        {
+            if (Main.Instance != null)
+            {
+                return;
+            }
+
+            Home = Path.Combine(Path.GetTempPath(), "dinocide-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Home);
+            Environment.SetEnvironmentVariable("HOME", Home);
+            new GameObject("Main").AddComponent<Main>();
+            RunFrames(1);
+        }
+
+        public static void RunFrames(int count, float frameSeconds = FrameSeconds)
+        {
+            for (var i = 0; i < count; i++)
+            {
+                FrameLoop.RunFrame(frameSeconds);
+            }
+        }
+
+        public static void RunSeconds(float seconds)
+        {
+            RunFrames((int)Math.Ceiling(seconds / FrameSeconds));
+        }
+    }
+}
