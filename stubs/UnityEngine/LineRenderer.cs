@@ -1,0 +1,68 @@
+// Stand-in for UnityEngine.LineRenderer, written for this project (Dinocide scripts on .NET); not Unity's code.
+// Holds the points of the line it would draw; its bounds enclose them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class LineRenderer : Renderer
+    {
+        private readonly List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
+
+        public int positionCount
+        {
+            get { return this.positions.Count; }
+            set
+            {
+                while (this.positions.Count < value)
+                {
+                    this.positions.Add(Vector3.zero);
+                }
+
+                if (this.positions.Count > value)
+                {
+                    this.positions.RemoveRange(Math.Max(0, value), this.positions.Count - Math.Max(0, value));
+                }
+            }
+        }
+
+        public bool useWorldSpace { get; set; } = true;
+
+        public void SetPosition(int index, Vector3 position)
+        {
+            if (index < 0 || index >= this.positions.Count)
+            {
+                throw new ArgumentOutOfRangeException(nameof(index));
+            }
+
+            this.positions[index] = position;
+        }
+
+        public Vector3 GetPosition(int index)
+        {
+            return this.positions[index];
+        }
+
+        public override Bounds bounds
+        {
+            get
+            {
+                if (this.positions.Count == 0)
+                {
+                    return new Bounds(this.transform.position, Vector3.zero);
+                }
+
+                var min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
+                var max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
+                foreach (var local in this.positions)
+                {
+                    var p = this.useWorldSpace ? local : this.transform.TransformPoint(local);
+                    min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
+                    max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
+                }
+
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
+    }
+}
