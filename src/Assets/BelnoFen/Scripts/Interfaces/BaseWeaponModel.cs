@@ -1,0 +1,72 @@
+using Assets.BelnoFen.Scripts.DataObjects.BaseObjects;
+using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
+using UnityEngine;
+
+namespace Assets.BelnoFen.Scripts.Interfaces
+{
+    /// <summary>
+    /// The model of any weapon, whatever its data object: player weapons, mount attacks, enemy projectiles.
+    /// Fire checks the shooter's energy and the weapon's projectile limit, takes the energy and lets the weapon
+    /// shoot in OnFire; the weapon counts its projectiles in flight in projectilesCounter.
+    /// </summary>
+    public abstract class BaseWeaponModel : MonoBehaviour
+    {
+        protected int projectilesCounter;
+
+        public abstract BaseWeapon AbstractWeaponDataObject { get; }
+
+        public virtual Sprite AbstractWeaponDataObjectIcon
+        {
+            get { return null; }
+        }
+
+        public virtual Transform CachedTransform
+        {
+            get { return this.transform; }
+        }
+
+        public virtual GameObject GameObject
+        {
+            get { return this.gameObject; }
+        }
+
+        public virtual string PrefabName
+        {
+            get { return this.name; }
+        }
+
+        public int ProjectilesCounter
+        {
+            get { return this.projectilesCounter; }
+        }
+
+        /// <summary>Shoots if the character has the energy and the weapon has projectiles left; false otherwise.</summary>
+        public bool Fire(CharacterPlayer playerCharacter, GameObject playerGameObject, Transform weaponTransform, bool isFacingRight)
+        {
+            var weaponData = this.AbstractWeaponDataObject;
+            if (weaponData == null || playerCharacter == null || playerGameObject == null)
+            {
+                return false;
+            }
+
+            if (weaponData.ProjectilesCountMax > 0 && this.projectilesCounter >= weaponData.ProjectilesCountMax)
+            {
+                return false;
+            }
+
+            if (weaponData.EnergyPerShot > playerCharacter.Energy)
+            {
+                return false;
+            }
+
+            playerCharacter.Energy -= weaponData.EnergyPerShot;
+            this.OnFire(playerCharacter, playerGameObject, weaponTransform, isFacingRight);
+            return true;
+        }
+
+        /// <summary>Makes the shot: the weapon's own projectile, movement and sound.</summary>
+        protected virtual void OnFire(CharacterPlayer playerCharacter, GameObject playerGameObject, Transform weaponTransform, bool isFacingRight)
+        {
+        }
+    }
+}
