@@ -20,6 +20,11 @@ namespace UnityEngine
 
         private readonly List<Layer> layers = new List<Layer> { new Layer("Base Layer", 1f) };
 
+        // The controller's states (engine data), kept as replaced arrays so that Instantiate copies them.
+        private string[] definedStates = new string[0];
+
+        private int[] definedStateLayers = new int[0];
+
         public Animator()
         {
             this.speed = 1f;
@@ -29,7 +34,11 @@ namespace UnityEngine
 
         public int layerCount
         {
-            get { return this.layers.Count; }
+            get
+            {
+                this.SyncStates();
+                return this.layers.Count;
+            }
         }
 
         public static int StringToHash(string name)
@@ -54,26 +63,14 @@ namespace UnityEngine
         /// <summary>Adds a state (engine data) to a layer, making the layer if needed; the first one is the default.</summary>
         public void AddState(string stateName, int layerIndex = 0)
         {
-            while (this.layers.Count <= layerIndex)
-            {
-                this.layers.Add(new Layer("Layer " + this.layers.Count, 0f));
-            }
-
-            var layer = this.layers[layerIndex];
-            if (!layer.States.Contains(stateName))
-            {
-                layer.States.Add(stateName);
-            }
-
-            if (layer.Current == null)
-            {
-                layer.Current = stateName;
-                layer.EnteredAt = Time.time;
-            }
+            this.definedStates = this.definedStates.Concat(new[] { stateName }).ToArray();
+            this.definedStateLayers = this.definedStateLayers.Concat(new[] { layerIndex }).ToArray();
+            this.SyncStates();
         }
 
         public bool HasState(int layerIndex, int stateId)
         {
+            this.SyncStates();
             return layerIndex >= 0 && layerIndex < this.layers.Count
                    && this.layers[layerIndex].States.Any(s => StringToHash(s) == stateId
                                                             || StringToHash(this.layers[layerIndex].Name + "." + s) == stateId);
@@ -86,6 +83,7 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer)
         {
+            this.SyncStates();
             var index = layer >= 0 ? layer : this.FindLayerOf(stateName);
             if (index < 0 || index >= this.layers.Count)
             {
@@ -104,12 +102,14 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
+            this.SyncStates();
             var layer = this.layers[layerIndex];
             return new AnimatorStateInfo(layer.Name, layer.Current, 1f, (Time.time - layer.EnteredAt) * this.speed);
         }
 
         public void SetLayerWeight(int layerIndex, float weight)
         {
+            this.SyncStates();
             if (layerIndex < 0 || layerIndex >= this.layers.Count)
             {
                 Debug.LogWarning("Animator " + this.name + ": no layer " + layerIndex);
@@ -168,6 +168,30 @@ namespace UnityEngine
         public bool IsTriggerSet(string name)
         {
             return this.triggers.Contains(StringToHash(name));
+        }
+
+        private void SyncStates()
+        {
+            for (var i = 0; i < this.definedStates.Length; i++)
+            {
+                var layerIndex = this.definedStateLayers[i];
+                while (this.layers.Count <= layerIndex)
+                {
+                    this.layers.Add(new Layer("Layer " + this.layers.Count, 0f));
+                }
+
+                var layer = this.layers[layerIndex];
+                if (!layer.States.Contains(this.definedStates[i]))
+                {
+                    layer.States.Add(this.definedStates[i]);
+                }
+
+                if (layer.Current == null)
+                {
+                    layer.Current = this.definedStates[i];
+                    layer.EnteredAt = Time.time;
+                }
+            }
         }
 
         private int FindLayerOf(string stateName)

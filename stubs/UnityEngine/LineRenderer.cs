@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.LineRenderer, written for this project (Dinocide scripts on .NET); not Unity's code.
-// Holds the points of the line it would draw; its bounds enclose them.
+// Holds the points of the line it would draw (world or local); its bounds enclose them.
 using System;
 using System.Collections.Generic;
 
@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     public class LineRenderer : Renderer
     {
-        private readonly List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
+        private List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
 
         public int positionCount
         {

@@ -8,6 +8,7 @@ namespace UnityEngine
     {
         private bool enabledValue = true;
 
+        [System.NonSerialized]
         private Material materialValue;
 
         public Renderer()
