@@ -1,0 +1,11 @@
+// Stand-in for Rewired.ControllerType (the Rewired input plug-in), written for this project; not Rewired's code.
+namespace Rewired
+{
+    public enum ControllerType
+    {
+        Keyboard = 0,
+        Mouse = 1,
+        Joystick = 2,
+        Custom = 20
+    }
+}
