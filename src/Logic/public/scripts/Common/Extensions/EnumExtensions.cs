@@ -110,7 +110,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Extensions
         /// <returns>True if conversion has succeeded.</returns>
         [PublicAPI]
         [DebuggerStepThrough]
-        public static bool TryParse<T>([NotNull] string valueToParse, out T returnValue)
+        public static bool TryParse<T>([NotNull] this string valueToParse, out T returnValue)
             where T : struct
         {
             returnValue = default;
@@ -133,7 +133,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Extensions
         /// <returns>True if conversion, false otherwise.</returns>
         [PublicAPI]
         [DebuggerStepThrough]
-        public static bool TryParseNullable<T>([NotNull] string valueToParse, out T returnValue)
+        public static bool TryParseNullable<T>([NotNull] this string valueToParse, out T returnValue)
         {
             returnValue = default;
             var underlying = typeof(T).GetGenericArguments().First();

@@ -8,10 +8,11 @@ using Assets.BelnoFen.Scripts.Enums;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Input = Assets.BelnoFen.Scripts.Input.GameInput;
 
 namespace Assets.BelnoFen.Scripts.UI.Options
 {
+    using Input = Assets.BelnoFen.Scripts.Input.GameInput;
+
     public class InputSettingsMenu : SceneSingleton<InputSettingsMenu>
     {
         private Dictionary<GameKey, KeyBinding> currentKeyBindings;
