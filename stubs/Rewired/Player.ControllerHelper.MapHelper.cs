@@ -1,5 +1,5 @@
-// Stand-in for Rewired.Player.ControllerHelper.MapHelper (the Rewired input plug-in), written for this project; not
-// Rewired's code. The controller maps of a player: listed, cleared by controller type, added from saved XML.
+// Stand-in for Rewired.Player.ControllerHelper.MapHelper (the Rewired input plug-in), written for this project; not Rewired's code.
+// The controller maps of a player: listed, cleared by controller type, added from saved XML.
 using System.Collections.Generic;
 
 namespace Rewired

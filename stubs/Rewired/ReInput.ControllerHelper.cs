@@ -1,5 +1,5 @@
-// Stand-in for Rewired.ReInput.ControllerHelper (the Rewired input plug-in), written for this project; not Rewired's
-// code. The joysticks connected now: the host or a test connects and disconnects them; a new joystick goes to the first
+// Stand-in for Rewired.ReInput.ControllerHelper (the Rewired input plug-in), written for this project; not Rewired's code.
+// The joysticks connected now: the host or a test connects and disconnects them; a new joystick goes to the first
 // player without one, with a copy of the default joystick map, and the connected/disconnected events are sent.
 using System.Collections.Generic;
 using System.Linq;
