@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Application, written for this project (Dinocide scripts on .NET); not Unity's code.
 // A Linux player beside the host's binary; Quit sends OnApplicationQuit and stops the frame loop;
-// OpenURL records the address instead of opening a browser.
+// OpenURL records the address instead of opening a browser; LoadLevel loads a scene through SceneManager;
+// CaptureScreenshot writes a blank image of the screen's size (nothing is rendered).
 using System.Collections.Generic;
 using System.IO;
 
@@ -43,6 +44,16 @@ namespace UnityEngine
 
             FrameLoop.IsQuitting = true;
             FrameLoop.Broadcast("OnApplicationQuit");
+        }
+
+        public static void LoadLevel(string name)
+        {
+            SceneManagement.SceneManager.LoadScene(name);
+        }
+
+        public static void CaptureScreenshot(string filename)
+        {
+            BlankImageFile.WritePng(filename, Screen.width, Screen.height);
         }
 
         public static void OpenURL(string url)

@@ -28,6 +28,7 @@ namespace UnityEngine
         public static void RunFrame(float deltaSeconds)
         {
             Time.Advance(deltaSeconds);
+            SceneManagement.SceneManager.LoadPendingScene();
             CallStarts();
 
             fixedTimeAccumulator += Time.deltaTime;
@@ -91,6 +92,7 @@ namespace UnityEngine
             PendingDestroys.Clear();
             fixedTimeAccumulator = 0f;
             IsQuitting = false;
+            SceneManagement.SceneManager.ForgetPendingScene();
             Time.Reset();
         }
 

@@ -1,0 +1,8 @@
+namespace Assets.BelnoFen.Scripts.Enums
+{
+    public enum GameScreenMode
+    {
+        Windowed = 0,
+        Fullscreen = 1
+    }
+}

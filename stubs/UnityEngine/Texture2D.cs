@@ -1,0 +1,17 @@
+// Stand-in for UnityEngine.Texture2D, written for this project (Dinocide scripts on .NET); not Unity's code.
+// Art is engine data: a texture here is a blank image of a given size.
+namespace UnityEngine
+{
+    public class Texture2D : Object
+    {
+        public Texture2D(int width, int height)
+        {
+            this.width = width;
+            this.height = height;
+        }
+
+        public int width { get; private set; }
+
+        public int height { get; private set; }
+    }
+}
