@@ -2,6 +2,7 @@
 // The root of a UI: holds how and where it is drawn (render mode, camera, order, pixel-perfect); nothing is drawn.
 namespace UnityEngine
 {
+    [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }

@@ -21,6 +21,11 @@ namespace UnityEngine
             Write(message, LogType.Error);
         }
 
+        public static void LogError(object message, Object context)
+        {
+            Write(message, LogType.Error);
+        }
+
         public static void LogException(Exception exception)
         {
             Console.Error.WriteLine(exception);

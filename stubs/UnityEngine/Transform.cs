@@ -162,6 +162,11 @@ namespace UnityEngine
             return this.position + this.rotation * Multiply(this.lossyScale, point);
         }
 
+        public Vector3 TransformPoint(float x, float y, float z)
+        {
+            return this.TransformPoint(new Vector3(x, y, z));
+        }
+
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             return Divide(Quaternion.Inverse(this.rotation) * (point - this.position), this.lossyScale);

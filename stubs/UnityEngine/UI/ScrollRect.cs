@@ -3,6 +3,7 @@
 // (1 = top, 0 = bottom), kept in step with the vertical scrollbar, whose size shows the visible part.
 namespace UnityEngine.UI
 {
+    [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : MonoBehaviour
     {
         private Scrollbar verticalScrollbarHeld;

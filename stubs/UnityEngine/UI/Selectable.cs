@@ -13,5 +13,10 @@ namespace UnityEngine.UI
             get { return this.navigationValue; }
             set { this.navigationValue = value; }
         }
+
+        public bool IsInteractable()
+        {
+            return this.interactable;
+        }
     }
 }

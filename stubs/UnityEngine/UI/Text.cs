@@ -14,6 +14,8 @@ namespace UnityEngine.UI
 
         public Font font { get; set; }
 
+        public int fontSize { get; set; } = 14;
+
         public FontStyle fontStyle { get; set; }
 
         public TextAnchor alignment { get; set; }

@@ -1,3 +1,5 @@
+using Assets.BelnoFen.Scripts.Helpers;
+
 namespace Assets.BelnoFen.Scripts.Enums
 {
     /// <summary>
@@ -6,8 +8,13 @@ namespace Assets.BelnoFen.Scripts.Enums
     /// </summary>
     public enum GameRenderMode
     {
+        [Localize(UILocalizationKeys.OptionsMenu_RenderMode_Blurred)]
         Blurred = 0,
+
+        [Localize(UILocalizationKeys.OptionsMenu_RenderMode_Normal)]
         Normal = 1,
+
+        [Localize(UILocalizationKeys.OptionsMenu_RenderMode_Stretched)]
         Stretched = 2
     }
 }

@@ -48,11 +48,11 @@ namespace Assets.BelnoFen.Scripts.UI
             {
                 var dialog = AtomicMessagebox.ShowMessage(
                     Localizer.Get(UILocalizationKeys.StartGameMenu_DialogSaveCorrupted_Text),
-                    yesAction: () => { SceneManager.LoadScene("MainMenu"); },
-                    noAction: () => { },
-                    yesText: Localizer.Get(UILocalizationKeys.Button_Yes),
-                    noText: null,
-                    nativeButtonsOnly: true);
+                    positiveButtonAction: () => { SceneManager.LoadScene("MainMenu"); },
+                    negativeButtonAction: () => { },
+                    positiveButtonCustomText: Localizer.Get(UILocalizationKeys.Button_Yes),
+                    negativeButtonCustomText: null,
+                    isFocusOnPositiveButton: true);
                 dialog.DisableScrolling();
             }
         }

@@ -24,11 +24,11 @@ namespace Assets.BelnoFen.Scripts.UI.StartGameMenu
         {
             var dialog = AtomicMessagebox.ShowMessage(
                 Localizer.Get(UILocalizationKeys.StartGameMenu_DialogDeleteGame_Text),
-                yesAction: () => { MenuActionsController.DeleteGame(slotId); },
-                noAction: () => { },
-                yesText: Localizer.Get(UILocalizationKeys.Button_Yes),
-                noText: Localizer.Get(UILocalizationKeys.Button_No),
-                nativeButtonsOnly: false);
+                positiveButtonAction: () => { MenuActionsController.DeleteGame(slotId); },
+                negativeButtonAction: () => { },
+                positiveButtonCustomText: Localizer.Get(UILocalizationKeys.Button_Yes),
+                negativeButtonCustomText: Localizer.Get(UILocalizationKeys.Button_No),
+                isFocusOnPositiveButton: false);
             dialog.DisableScrolling();
         }
 

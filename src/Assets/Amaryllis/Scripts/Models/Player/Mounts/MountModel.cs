@@ -129,7 +129,7 @@ namespace Assets.BelnoFen.Scripts.Models.Player.Mounts
             PlayerGUIController.Instance.RefreshCurrentPlayer();
             PlayerGUIController.Instance.SetDefaultMountWeaponIcon();
 
-            Camera.main.GetComponent<CameraMovementController>().Target = playerSpawn.transform;
+            UnityEngine.Camera.main.GetComponent<CameraMovementController>().Target = playerSpawn.transform;
 
             GameSessionModel.RemoveItem(this);
             Destroy(gameObject);

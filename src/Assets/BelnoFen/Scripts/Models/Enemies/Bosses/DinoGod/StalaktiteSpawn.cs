@@ -52,7 +52,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
         {
             var elapsed = 0.0f;
             var magnitude = 2f;
-            var originalCamPos = Camera.main.transform.rotation;
+            var originalCamPos = UnityEngine.Camera.main.transform.rotation;
 
             while (elapsed < cameraShakeDuration)
             {
@@ -66,11 +66,11 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
                 x *= magnitude * damper;
                 y *= magnitude * damper;
 
-                Camera.main.transform.rotation = Quaternion.Euler(new Vector3(x, y, originalCamPos.z));
+                UnityEngine.Camera.main.transform.rotation = Quaternion.Euler(new Vector3(x, y, originalCamPos.z));
                 yield return null;
             }
 
-            Camera.main.transform.rotation = originalCamPos;
+            UnityEngine.Camera.main.transform.rotation = originalCamPos;
         }
 
         private IEnumerator SpawnDelay()

@@ -40,7 +40,7 @@ namespace Assets.BelnoFen.Scripts.Models.BaseModels
             mount.transform.SetParent(player.transform.parent);
             mount.layer = collision.gameObject.layer;
             mount.GetComponent<Renderer>().sortingLayerName = gameObject.GetComponent<Renderer>().sortingLayerName;
-            Camera.main.GetComponent<CameraMovementController>().Target =
+            UnityEngine.Camera.main.GetComponent<CameraMovementController>().Target =
                 mount.transform;
 
             GameSessionModel.MountModel =
