@@ -1,0 +1,20 @@
+using Assets.BelnoFen.Scripts.Helpers;
+
+namespace Assets.BelnoFen.Scripts.Enums
+{
+    /// <summary>
+    /// How the picture fills a fullscreen display. The options switcher selects a mode by its value and
+    /// shows selection 1 in windowed mode, where the mode is always Normal: so Normal is 1.
+    /// </summary>
+    public enum GameRenderMode
+    {
+        [Localize(UILocalizationKeys.OptionsMenu_RenderMode_Blurred)]
+        Blurred = 0,
+
+        [Localize(UILocalizationKeys.OptionsMenu_RenderMode_Normal)]
+        Normal = 1,
+
+        [Localize(UILocalizationKeys.OptionsMenu_RenderMode_Stretched)]
+        Stretched = 2
+    }
+}
