@@ -1,0 +1,100 @@
+namespace Assets.BelnoFen.Scripts.Audio
+{
+    using Assets.BelnoFen.GameEngine.Common.Logging;
+    using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
+    using Assets.BelnoFen.Scripts.Enums;
+    using Assets.BelnoFen.Scripts.Xml;
+    using static Assets.BelnoFen.Scripts.Global;
+
+    /// <summary>
+    /// The game's music: plays the playlist of a MusicId (from the music data) and goes on through it as its
+    /// play mode says, or plays it once; VolumeMultiplier lowers the music (the pause menu does).
+    /// </summary>
+    public class DinocideMusicManager : BaseMusicManager<DinocideMusicManager>
+    {
+        private MusicId? currentMusicId;
+
+        private bool isLoop = true;
+
+        private float volumeMultiplier = 1f;
+
+        public MusicId? CurrentMusicId
+        {
+            get
+            {
+                return this.currentMusicId;
+            }
+        }
+
+        public float VolumeMultiplier
+        {
+            get
+            {
+                return this.volumeMultiplier;
+            }
+
+            set
+            {
+                this.volumeMultiplier = AudioSystem.ClampVolume(value);
+                this.ApplyVolumeMultiplier();
+            }
+        }
+
+        /// <summary>
+        /// Plays the playlist of the music id (nothing changes when it plays already); when not looped, the music
+        /// stops after its track instead of going on to the next one.
+        /// </summary>
+        public void PlayMusicById(MusicId musicId, bool isLoop)
+        {
+            this.currentMusicId = musicId;
+            this.isLoop = isLoop;
+            this.UpdateMusic();
+        }
+
+        public override void UpdateMusic()
+        {
+            if (this.currentMusicId == null || this.musicSource == null)
+            {
+                return;
+            }
+
+            var musicId = this.currentMusicId.Value;
+            var xmlDataProvider = XmlDataProvider.Instance;
+            if (xmlDataProvider == null)
+            {
+                Logger.Write("Music data isn't loaded; can't play music: " + musicId, LogSeverity.Warning);
+                return;
+            }
+
+            var playlists = xmlDataProvider.XmlOther.Playlists;
+            if (!playlists.TryGetValue(musicId, out var playlist))
+            {
+                Logger.Write("No playlist for music: " + musicId, LogSeverity.Error);
+            }
+
+            this.SetPrimaryMusic(playlist);
+            this.ApplyVolumeMultiplier();
+        }
+
+        protected override void Update()
+        {
+            this.ApplyVolumeMultiplier();
+
+            if (!this.isLoop)
+            {
+                // the track plays once: nothing follows it
+                return;
+            }
+
+            base.Update();
+        }
+
+        private void ApplyVolumeMultiplier()
+        {
+            if (this.musicSource != null && this.musicSource.VolumeSelf != this.volumeMultiplier)
+            {
+                this.musicSource.VolumeSelf = this.volumeMultiplier;
+            }
+        }
+    }
+}
