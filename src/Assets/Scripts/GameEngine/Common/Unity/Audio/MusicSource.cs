@@ -8,7 +8,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
     using Assets.BelnoFen.GameEngine.Common.Logging;
     using Assets.BelnoFen.GameEngine.Common.Threading;
     using Assets.BelnoFen.GameEngine.Common.Unity.Audio.Translations;
-    using Assets.BelnoFen.GameEngine.Common.Unity.Helpers;
     using Assets.BelnoFen.GameEngine.Common.Unity.Threading;
     using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
     using static Assets.BelnoFen.Scripts.Global;
