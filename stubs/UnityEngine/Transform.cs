@@ -137,6 +137,11 @@ namespace UnityEngine
             return this.children.Find(c => c.name == childName);
         }
 
+        public Transform FindChild(string childName)
+        {
+            return this.Find(childName);
+        }
+
         public void Translate(Vector3 translation)
         {
             this.Translate(translation, Space.Self);

@@ -75,7 +75,7 @@ namespace Assets.BelnoFen.Scripts.UI
 
             if (!isSettingsLoaded || string.IsNullOrEmpty(config.GetSetting(MiscSetting.Language)))
             {
-                config.SetSetting(MiscSetting.Language, Global.SystemLanguage, saveSettingsImmediately: false);
+                config.SetSetting(MiscSetting.Language, Global.SystemLanguage, isTemporary: false);
                 GameInitializer.IsRequiresLanguageSelection = true;
                 Global.Logger.Write("The game requires selecting language - language menu should be shown",
                                     LogSeverity.Info);

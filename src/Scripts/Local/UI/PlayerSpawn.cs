@@ -93,7 +93,7 @@ namespace Assets.BelnoFen.Scripts.UI
 
             if (GameSessionModel.SpawnWeapon != null)
             {
-                SceneSingleton<WeaponManager>.Instance.CollectWeapon(GameSessionModel.SpawnWeapon, instantEquip:false);
+                SceneSingleton<WeaponManager>.Instance.CollectWeapon(GameSessionModel.SpawnWeapon, destroyObject:false);
                 GameSessionModel.SpawnWeapon = null;
             }
 

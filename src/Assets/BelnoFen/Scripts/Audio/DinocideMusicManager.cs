@@ -66,10 +66,11 @@ namespace Assets.BelnoFen.Scripts.Audio
                 return;
             }
 
-            var playlists = xmlDataProvider.XmlOther.Playlists;
-            if (!playlists.TryGetValue(musicId, out var playlist))
+            var playlist = xmlDataProvider.XmlMusic.FindPlaylist(musicId.ToString());
+            if (playlist == null)
             {
                 Logger.Write("No playlist for music: " + musicId, LogSeverity.Error);
+                return;
             }
 
             this.SetPrimaryMusic(playlist);

@@ -1,5 +1,6 @@
 using Assets.BelnoFen.Scripts.DataObjects.BaseObjects;
 using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
+using Assets.BelnoFen.Scripts.Models.Player.Mounts;
 using UnityEngine;
 
 namespace Assets.BelnoFen.Scripts.Interfaces
@@ -9,7 +10,7 @@ namespace Assets.BelnoFen.Scripts.Interfaces
     /// Fire checks the shooter's energy and the weapon's projectile limit, takes the energy and lets the weapon
     /// shoot in OnFire; the weapon counts its projectiles in flight in projectilesCounter.
     /// </summary>
-    public abstract class BaseWeaponModel : MonoBehaviour
+    public abstract class BaseWeaponModel : MonoBehaviour, ICampItem
     {
         protected int projectilesCounter;
 
@@ -35,9 +36,19 @@ namespace Assets.BelnoFen.Scripts.Interfaces
             get { return this.name; }
         }
 
-        public int ProjectilesCounter
+        public GameObject Self
         {
-            get { return this.projectilesCounter; }
+            get { return this.gameObject; }
+        }
+
+        public Sprite GetItemCampAvailableSprite()
+        {
+            return this.AbstractWeaponDataObjectIcon;
+        }
+
+        public Sprite GetItemCampNotAvailableSprite()
+        {
+            return this.AbstractWeaponDataObjectIcon;
         }
 
         /// <summary>Shoots if the character has the energy and the weapon has projectiles left; false otherwise.</summary>
