@@ -1,5 +1,5 @@
-// The start of the game on .NET: does the Unity player's part and no more. It creates what the game's first
-// scene holds (an object with Main), runs the frame loop at 60 frames a second for the given number of frames
+// The start of the game on .NET: does the Unity player's part and no more. It builds what the game's first
+// scene holds (an object with Main, see FirstScene), runs the frame loop at 60 frames a second for the given number of frames
 // (default 300), then quits through Application.Quit so Main.OnApplicationQuit runs.
 using System;
 using System.Globalization;
@@ -17,7 +17,7 @@ namespace Dinocide.Host
         {
             var frames = args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : DefaultFrames;
 
-            new GameObject("Main").AddComponent<Assets.BelnoFen.Scripts.UI.Main>();
+            FirstScene.Build();
             for (var frame = 0; frame < frames && !FrameLoop.IsQuitting; frame++)
             {
                 FrameLoop.RunFrame(FrameSeconds);

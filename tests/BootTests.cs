@@ -26,7 +26,7 @@ namespace Dinocide.Tests
             Assert.Equal("Important", settings.Descendants("min_log_severity").Single().Value);
             var log = File.ReadAllText(Directory.GetFiles(Path.Combine(home, ".config", "BelnoFenStudio", "Dinocide", "Logs")).Single());
             Assert.Contains("requires selecting language", log);
-            Assert.Contains("Localization initialized for language en_us", log);
+            Assert.Contains("Xml data loading result: success", log);
 
             settings.Descendants("volume_music").Single().Value = "0.25";
             settings.Save(settingsPath);

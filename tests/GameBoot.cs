@@ -9,7 +9,7 @@ using Xunit;
 namespace Dinocide.Tests
 {
     /// <summary>
-    /// Boots the game in this process once, as the host does (an object holding Main), with HOME in a fresh
+    /// Boots the game in this process once, as the host does (its first scene, with Main), with HOME in a fresh
     /// folder, and drives frames for the tests that need the booted game.
     /// </summary>
     internal static class GameBoot
@@ -33,7 +33,7 @@ namespace Dinocide.Tests
             Home = Path.Combine(Path.GetTempPath(), "dinocide-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("HOME", Home);
-            new GameObject("Main").AddComponent<Main>();
+            Dinocide.Host.FirstScene.Build();
             RunFrames(1);
         }
 

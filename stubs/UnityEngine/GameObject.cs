@@ -17,6 +17,8 @@ namespace UnityEngine
 
         private bool isBeingCloned;
 
+        private bool isAsset;
+
         public GameObject()
             : this("New Game Object")
         {
@@ -80,7 +82,7 @@ namespace UnityEngine
         {
             get
             {
-                return !this.isBeingCloned && this.activeInHierarchy;
+                return !this.isBeingCloned && !this.isAsset && this.activeInHierarchy;
             }
         }
 
@@ -226,9 +228,21 @@ namespace UnityEngine
         {
             component.gameObject = this;
             this.Components.Add(component);
-            if (component is MonoBehaviour behaviour)
+            if (component is MonoBehaviour behaviour && !this.isAsset)
             {
                 FrameLoop.Behaviours.Add(behaviour);
+            }
+        }
+
+        /// <summary>Takes the object and its children out of the scene: an asset (a prefab) that only clones bring in.</summary>
+        internal void MarkAsAsset()
+        {
+            this.isAsset = true;
+            All.Remove(this);
+            FrameLoop.Behaviours.RemoveAll(b => b.gameObject == this);
+            foreach (Transform child in this.transform)
+            {
+                child.gameObject.MarkAsAsset();
             }
         }
 

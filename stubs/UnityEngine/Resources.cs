@@ -11,9 +11,13 @@ namespace UnityEngine
     {
         private static readonly List<KeyValuePair<string, Object>> Assets = new List<KeyValuePair<string, Object>>();
 
-        /// <summary>Makes an asset loadable under a path (without extension, '/' separated), as a Resources folder holds it.</summary>
+        /// <summary>
+        /// Makes an asset loadable under a path (without extension, '/' separated), as a Resources folder holds it.
+        /// A GameObject registered so becomes a prefab: it leaves the scene and only its clones live in it.
+        /// </summary>
         public static void Register(string path, Object asset)
         {
+            (asset as GameObject)?.MarkAsAsset();
             Assets.Add(new KeyValuePair<string, Object>(Normalize(path), asset));
         }
 
