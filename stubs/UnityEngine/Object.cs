@@ -301,7 +301,7 @@ namespace UnityEngine
                 {
                     var isSerialized = type.Assembly == typeof(Object).Assembly || field.IsPublic
                                        || field.IsDefined(typeof(SerializeField), true);
-                    if (field.IsInitOnly || field.IsNotSerialized || !isSerialized)
+                    if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || !isSerialized)
                     {
                         continue;
                     }
