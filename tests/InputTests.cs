@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.BelnoFen.GameEngine.Common.GenericInput;
 using Assets.BelnoFen.GameEngine.Common.Helpers;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Enums;
+using Assets.BelnoFen.Scripts.Enums.Config;
 using Assets.BelnoFen.Scripts.Helpers;
 using Assets.BelnoFen.Scripts.Input;
 using Assets.BelnoFen.Scripts.UI;
@@ -148,6 +150,22 @@ namespace Dinocide.Tests
             Assert.Equal(KeyCode.X, GameInput.Instance.GetKeyBinding(GameKey.Attack_B).Key);
             Assert.Null(GameInput.Instance.GetKeyBinding(GameKey.Jump_C).Key);
             Assert.Equal(KeyCode.Space, GameInput.Instance.GetKeyBinding(GameKey.Jump_C).AltKey);
+        }
+
+        [Fact]
+        public void SavedBindingsMissingAGameKeyGetItsDefaultIfFreeAndUnreadableOnesFallBackToTheDefaults()
+        {
+            var input = new GameInput();
+            Global.Config.SetSetting(GameSetting.Input, "<Left key=\"Z\" />");
+            input.Load();
+            Assert.Equal(new KeyBinding(KeyCode.Z, null), input.GetKeyBinding(GameKey.Left));
+            Assert.Equal(new KeyBinding(null, KeyCode.J), input.GetKeyBinding(GameKey.Ability_A));
+            Assert.Equal(new KeyBinding(KeyCode.C, KeyCode.Space), input.GetKeyBinding(GameKey.Jump_C));
+
+            Global.Config.SetSetting(GameSetting.Input, "<Left key=");
+            input.Load();
+            Assert.Equal(new KeyBinding(KeyCode.LeftArrow, KeyCode.A), input.GetKeyBinding(GameKey.Left));
+            Assert.Equal(new KeyBinding(KeyCode.Z, KeyCode.J), input.GetKeyBinding(GameKey.Ability_A));
         }
 
         [Fact]
