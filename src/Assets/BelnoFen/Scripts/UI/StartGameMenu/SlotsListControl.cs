@@ -27,8 +27,7 @@ namespace Assets.BelnoFen.Scripts.UI.StartGameMenu
                 positiveButtonAction: () => { MenuActionsController.DeleteGame(slotId); },
                 negativeButtonAction: () => { },
                 positiveButtonCustomText: Localizer.Get(UILocalizationKeys.Button_Yes),
-                negativeButtonCustomText: Localizer.Get(UILocalizationKeys.Button_No),
-                isFocusOnPositiveButton: false);
+                negativeButtonCustomText: Localizer.Get(UILocalizationKeys.Button_No));
             dialog.DisableScrolling();
         }
 
