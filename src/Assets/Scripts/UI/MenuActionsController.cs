@@ -204,6 +204,12 @@ namespace Assets.BelnoFen.Scripts.UI
             GameSessionModel.CleanupSession();
 
             this.VersionText.text = "v" + GameConstants.Version;
+
+            if (GameInitializer.IsRequiresLanguageSelection)
+            {
+                GameInitializer.IsRequiresLanguageSelection = false;
+                LanguageSelectionMenu.ShowMenu();
+            }
         }
 
         private void Update()

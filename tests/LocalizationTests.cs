@@ -1,0 +1,279 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Xml.Linq;
+using Assets.BelnoFen.GameEngine.Common.Localization;
+using Assets.BelnoFen.GameEngine.Common.Localization.Entries;
+using Assets.BelnoFen.Scripts;
+using Assets.BelnoFen.Scripts.Enums;
+using Assets.BelnoFen.Scripts.Enums.Config;
+using Assets.BelnoFen.Scripts.Helpers;
+using Assets.BelnoFen.Scripts.UI;
+using Assets.BelnoFen.Scripts.UI.Controls;
+using Assets.BelnoFen.Scripts.UI.LanguageSelection;
+using Assets.BelnoFen.Scripts.UI.Localization;
+using Assets.BelnoFen.Scripts.Utilities;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using UnitySceneManager = UnityEngine.SceneManagement.SceneManager;
+
+namespace Dinocide.Tests
+{
+    public class LocalizationTests
+    {
+        private static LanguageSelectionMenu languageMenuPrefab;
+
+        [Fact]
+        public void LocalizedTextShowsItsKeyInTheCurrentLanguageWithArgumentsAndAMissingKeyIsReported()
+        {
+            GameBoot.EnsureBooted();
+            UnitySceneManager.RegisterSceneBuilder("LocalizedTextScene", () => LocalizedText("Title", UILocalizationKeys.OptionsMenu_Title));
+            UnitySceneManager.LoadScene("LocalizedTextScene");
+            GameBoot.RunFrames(2);
+
+            Assert.Equal("Options", GameObject.Find("Title").GetComponent<Text>().text);
+            Assert.Equal("This key is already bound to Jump (C)",
+                         Localizer.Format(UILocalizationKeys.ControlsMenu_KeyAlreadyBound, new { key = Localizer.Get(UILocalizationKeys.GameKey_Jump_C) }));
+            Assert.Equal("Screen mode: windowed. Render mode: smooth. Change them in the options.",
+                         Localizer.Format(UILocalizationKeys.ScreenModeNotice_Text,
+                                          new Dictionary<string, string> { { "ScreenMode", "windowed" }, { "RenderMode", "smooth" } }));
+
+            Assert.Equal("UNLOCALIZED__ui.NoSuchKey", Global.Localization.Get("ui.NoSuchKey"));
+            Assert.Contains("No localization text for \"ui.NoSuchKey\" available", WaitForLog("ui.NoSuchKey"));
+            LeaveScene();
+        }
+
+        [Fact]
+        public void FirstStartAsksForTheLanguageAndTheChosenOneIsSavedShownAndUsedAtTheNextStart()
+        {
+            GameBoot.EnsureBooted();
+            Assert.True(GameInitializer.IsRequiresLanguageSelection);
+            UnitySceneManager.RegisterSceneBuilder("MainMenu", BuildMainMenuScene);
+            try
+            {
+                UnitySceneManager.LoadScene("MainMenu");
+                GameBoot.RunFrames(3);
+                var menu = LanguageSelectionMenu.Instance;
+                Assert.NotNull(menu);
+                var flags = menu.GridFlags.GetComponentsInChildren<LanguageFlagControl>();
+                Assert.Equal(new[] { "en_us", "ru_ru" }, flags.Select(f => f.LanguageId));
+                Assert.Equal("Start game", GameObject.Find("StartGame").GetComponent<Text>().text);
+                Assert.Equal("ENGLISH", GameObject.Find("CurrentLanguage").GetComponent<Text>().text);
+
+                // focusing the flag tries the language out, without saving it
+                EventSystem.current.SetSelectedGameObject(flags[1].gameObject);
+                GameBoot.RunFrames(2);
+                Assert.Equal("ru_ru", Global.Localization.CurrentLanguage);
+                Assert.Equal("РУССКИЙ", GameObject.Find("CurrentLanguage").GetComponent<Text>().text);
+                Assert.Equal("en_us", SavedLanguage(GameBoot.DynamicDataPath));
+
+                flags[1].OnClick();
+                RunRealTimeFramesUntil(() => LanguageSelectionMenu.Instance == null);
+                Assert.Equal("ru_ru", SavedLanguage(GameBoot.DynamicDataPath));
+                Assert.Equal("MainMenu", Application.loadedLevelName);
+                Assert.Null(LanguageSelectionMenu.Instance);
+                Assert.Equal("Начать игру", GameObject.Find("StartGame").GetComponent<Text>().text);
+                Assert.Equal("РУССКИЙ", GameObject.Find("CurrentLanguage").GetComponent<Text>().text);
+
+                var home = Path.Combine(Path.GetTempPath(), "dinocide-lang-" + Guid.NewGuid().ToString("N"));
+                var dataPath = Path.Combine(home, ".config", "BelnoFenStudio", "Dinocide");
+                Directory.CreateDirectory(dataPath);
+                var settings = XDocument.Load(Path.Combine(GameBoot.DynamicDataPath, "Settings.xml"));
+                settings.Descendants("min_log_severity").Single().Value = "Info";
+                settings.Save(Path.Combine(dataPath, "Settings.xml"));
+                Assert.Equal(0, RunHost(home));
+                var log = File.ReadAllText(Directory.GetFiles(Path.Combine(dataPath, "Logs")).Single());
+                Assert.Contains("Current language: ru_ru", log);
+                Assert.DoesNotContain("requires selecting language", log);
+                Assert.Equal("ru_ru", SavedLanguage(dataPath));
+            }
+            finally
+            {
+                SwitchLanguage("en_us");
+                GameInitializer.IsRequiresLanguageSelection = true;
+                LeaveScene();
+            }
+        }
+
+        [Fact]
+        public void BaseLanguageFillsTheKeysALanguageLacksAndAnUnknownSavedLanguageFallsBackAndIsSaved()
+        {
+            GameBoot.EnsureBooted();
+            UnitySceneManager.RegisterSceneBuilder("TextStylesScene", BuildTextStyles);
+            UnitySceneManager.LoadScene("TextStylesScene");
+            GameBoot.RunFrames(1);
+            try
+            {
+                SwitchLanguage("ru_ru");
+                Assert.Equal("Настройки", Localizer.Get(UILocalizationKeys.OptionsMenu_Title));
+                Assert.Equal("https://belnofen.com/dinocide", Localizer.Get(UILocalizationKeys.Url_GameWebsite));
+
+                SwitchLanguage("xx_yy");
+                Assert.Equal("en_us", Global.Localization.CurrentLanguage);
+                Assert.Equal("en_us", SavedLanguage(GameBoot.DynamicDataPath));
+                Assert.Equal("Options", Localizer.Get(UILocalizationKeys.OptionsMenu_Title));
+            }
+            finally
+            {
+                SwitchLanguage("en_us");
+                LeaveScene();
+            }
+        }
+
+        [Fact]
+        public void LocalizationFileParserReadsCommentsEscapesAndTextCollectionsAndRejectsADuplicateKeyWithItsLine()
+        {
+            var entries = LocalizationFileParser.Parse("# comment\r\n// other comment\nA: Two\\nlines \\\"quoted\\\"\nB: \"one\",\n  \"two\"\nC:last");
+
+            Assert.Equal("Two\nlines \"quoted\"", entries["a"].Text);
+            Assert.Equal(new[] { "one", "two" }, ((LocalizationTextCollectionEntry)entries["B"]).TextEntries);
+            Assert.Equal("last", entries["C"].Text);
+            var error = Assert.Throws<Exception>(() => LocalizationFileParser.Parse("A: one\nB: two\nA: three\n"));
+            Assert.Contains("Key \"A\" is already defined [line: 3;", error.Message);
+        }
+
+        private static void SwitchLanguage(string language)
+        {
+            Global.Config.SetSetting(MiscSetting.Language, language);
+            Global.Config.SaveSettings();
+            VirtualFileSystemHelper.LoadOnlyCoreMod(out _);
+        }
+
+        private static string SavedLanguage(string dataPath)
+        {
+            return XDocument.Load(Path.Combine(dataPath, "Settings.xml")).Descendants("language").Single().Value;
+        }
+
+        private static string WaitForLog(string text)
+        {
+            var path = Directory.GetFiles(Path.Combine(GameBoot.DynamicDataPath, "Logs")).Single();
+            for (var attempt = 0;; attempt++)
+            {
+                using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    var log = reader.ReadToEnd();
+                    if (log.Contains(text) || attempt == 50)
+                    {
+                        return log;
+                    }
+                }
+
+                Thread.Sleep(50);
+            }
+        }
+
+        /// <summary>The game's scene switch fades by real time (a stopwatch): frames are run at their real pace.</summary>
+        private static void RunRealTimeFramesUntil(Func<bool> condition)
+        {
+            for (var frame = 0; frame < 300 && !condition(); frame++)
+            {
+                GameBoot.RunFrames(1);
+                Thread.Sleep(16);
+            }
+
+            GameBoot.RunFrames(2);
+        }
+
+        private static void LeaveScene()
+        {
+            UnitySceneManager.LoadScene("Empty");
+            GameBoot.RunFrames(1);
+        }
+
+        private static GameObject LocalizedText(string name, UILocalizationKeys key)
+        {
+            var text = new GameObject(name).AddComponent<AtomicLocalizeText>();
+            text.Key = key;
+            return text.gameObject;
+        }
+
+        private static void BuildTextStyles()
+        {
+            var stylesObject = new GameObject("AtomicTextStyles");
+            stylesObject.SetActive(false);
+            var styles = stylesObject.AddComponent<AtomicTextStylesManager>();
+            styles.FontStyles = Enum.GetValues(typeof(AtomicFontStyleId)).Cast<AtomicFontStyleId>()
+                                    .Select(id => new AtomicFontStyleSet { FontStyleId = id }).ToArray();
+            styles.Styles = Enum.GetValues(typeof(AtomicTextStyleId)).Cast<AtomicTextStyleId>()
+                                .Select(id => new AtomicTextStyleSet { StyleId = id, FontSize = 16 }).ToArray();
+            stylesObject.SetActive(true);
+        }
+
+        /// <summary>The main menu scene: text styles, event system with focus, controls prefabs, the menu with its controller.</summary>
+        private static void BuildMainMenuScene()
+        {
+            BuildTextStyles();
+            var eventSystem = new GameObject("EventSystem");
+            eventSystem.AddComponent<EventSystem>();
+            eventSystem.AddComponent<FocusManager>();
+            new GameObject("ControlsPrefabs").AddComponent<ControlsPrefabs>().LanguageSelectionMenuPrefab = LanguageMenuPrefab();
+
+            var menu = new GameObject("MainMenuButtons");
+            var startGame = LocalizedText("StartGame", UILocalizationKeys.MainMenu_Button_StartGame);
+            startGame.AddComponent<Button>();
+            startGame.transform.SetParent(menu.transform, false);
+            new GameObject("CurrentLanguage").AddComponent<CurrentLanguageDisplay>();
+
+            var controllerObject = new GameObject("MenuActionsController");
+            controllerObject.SetActive(false);
+            var controller = controllerObject.AddComponent<MenuActionsController>();
+            controller.MenuObjects = new[] { menu };
+            controller.VersionText = new GameObject("Version").AddComponent<Text>();
+            controllerObject.SetActive(true);
+        }
+
+        private static LanguageSelectionMenu LanguageMenuPrefab()
+        {
+            if (languageMenuPrefab != null)
+            {
+                return languageMenuPrefab;
+            }
+
+            var flagObject = new GameObject("LanguageFlag");
+            flagObject.SetActive(false);
+            flagObject.AddComponent<Button>();
+            var flag = flagObject.AddComponent<LanguageFlagControl>();
+            flag.FocusBorder = ChildImage(flagObject, "FocusBorder");
+            flag.ImageFlag = ChildImage(flagObject, "Flag");
+            Resources.Register("Prefabs/UI/LanguageFlag", flagObject);
+            flagObject.SetActive(true);
+
+            var menuObject = new GameObject("LanguageSelectionMenu");
+            menuObject.SetActive(false);
+            languageMenuPrefab = menuObject.AddComponent<LanguageSelectionMenu>();
+            languageMenuPrefab.FlagControlPrefab = flag;
+            languageMenuPrefab.GridFlags = new GameObject("GridFlags").transform;
+            languageMenuPrefab.GridFlags.SetParent(menuObject.transform, false);
+            Resources.Register("Prefabs/UI/LanguageSelectionMenu", menuObject);
+            menuObject.SetActive(true);
+            return languageMenuPrefab;
+        }
+
+        private static Image ChildImage(GameObject parent, string name)
+        {
+            var image = new GameObject(name).AddComponent<Image>();
+            image.transform.SetParent(parent.transform, false);
+            return image;
+        }
+
+        private static int RunHost(string home)
+        {
+            var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Dinocide.dll") + "\" 30")
+                            {
+                                UseShellExecute = false,
+                                WorkingDirectory = AppContext.BaseDirectory
+                            };
+            start.Environment["HOME"] = home;
+            using (var process = Process.Start(start))
+            {
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+    }
+}
