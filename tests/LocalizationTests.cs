@@ -94,9 +94,9 @@ namespace Dinocide.Tests
             }
             finally
             {
+                LeaveScene();
                 SwitchLanguage("en_us");
                 GameInitializer.IsRequiresLanguageSelection = true;
-                LeaveScene();
             }
         }
 
@@ -104,9 +104,7 @@ namespace Dinocide.Tests
         public void BaseLanguageFillsTheKeysALanguageLacksAndAnUnknownSavedLanguageFallsBackAndIsSaved()
         {
             GameBoot.EnsureBooted();
-            UnitySceneManager.RegisterSceneBuilder("TextStylesScene", BuildTextStyles);
-            UnitySceneManager.LoadScene("TextStylesScene");
-            GameBoot.RunFrames(1);
+            LeaveScene();
             try
             {
                 SwitchLanguage("ru_ru");
@@ -121,7 +119,6 @@ namespace Dinocide.Tests
             finally
             {
                 SwitchLanguage("en_us");
-                LeaveScene();
             }
         }
 
@@ -179,9 +176,11 @@ namespace Dinocide.Tests
             GameBoot.RunFrames(2);
         }
 
+        /// <summary>Leaves a scene holding only the text styles, as the booted game's first scene did.</summary>
         private static void LeaveScene()
         {
-            UnitySceneManager.LoadScene("Empty");
+            UnitySceneManager.RegisterSceneBuilder("TextStylesScene", BuildTextStyles);
+            UnitySceneManager.LoadScene("TextStylesScene");
             GameBoot.RunFrames(1);
         }
 
@@ -216,6 +215,7 @@ namespace Dinocide.Tests
             var menu = new GameObject("MainMenuButtons");
             var startGame = LocalizedText("StartGame", UILocalizationKeys.MainMenu_Button_StartGame);
             startGame.AddComponent<Button>();
+            startGame.AddComponent<AtomicText>();
             startGame.transform.SetParent(menu.transform, false);
             new GameObject("CurrentLanguage").AddComponent<CurrentLanguageDisplay>();
 
