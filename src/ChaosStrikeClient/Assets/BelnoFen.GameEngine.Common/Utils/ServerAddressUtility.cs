@@ -11,7 +11,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
             var addressString = ParseAddress(address, out var port);
             return port == DefaultGameServerPort
                        ? addressString
-                       : addressString;
+                       : addressString + ":" + port;
         }
 
         public static string ParseAddress(string hostAndPort, out ushort port)
