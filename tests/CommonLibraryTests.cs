@@ -37,7 +37,8 @@ namespace Dinocide.Tests
             task.Await();
             Assert.True(task.HasEnded);
             Assert.Equal(0, result);
-            GameBoot.RunFrames(1);
+            // the queue runs within a time budget per frame: what was queued before may take this frame
+            RunFramesUntil(() => result != 0, 10);
             Assert.Equal(55, result);
             Assert.Same(Thread.CurrentThread, resultThread);
 
@@ -83,10 +84,10 @@ namespace Dinocide.Tests
                 checkOldEntriesIntervalSeconds: 0.1f);
 
             var ids = new int[2];
-            var first = ClientThreading.Static.ExecuteInBackground(() => ids[0] = IdOf(cache, "a"));
-            var second = ClientThreading.Static.ExecuteInBackground(() => ids[1] = IdOf(cache, "a"));
-            first.Await();
-            second.Await();
+            // own threads: a pool thread may be the one the game booted on (its "main thread") in this test process
+            var callers = ids.Select((_, i) => new Thread(() => ids[i] = IdOf(cache, "a"))).ToList();
+            callers.ForEach(thread => thread.Start());
+            callers.ForEach(thread => thread.Join());
             Assert.Equal(new[] { 1, 1 }, ids);
             Assert.Equal(1, IdOf(cache, "a"));
             Assert.Equal(1, created);
@@ -107,6 +108,7 @@ namespace Dinocide.Tests
 
             IdOf(cache, "b");
             cache.Remove("b");
+            RunFramesUntil(() => disposed.Contains(3), 10);
             Assert.Null(cache.FindCached("b"));
             Assert.Contains(3, disposed);
             cache.Clear();
@@ -214,8 +216,8 @@ namespace Dinocide.Tests
             var cleaner = new CacheFolderCleaner(root, TimeSpan.FromHours(1));
             cleaner.CleanCacheDirectoryTimerCallback();
             Assert.False(cleaner.CleanupCacheDirectoryFinished.WaitOne(0));
-            GameBoot.RunFrames(1);
-            Assert.True(cleaner.CleanupCacheDirectoryFinished.WaitOne(5000));
+            RunFramesUntil(() => cleaner.CleanupCacheDirectoryFinished.WaitOne(10), 300);
+            Assert.True(cleaner.CleanupCacheDirectoryFinished.WaitOne(0));
 
             Assert.False(File.Exists(stale));
             Assert.True(File.Exists(fresh));
@@ -329,6 +331,14 @@ namespace Dinocide.Tests
             }
 
             Directory.Delete(pack, true);
+        }
+
+        private static void RunFramesUntil(Func<bool> condition, int maxFrames)
+        {
+            for (var i = 0; i < maxFrames && !condition(); i++)
+            {
+                GameBoot.RunFrames(1);
+            }
         }
 
         private static string NewTempFolder()
