@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using Assets.BelnoFen.GameEngine.Common.Unity.Threading;
 using Assets.BelnoFen.Scripts.UI;
 using UnityEngine;
 using Xunit;
@@ -27,6 +29,8 @@ namespace Dinocide.Tests
         {
             if (Main.Instance != null)
             {
+                // the test runner may use another thread for each test: the one that drives the frames is the main one
+                ThreadValidation.SetMainThread(Thread.CurrentThread);
                 return;
             }
 
@@ -39,6 +43,7 @@ namespace Dinocide.Tests
 
         public static void RunFrames(int count, float frameSeconds = FrameSeconds)
         {
+            ThreadValidation.SetMainThread(Thread.CurrentThread);
             for (var i = 0; i < count; i++)
             {
                 FrameLoop.RunFrame(frameSeconds);
