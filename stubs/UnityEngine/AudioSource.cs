@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AudioSource, written for this project (Dinocide scripts on .NET); not Unity's code.
 // Plays its clip by time (the real time the frame loop advances): playing until the clip's length has passed
-// (or forever when looped), paused, stopped; holds volume, pitch, mute, priority. Nothing goes to a sound card.
+// (or forever when looped), paused, stopped (also when disabled, deactivated or destroyed); holds volume, pitch,
+// mute, priority. Nothing goes to a sound card.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -153,6 +154,20 @@ namespace UnityEngine
 
             this.state = PlayState.Playing;
             this.startRealtime = Time.realtimeSinceStartup;
+        }
+
+        // a source that is disabled, on an inactive object or destroyed stops playing
+        internal override void RefreshLifecycle()
+        {
+            if (!this.isActiveAndEnabled)
+            {
+                this.Stop();
+            }
+        }
+
+        internal override void OnDestroyed()
+        {
+            this.Stop();
         }
 
         private float PlayingPosition()

@@ -37,13 +37,13 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
         public static Task<AudioClipVorbisWrapper> LoadMusicAudioClip(XmlMusicResource musicResource)
         {
-            var path = musicResource.FullPath;
+            var path = musicResource.LocalPath;
             return StartLoading(() => LoadFile(path));
         }
 
         public static Task<AudioClipVorbisWrapper> LoadSoundAudioClip(XmlSoundResource soundResource)
         {
-            var path = soundResource.FullPath;
+            var path = soundResource.LocalPath;
             lock (soundTasks)
             {
                 Task<AudioClipVorbisWrapper> task;
