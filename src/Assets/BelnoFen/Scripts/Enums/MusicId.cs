@@ -17,6 +17,14 @@ namespace Assets.BelnoFen.Scripts.Enums
 
         Defeat,
 
-        GameEnd
+        GameEnd,
+
+        Level1,
+
+        Level2,
+
+        Level3,
+
+        Boss
     }
 }
