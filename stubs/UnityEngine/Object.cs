@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         private static int lastInstanceId;
 
-        private readonly int instanceId = ++lastInstanceId;
+        private readonly int instanceId = System.Threading.Interlocked.Increment(ref lastInstanceId);
 
         private string objectName = string.Empty;
 
