@@ -330,6 +330,36 @@ namespace Dinocide.Tests
             }
         }
 
+        [Fact]
+        public void VolumesWrongOrOutOfRangeInTheSettingsFileLoadAsDefaultsOrClamped()
+        {
+            Boot();
+            var audioSystem = AudioSystem.Instance;
+            var path = Global.Config.FilePath;
+            Global.Config.SaveSettings();
+            var original = File.ReadAllText(path);
+            try
+            {
+                var settings = XDocument.Load(path);
+                var audio = settings.Descendants("audiosetting").Single();
+                audio.Element("volume_music").Value = "loud";
+                audio.Element("volume_sound").Value = "3";
+                audio.Element("volume_master").Value = "-1";
+                settings.Save(path);
+                Global.Config.LoadSettings();
+                audioSystem.LoadSettings();
+                Assert.Equal(0.5f, audioSystem.VolumeMusic);
+                Assert.Equal(1f, audioSystem.VolumeSound);
+                Assert.Equal(0f, AudioListener.volume);
+            }
+            finally
+            {
+                File.WriteAllText(path, original);
+                Global.Config.LoadSettings();
+                audioSystem.LoadSettings();
+            }
+        }
+
         private static void Boot()
         {
             GameBoot.EnsureBooted();
