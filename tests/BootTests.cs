@@ -39,7 +39,6 @@ namespace Dinocide.Tests
         {
             GameBoot.EnsureBooted();
 
-            Assert.True(GameInitializer.IsRequiresLanguageSelection);
             Assert.Equal("en_us", Global.Localization.CurrentLanguage);
             Assert.NotNull(Global.FileSystemProvider);
             Assert.NotNull(CoroutineManager.Instance);

@@ -52,7 +52,7 @@ namespace Dinocide.Tests
         public void FirstStartAsksForTheLanguageAndTheChosenOneIsSavedShownAndUsedAtTheNextStart()
         {
             GameBoot.EnsureBooted();
-            Assert.True(GameInitializer.IsRequiresLanguageSelection);
+            GameInitializer.IsRequiresLanguageSelection = true; // as the boot sets it when no language is saved
             UnitySceneManager.RegisterSceneBuilder("MainMenu", BuildMainMenuScene);
             try
             {

@@ -11,14 +11,26 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
     /// <summary>
     /// An AudioClip decoded from an Ogg Vorbis stream (with NVorbis): all its samples, its channels and frequency.
-    /// Dispose unloads the clip.
+    /// The stream may be decoded in the background; the clip is made when it is first asked for, on the main
+    /// thread that plays it. Dispose unloads the clip.
     /// </summary>
     public sealed class AudioClipVorbisWrapper : IDisposable
     {
         private const int ReadBufferSamples = 4096;
 
+        private readonly string name;
+
+        private float[] samples;
+
+        private int channels;
+
+        private int frequency;
+
+        private AudioClip audioClip;
+
         public AudioClipVorbisWrapper(string name, Stream oggVorbisStream)
         {
+            this.name = name;
             using (var reader = new VorbisReader(oggVorbisStream, false))
             {
                 var channels = reader.Channels;
@@ -47,13 +59,26 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
                     Array.Resize(ref data, samplesPerChannel * channels);
                 }
 
-                var clip = AudioClip.Create(name, samplesPerChannel, channels, frequency, false);
-                clip.SetData(data, 0);
-                this.AudioClip = clip;
+                this.samples = data;
+                this.channels = channels;
+                this.frequency = frequency;
             }
         }
 
-        public AudioClip AudioClip { get; private set; }
+        public AudioClip AudioClip
+        {
+            get
+            {
+                if (this.audioClip == null && this.samples != null)
+                {
+                    this.audioClip = AudioClip.Create(this.name, this.samples.Length / this.channels, this.channels, this.frequency, false);
+                    this.audioClip.SetData(this.samples, 0);
+                    this.samples = null;
+                }
+
+                return this.audioClip;
+            }
+        }
 
         public static AudioClipVorbisWrapper Decode(string name, byte[] oggVorbisData)
         {
@@ -65,19 +90,20 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
         public void Dispose()
         {
-            var clip = this.AudioClip;
+            var clip = this.audioClip;
+            this.samples = null;
             if (clip == null)
             {
                 return;
             }
 
-            this.AudioClip = null;
+            this.audioClip = null;
             Object.Destroy(clip);
         }
 
         public override string ToString()
         {
-            return this.AudioClip != null ? this.AudioClip.name : "(unloaded audio clip)";
+            return this.audioClip != null || this.samples != null ? this.name : "(unloaded audio clip)";
         }
     }
 }
