@@ -289,6 +289,10 @@ namespace Dinocide.Tests
             Assert.Equal(8, this.Player.gameObject.layer);
             Assert.Equal("Stone", WeaponManager.Instance.CurrentPlayerWeapon.AbstractWeaponDataObject.Name);
 
+            Hold(KeyCode.X, true);
+            Steps(1);
+            Assert.True(this.Player.DataObject.Energy < 100f);
+
             GameSessionModel.SpawnWeapon = this.level.Weapon<WeaponAxeModel>("Axe");
             GameSessionModel.SpawnMount = this.level.Mount();
             UnityEngine.SceneManagement.SceneManager.LoadScene(LevelName);
@@ -296,6 +300,7 @@ namespace Dinocide.Tests
 
             var gui = PlayerGUIController.Instance;
             var mount = GameSessionModel.MountModel;
+            Assert.Equal(100f, this.Player.DataObject.Energy);
             Assert.Equal("Stone Axe", WeaponManager.Instance.CurrentPlayerWeapon.AbstractWeaponDataObject.Name);
             Assert.Same(WeaponManager.Instance.CurrentPlayerWeapon.AbstractWeaponDataObjectIcon, ((Image)Field(gui, "playerWeaponIcon")).sprite);
             Assert.False(this.Player.gameObject.activeSelf);

@@ -323,6 +323,17 @@ namespace UnityEngine
                 return mapped;
             }
 
+            // a serializable class of the game's (a character's data...) is held by value: the clone gets its own copy
+            var valueType = value.GetType();
+            if (valueType.IsClass && !(value is Object) && valueType.IsDefined(typeof(SerializableAttribute), false)
+                && valueType.Assembly != typeof(object).Assembly)
+            {
+                var own = CreateInstance(valueType);
+                map[value] = own;
+                CopyFields(value, own, map);
+                return own;
+            }
+
             if (value is Array array && array.GetType().GetElementType() is Type elementType
                 && typeof(Object).IsAssignableFrom(elementType))
             {
