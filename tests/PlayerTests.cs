@@ -115,7 +115,7 @@ namespace Dinocide.Tests
             var released = this.Player.transform.position.x;
             Steps(25, onIce);
 
-            Assert.InRange(this.Player.transform.position.x - released, 5f, 7f);
+            Assert.InRange(this.Player.transform.position.x - released, 4.5f, 5.5f);
         }
 
         [Fact]
@@ -253,6 +253,19 @@ namespace Dinocide.Tests
             GameBoot.RunSeconds(3f);
             RunUntil(() => Application.loadedLevelName == "Map" && !SceneManager.IsFadeOut);
             Assert.Equal("Map", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void LavaSparesATyranoMount()
+        {
+            GameSessionModel.SpawnMount = this.level.Mount();
+            UnityEngine.SceneManagement.SceneManager.LoadScene(LevelName);
+            Steps(1);
+            var lava = this.level.Surface("Lava", typeof(EffectLavaDamageController));
+
+            lava.SendMessage("OnTriggerEnter2D", GameSessionModel.MountModel.GetComponent<BoxCollider2D>());
+
+            Assert.Equal(100f, GameSessionModel.MountModel.DataObject.Health);
         }
 
         [Fact]
