@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.Object, written for this project (Dinocide scripts on .NET); not Unity's code.
 // Names, destroy at the end of the frame, == null after destroy, Instantiate (clones a GameObject with its
-// components and children), DontDestroyOnLoad and FindObjectOfType(s) over the live objects.
+// components and children; [Serializable] classes they hold are copied), DontDestroyOnLoad and FindObjectOfType(s) over the live objects.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -332,6 +332,16 @@ namespace UnityEngine
                     copy.SetValue(Remap(array.GetValue(i), map), i);
                 }
 
+                return copy;
+            }
+
+            if (value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false)
+                && !(value is Object) && value.GetType().Assembly != typeof(object).Assembly)
+            {
+                // a [Serializable] class held by a component is serialized by value: the clone gets its own copy
+                var copy = CreateInstance(value.GetType());
+                map[value] = copy;
+                CopyFields(value, copy, map);
                 return copy;
             }
 
