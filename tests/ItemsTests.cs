@@ -22,6 +22,7 @@ using Assets.BelnoFen.Scripts.Models.Player.Mounts;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.Utilities;
 using UnityEngine;
+using GameSceneManager = Assets.BelnoFen.Scripts.UI.SceneManager;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 using UnityEngine.UI;
 using Xunit;
@@ -49,7 +50,7 @@ namespace Dinocide.Tests
             SceneManager.RegisterSceneBuilder(LevelName, this.BuildLevel);
             SceneManager.LoadScene(LevelName);
             GameBoot.RunFrames(2);
-            RunRealFramesWhile(() => Assets.BelnoFen.Scripts.UI.SceneManager.IsFadeOut);
+            RunRealFramesWhile(() => GameSceneManager.IsFadeOut);
         }
 
         private static PlayerModel Player
@@ -296,10 +297,16 @@ namespace Dinocide.Tests
             Assert.Equal(gemsBefore + 7, SaveGameDataContainer.Gems);
             Assert.Contains(SaveGameDataContainer.CurrentNodeId, SaveGameDataContainer.CompletedLevels);
             Assert.True(GameSessionModel.ExitTriggered);
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(GameBoot.DynamicDataPath, "Saves", "GameSave" + GameSessionModel.GameSlotId + ".sav")));
 
             GameBoot.RunSeconds(3.8f);
             RunRealFramesWhile(() => Application.loadedLevelName != "Map");
             Assert.Equal("Map", Application.loadedLevelName);
+
+            // the game's scene change left its fade object (DontDestroyOnLoad): it goes with this test's save data
+            RunRealFramesWhile(() => GameSceneManager.IsFadeOut);
+            Object.DestroyImmediate(GameObject.Find("SceneManager"));
+            SaveGameDataContainer.Reset();
         }
 
         private static MountModel Ride(GameObject mountPrefab)
