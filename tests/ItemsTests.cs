@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Camera;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
 using Assets.BelnoFen.Scripts.Controllers.Movements;
@@ -53,10 +52,7 @@ namespace Dinocide.Tests
             RunRealFramesWhile(() => GameSceneManager.IsFadeOut);
         }
 
-        private static PlayerModel Player
-        {
-            get { return GameSessionModel.PlayerModel; }
-        }
+        private static PlayerModel Player => GameSessionModel.PlayerModel;
 
         public void Dispose()
         {
@@ -297,7 +293,7 @@ namespace Dinocide.Tests
             Assert.Equal(gemsBefore + 7, SaveGameDataContainer.Gems);
             Assert.Contains(SaveGameDataContainer.CurrentNodeId, SaveGameDataContainer.CompletedLevels);
             Assert.True(GameSessionModel.ExitTriggered);
-            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(GameBoot.DynamicDataPath, "Saves", "GameSave" + GameSessionModel.GameSlotId + ".sav")));
+            Assert.True(System.IO.File.Exists(GameBoot.DynamicDataPath + "/Saves/GameSave" + GameSessionModel.GameSlotId + ".sav"));
 
             GameBoot.RunSeconds(3.8f);
             RunRealFramesWhile(() => Application.loadedLevelName != "Map");
