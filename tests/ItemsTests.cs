@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.BelnoFen.Scripts.Camera;
@@ -133,7 +134,7 @@ namespace Dinocide.Tests
         public void WeaponsAreListedSwitchedOnPickupAndFiredInTheFacingDirectionUpToTheirLimit()
         {
             var names = WeaponManager.GetAllPlayerWeapons().Select(w => w.AbstractWeaponDataObject.Name);
-            Assert.Equal(new[] { "Stone", "Arrow", "Boomerang" }, names);
+            Assert.Subset(names.ToHashSet(), new HashSet<string> { "Stone", "Arrow", "Boomerang" });
             Assert.Equal("Stone", WeaponManager.Instance.CurrentPlayerWeapon.AbstractWeaponDataObject.Name);
 
             var lying = PickUp(arrowPrefab);

@@ -346,16 +346,6 @@ namespace UnityEngine
                 return copy;
             }
 
-            if (value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false)
-                && !(value is Object) && value.GetType().Assembly != typeof(object).Assembly)
-            {
-                // a [Serializable] class held by a component is serialized by value: the clone gets its own copy
-                var copy = CreateInstance(value.GetType());
-                map[value] = copy;
-                CopyFields(value, copy, map);
-                return copy;
-            }
-
             if (value is IList list && value.GetType().IsGenericType
                 && value.GetType().GetGenericTypeDefinition() == typeof(List<>))
             {

@@ -14,10 +14,12 @@ namespace UnityEngine
         /// <summary>
         /// Makes an asset loadable under a path (without extension, '/' separated), as a Resources folder holds it.
         /// A GameObject registered so becomes a prefab: it leaves the scene and only its clones live in it.
+        /// An asset of the same type registered again under the same path replaces the one before.
         /// </summary>
         public static void Register(string path, Object asset)
         {
             (asset as GameObject)?.MarkAsAsset();
+            Assets.RemoveAll(a => a.Key == Normalize(path) && a.Value.GetType() == asset.GetType());
             Assets.Add(new KeyValuePair<string, Object>(Normalize(path), asset));
         }
 
