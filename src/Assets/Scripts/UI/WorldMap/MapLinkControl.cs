@@ -45,6 +45,7 @@ namespace Assets.BelnoFen.Scripts.UI.WorldMap
             }
             angleRad = Mathf.PI - angleRad;
             this.rectTransform.rotation = Quaternion.Euler(0, 0, Mathf.Rad2Deg * angleRad);
+            this.SetupNavigation(fromNodeControl, toNodeControl, angleRad);
 
             this.GetComponent<Image>().sprite = !isCompleted ? this.SpriteNotCompleted : this.SpriteCompleted;
         }

@@ -1,0 +1,456 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
+using Assets.BelnoFen.Scripts;
+using Assets.BelnoFen.Scripts.Audio;
+using Assets.BelnoFen.Scripts.DataObjects;
+using Assets.BelnoFen.Scripts.Speedrun;
+using Assets.BelnoFen.Scripts.UI;
+using Assets.BelnoFen.Scripts.UI.Controls;
+using Assets.BelnoFen.Scripts.UI.GameEndScreen;
+using Assets.BelnoFen.Scripts.UI.Localization;
+using Assets.BelnoFen.Scripts.UI.StartGameMenu;
+using Assets.BelnoFen.Scripts.UI.WorldMap;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+using SceneManager = UnityEngine.SceneManagement.SceneManager;
+
+namespace Dinocide.Tests
+{
+    /// <summary>
+    /// The game session: save slots on the main menu, the world map, pause and the in-game menu, the level's end and
+    /// the end screens, each in a scene built as the game's scenes hold them.
+    /// </summary>
+    public class SessionTests : IDisposable
+    {
+        private static readonly string[] SceneNames = { "MainMenu", "Intro", "Map", "CampScreen", "Level1", "FinalScreen", "GameEndScreen" };
+
+        public SessionTests()
+        {
+            GameBoot.EnsureBooted();
+            foreach (var name in SceneNames)
+            {
+                SceneManager.RegisterSceneBuilder(name, BuildControls);
+            }
+
+            SaveGameDataContainer.Reset();
+            GameSessionModel.GameSlotId = 0;
+        }
+
+        private static string SavesFolder
+        {
+            get { return Path.Combine(GameBoot.DynamicDataPath, "Saves"); }
+        }
+
+        public void Dispose()
+        {
+            foreach (var key in new[] { KeyCode.Return, KeyCode.DownArrow, KeyCode.LeftArrow })
+            {
+                UnityEngine.Input.SetKey(key, false);
+            }
+
+            FrameLoop.Broadcast("OnApplicationFocus", true);
+            GameSessionModel.SpeedrunSession = null;
+            LoadScene("SessionTests.Empty", () => { });
+            GameBoot.RunSeconds(0.5f);
+            SaveGameDataContainer.Reset();
+            if (Directory.Exists(SavesFolder))
+            {
+                Directory.Delete(SavesFolder, true);
+            }
+        }
+
+        [Fact]
+        public void NewGameInAnEmptySlotStartsTheIntroAndTheSavedProgressComesBackWhenTheSlotIsContinued()
+        {
+            var slot = LoadMainMenu().First();
+            Assert.True(slot.ButtonNewGameControl.gameObject.activeSelf);
+            Assert.False(slot.ButtonContinueControl.gameObject.activeSelf);
+            Assert.Equal("Free0", slot.IconControl.sprite.name);
+
+            slot.OnStartGame();
+            Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
+            WaitForScene("Intro");
+
+            SaveGameDataContainer.CompletedLevels.Add(101);
+            SaveGameDataContainer.CurrentNodeId = 102;
+            SaveGameDataContainer.Gems = 42;
+            SaveGameDataContainer.Weapons["Spear"] = 2;
+            SaveGameDataContainer.Mounts["Raptor"] = 1;
+            SaveGameUtility.Save();
+            Assert.True(File.Exists(Path.Combine(SavesFolder, "GameSave0.sav")));
+            SaveGameDataContainer.Reset();
+
+            slot = LoadMainMenu().First();
+            Assert.True(slot.ButtonContinueControl.gameObject.activeSelf);
+            Assert.Equal("Used0", slot.IconControl.sprite.name);
+            slot.OnStartGame();
+            Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
+            WaitForScene("Map");
+            Assert.Equal(new[] { 101 }, SaveGameDataContainer.CompletedLevels);
+            Assert.Equal(102, SaveGameDataContainer.CurrentNodeId);
+            Assert.Equal(42, SaveGameDataContainer.Gems);
+            Assert.Equal(2, SaveGameDataContainer.Weapons["Spear"]);
+            Assert.Equal(1, SaveGameDataContainer.Mounts["Raptor"]);
+        }
+
+        [Fact]
+        public void DeletingASlotAsksFirstAndOnYesRemovesItsFileAndShowsTheSlotFree()
+        {
+            GameSessionModel.GameSlotId = 1;
+            SaveGameDataContainer.Gems = 5;
+            SaveGameUtility.Save();
+            var slots = LoadMainMenu();
+            Assert.Equal(new[] { false, true, false }, slots.Select(s => s.IsSlotUsed));
+
+            slots[1].OnDeleteGame();
+            var dialog = Object.FindObjectOfType<AtomicMessagebox>();
+            Assert.Equal("Delete this saved game? It cannot be undone.", dialog.Text);
+            Assert.Same(dialog.NegativeButtonControl.gameObject, EventSystem.current.currentSelectedGameObject);
+            dialog.ExecuteNegativeAction();
+            GameBoot.RunFrames(1);
+            Assert.True(SaveGameUtility.IsSaveExists(1));
+
+            slots[1].OnDeleteGame();
+            Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
+            Assert.False(SaveGameUtility.IsSaveExists(1));
+            Assert.False(slots[1].IsSlotUsed);
+            Assert.Equal("Free1", slots[1].IconControl.sprite.name);
+            Assert.Equal(0, SaveGameDataContainer.Gems);
+        }
+
+        [Fact]
+        public void WorldMapOpensTheNodesTheCompletedLevelsUnlockMovesAlongLinksWithTheArrowsAndEntersANode()
+        {
+            SaveGameDataContainer.CompletedLevels.AddRange(new[] { 101, 102 });
+            SaveGameDataContainer.CurrentNodeId = 102;
+            var map = LoadMap();
+            var nodes = map.PanelNodes.GetComponentsInChildren<MapNodeControl>().ToDictionary(n => (int)n.Node.Id);
+            Assert.Equal(new[] { 101, 102, 103, 104 }, nodes.Keys);
+            Assert.Equal(new[] { false, false, true, true }, nodes.Values.Select(n => n.IsAvailable));
+            Assert.Equal(
+                new[] { "Link #101->102", "Link #102->103", "Link #102->104", "Link #103->104" },
+                map.PanelLinks.GetComponentsInChildren<MapLinkControl>().Select(l => l.name));
+            Assert.True(nodes[103].IsFocused);
+            Assert.Equal(DinocideMusicManager.Instance.CurrentMusicId, Assets.BelnoFen.Scripts.Enums.MusicId.WorldMap);
+
+            Press(KeyCode.DownArrow);
+            Assert.Same(nodes[104].gameObject, EventSystem.current.currentSelectedGameObject);
+            Assert.True(nodes[104].IsFocused && !nodes[103].IsFocused);
+            Press(KeyCode.LeftArrow);
+            Assert.Same(nodes[104].gameObject, EventSystem.current.currentSelectedGameObject);
+
+            nodes[102].OnClick();
+            nodes[104].OnClick();
+            WaitForScene("CampScreen");
+            Assert.Equal(104, SaveGameDataContainer.CurrentNodeId);
+            Assert.Equal("Level4", GameSessionModel.CurrentSceneId);
+        }
+
+        [Fact]
+        public void WorldMapMenuOpensOnStartPausesAndReturnsToTheMainMenuSavingTheGame()
+        {
+            LoadMap();
+            Press(KeyCode.Return);
+            var menu = Object.FindObjectOfType<WorldMapMenu>();
+            Assert.NotNull(menu);
+            Assert.Equal(0, Time.timeScale);
+
+            menu.OnReturnToMainMenu();
+            WaitForScene("MainMenu");
+            Assert.True(SaveGameUtility.IsSaveExists(0));
+            Assert.Equal(1, Time.timeScale);
+        }
+
+        [Fact]
+        public void WorldMapOfAFinishedGameGoesToTheFinalScreenWhoseMessageLeadsToTheMainMenuAfterItsDelay()
+        {
+            SaveGameDataContainer.CompletedLevels.AddRange(new[] { 101, 102, 104, 105 });
+            SaveGameDataContainer.CurrentNodeId = 105;
+            LoadMap();
+            WaitForScene(
+                "FinalScreen",
+                () =>
+                {
+                    BuildControls();
+                    new GameObject("FinalScreen").AddComponent<Assets.BelnoFen.Scripts.FinalScreen.FinalScreen>();
+                });
+            var message = Object.FindObjectOfType<AtomicMessagebox>();
+            Assert.StartsWith("Congratulations!", message.Text);
+
+            Press(KeyCode.Return);
+            Assert.NotNull(Object.FindObjectOfType<AtomicMessagebox>());
+            GameBoot.RunSeconds(3);
+            Press(KeyCode.Return);
+            WaitForScene("MainMenu");
+        }
+
+        [Fact]
+        public void StartInALevelPausesWithTheMenuStartAgainResumesAndExitAsksThenSavesAndLoadsTheMap()
+        {
+            LoadScene("Level1", BuildLevel);
+            Press(KeyCode.Return);
+            Assert.NotNull(Object.FindObjectOfType<InGameMenu>());
+            Assert.True(PauseManager.GameIsPaused);
+            Assert.Equal(0, Time.timeScale);
+            Assert.Equal(0.33f, DinocideMusicManager.Instance.VolumeMultiplier, 3);
+
+            Press(KeyCode.Return);
+            Assert.Null(Object.FindObjectOfType<InGameMenu>());
+            Assert.Equal(1, Time.timeScale);
+            Assert.Equal(1f, DinocideMusicManager.Instance.VolumeMultiplier);
+
+            Press(KeyCode.Return);
+            Object.FindObjectOfType<InGameMenu>().OnReturnToWorldMap();
+            var dialog = Object.FindObjectOfType<AtomicMessagebox>();
+            Assert.Equal("Exit to the world map? The level progress will be lost.", dialog.Text);
+            dialog.ExecutePositiveAction();
+            WaitForScene("Map");
+            Assert.True(SaveGameUtility.IsSaveExists(0));
+        }
+
+        [Fact]
+        public void SpeedrunExitAsksItsOwnQuestionAndGoesToTheMainMenuWithoutSaving()
+        {
+            GameSessionModel.SpeedrunSession = new SpeedrunSession(0);
+            LoadScene("Level1", BuildLevel);
+            var menu = (InGameMenu)InGameMenu.ShowMenu();
+            GameBoot.RunFrames(1);
+            Assert.Equal("Exit to main menu", menu.ButtonReturnToMainMenu.GetComponentInChildren<Text>().text);
+
+            menu.OnReturnToWorldMap();
+            var dialog = Object.FindObjectOfType<AtomicMessagebox>();
+            Assert.Equal("Exit the speedrun? The run will be over.", dialog.Text);
+            dialog.ExecutePositiveAction();
+            WaitForScene("MainMenu");
+            Assert.False(SaveGameUtility.IsSaveExists(0));
+        }
+
+        [Fact]
+        public void LosingTheFocusInALevelMutesAndOpensTheMenuWhichStartThenCloses()
+        {
+            LoadScene("Level1", BuildLevel);
+            FrameLoop.Broadcast("OnApplicationFocus", false);
+            Assert.True(AudioSystem.Instance.MuteMusic && AudioSystem.Instance.MuteSounds);
+            Assert.NotNull(Object.FindObjectOfType<InGameMenu>());
+            Assert.True(PauseManager.GameIsPaused);
+
+            FrameLoop.Broadcast("OnApplicationFocus", true);
+            Assert.False(AudioSystem.Instance.MuteMusic);
+            Press(KeyCode.Return);
+            Assert.Null(Object.FindObjectOfType<InGameMenu>());
+            Assert.False(PauseManager.GameIsPaused);
+        }
+
+        [Fact]
+        public void DeathOutsideASpeedrunLeadsBackToTheMap()
+        {
+            LoadScene("Level1", BuildLevel);
+            GameSessionModel.OnPlayerCharacterDeath();
+            WaitForScene("Map");
+        }
+
+        [Fact]
+        public void GameEndScreenScrollsShowsItsCloseButtonAfterTheTextAndCloseGoesToTheMainMenu()
+        {
+            GameEndScreen screen = null;
+            LoadScene(
+                "GameEndScreen",
+                () =>
+                {
+                    BuildControls();
+                    var root = new GameObject("GameEndScreen");
+                    root.SetActive(false);
+                    root.AddComponent<Animation>();
+                    screen = root.AddComponent<GameEndScreen>();
+                    screen.AtomicScrollbar = Child<AtomicScrollbar>(root, "Scrollbar");
+                    screen.ButtonClose = Child<Button>(root, "Close");
+                    screen.ButtonClose.interactable = false;
+                    root.SetActive(true);
+                });
+            GameBoot.RunSeconds(0.3f);
+            Assert.Equal(1f, screen.AtomicScrollbar.Value);
+            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.GameEnd, DinocideMusicManager.Instance.CurrentMusicId);
+
+            screen.SendMessage("AnimationEnd");
+            GameBoot.RunSeconds(3.2f);
+            Assert.False(screen.ButtonClose.interactable);
+            UnityEngine.Input.SetKey(KeyCode.DownArrow, true);
+            GameBoot.RunSeconds(2);
+            UnityEngine.Input.SetKey(KeyCode.DownArrow, false);
+            GameBoot.RunFrames(2);
+            Assert.Equal(0f, screen.AtomicScrollbar.Value, 3);
+            Assert.True(screen.ButtonClose.interactable);
+            Assert.Same(screen.ButtonClose.gameObject, EventSystem.current.currentSelectedGameObject);
+
+            screen.Close();
+            WaitForScene("MainMenu");
+        }
+
+        private static SlotControl[] LoadMainMenu()
+        {
+            SlotsListControl list = null;
+            LoadScene(
+                "MainMenu",
+                () =>
+                {
+                    BuildControls();
+                    new GameObject("SaveGameManager").AddComponent<SaveGameManager>();
+                    var root = new GameObject("Menu");
+                    root.SetActive(false);
+                    var actions = root.AddComponent<MenuActionsController>();
+                    actions.VersionText = Child<Text>(root, "Version");
+                    actions.MenuObjects = new[] { "Main", "Options", "Extras", "StartGame" }
+                        .Select(name => Child<Button>(Child<Transform>(root, name).gameObject, "Button").transform.parent.gameObject)
+                        .ToArray();
+
+                    var slot = Prefab<SlotControl>("Slot");
+                    slot.IconControl = Child<Image>(slot.gameObject, "Icon");
+                    slot.SelectorControl = Child<Image>(slot.gameObject, "Selector");
+                    slot.ButtonContinueControl = Child<Button>(slot.gameObject, "Continue");
+                    slot.ButtonDeleteGameControl = Child<Button>(slot.gameObject, "Delete");
+                    slot.ButtonNewGameControl = Child<Button>(slot.gameObject, "NewGame");
+                    Child<Text>(slot.ButtonContinueControl.gameObject, "Text");
+                    Child<Text>(slot.ButtonDeleteGameControl.gameObject, "Text");
+                    Register(slot);
+
+                    list = Child<SlotsListControl>(actions.MenuObjects[3], "Slots");
+                    list.MenuActionsController = actions;
+                    list.SlotControlPrefab = slot;
+                    list.SlotFreeSprites = Enumerable.Range(0, 3).Select(i => new Sprite { name = "Free" + i }).ToArray();
+                    list.SlotUsedSprites = Enumerable.Range(0, 3).Select(i => new Sprite { name = "Used" + i }).ToArray();
+                    root.SetActive(true);
+                });
+            list.MenuActionsController.ShowStartGameMenu();
+            GameBoot.RunFrames(1);
+            return list.GetComponentsInChildren<SlotControl>();
+        }
+
+        private static WorldMapControl LoadMap()
+        {
+            WorldMapControl map = null;
+            LoadScene(
+                "Map",
+                () =>
+                {
+                    BuildControls();
+                    new GameObject("InGameMenuHandler").AddComponent<InGameMenuHandler>();
+                    var root = new GameObject("WorldMap");
+                    root.SetActive(false);
+                    map = root.AddComponent<WorldMapControl>();
+                    var panel = Child<RectTransform>(root, "Panel");
+                    panel.sizeDelta = new Vector2(1280, 720);
+                    map.PanelLinks = Child<RectTransform>(panel.gameObject, "Links");
+                    map.PanelNodes = Child<RectTransform>(panel.gameObject, "Nodes");
+
+                    var node = Prefab<RectTransform>("Node").gameObject.AddComponent<MapNodeControl>();
+                    node.SpriteAvailable = new Sprite { name = "Available" };
+                    node.SpriteFinished = new Sprite { name = "Finished" };
+                    node.SpriteFocused = new Sprite { name = "Focused" };
+                    map.MapNodeControlPrefab = Register(node);
+                    map.MapLinkControlPrefab = Register(Prefab<RectTransform>("Link").gameObject.AddComponent<MapLinkControl>());
+                    root.SetActive(true);
+                });
+            return map;
+        }
+
+        /// <summary>A level's menu objects: the in-game menu handler with the controls of every scene.</summary>
+        private static void BuildLevel()
+        {
+            BuildControls();
+            new GameObject("InGameMenuHandler").AddComponent<InGameMenuHandler>();
+        }
+
+        /// <summary>What every scene holds: the event system, the focus manager and the prefabs of ControlsPrefabs.</summary>
+        private static void BuildControls()
+        {
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("FocusManager").AddComponent<FocusManager>();
+            var prefabs = new GameObject("ControlsPrefabs").AddComponent<ControlsPrefabs>();
+
+            var box = Prefab<AtomicMessagebox>("Messagebox");
+            box.TextControl = Child<AtomicText>(box.gameObject, "Text").GetComponent<Text>();
+            box.ControlScrollRect = box.gameObject.AddComponent<ScrollRect>();
+            box.AtomicScrollbar = Child<AtomicScrollbar>(box.gameObject, "Scrollbar");
+            box.ControlScrollbar = box.AtomicScrollbar.GetComponent<Scrollbar>();
+            box.PositiveButtonControl = Child<Button>(box.gameObject, "Yes");
+            box.NegativeButtonControl = Child<Button>(box.gameObject, "No");
+            Child<AtomicLocalizeText>(box.PositiveButtonControl.gameObject, "Text");
+            Child<AtomicLocalizeText>(box.NegativeButtonControl.gameObject, "Text");
+            prefabs.MessageboxPrefab = Register(box);
+
+            var menu = Prefab<InGameMenu>("InGameMenu");
+            var panel = Child<Transform>(menu.gameObject, "Panel").gameObject;
+            menu.Visual = panel;
+            menu.ButtonReturnToMainMenu = Child<Button>(panel, "ExitToMap");
+            Child<AtomicLocalizeText>(menu.ButtonReturnToMainMenu.gameObject, "Text");
+            Child<Button>(panel, "Resume");
+            prefabs.InGameMenuPrefab = Register(menu);
+
+            var mapMenu = Prefab<WorldMapMenu>("WorldMapMenu");
+            Child<Button>(mapMenu.gameObject, "MainMenu");
+            prefabs.WorldMapMenu = Register(mapMenu);
+        }
+
+        private static void LoadScene(string name, Action build)
+        {
+            SceneManager.RegisterSceneBuilder(name, build);
+            SceneManager.LoadScene(name);
+            GameBoot.RunFrames(1);
+        }
+
+        /// <summary>Runs frames (as long in real time as in game time: the scene fade counts real time) until the game's
+        /// code has loaded the scene; its builder, when given, is what the scene holds.</summary>
+        private static void WaitForScene(string name, Action build = null)
+        {
+            SceneManager.RegisterSceneBuilder(name, build ?? BuildControls);
+            for (var i = 0; i < 300 && Application.loadedLevelName != name; i++)
+            {
+                Thread.Sleep(5);
+                GameBoot.RunFrames(1);
+            }
+
+            Assert.Equal(name, Application.loadedLevelName);
+            GameBoot.RunFrames(1);
+        }
+
+        /// <summary>Presses a key for a frame, and releases it.</summary>
+        private static void Press(KeyCode key)
+        {
+            UnityEngine.Input.SetKey(key, true);
+            GameBoot.RunFrames(1);
+            UnityEngine.Input.SetKey(key, false);
+            GameBoot.RunFrames(1);
+        }
+
+        /// <summary>A prefab's root, inactive until it is registered as an asset so that it never awakes.</summary>
+        private static T Prefab<T>(string name)
+            where T : Component
+        {
+            var root = new GameObject(name);
+            root.SetActive(false);
+            return root.AddComponent<T>();
+        }
+
+        private static T Register<T>(T prefab)
+            where T : Component
+        {
+            Resources.Register("Prefabs/SessionTests/" + prefab.name, prefab.gameObject);
+            prefab.gameObject.SetActive(true);
+            return prefab;
+        }
+
+        private static T Child<T>(GameObject parent, string name)
+            where T : Component
+        {
+            var child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child.AddComponent<T>();
+        }
+    }
+}
