@@ -5,7 +5,10 @@ using System.Threading;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Audio;
+using Assets.BelnoFen.Scripts.Controllers.Movements;
 using Assets.BelnoFen.Scripts.DataObjects;
+using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
+using Assets.BelnoFen.Scripts.Models.Player;
 using Assets.BelnoFen.Scripts.Speedrun;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.UI.Controls;
@@ -56,6 +59,9 @@ namespace Dinocide.Tests
 
             FrameLoop.Broadcast("OnApplicationFocus", true);
             GameSessionModel.SpeedrunSession = null;
+            GameSessionModel.PlayerModel = null;
+            GameSessionModel.ExitTriggered = false;
+            GameSessionModel.ClearCampItems();
             LoadScene("SessionTests.Empty", () => { });
             GameBoot.RunSeconds(0.5f);
             SaveGameDataContainer.Reset();
@@ -248,9 +254,45 @@ namespace Dinocide.Tests
         }
 
         [Fact]
-        public void DeathOutsideASpeedrunLeadsBackToTheMap()
+        public void FinishingALevelRecordsItKeepsTheCollectedItemsSavesThemAndReturnsToTheMap()
         {
-            LoadScene("Level1", BuildLevel);
+            PlayerModel player = null;
+            LoadScene("Level1", () => player = BuildLevelWithPlayer());
+            SaveGameDataContainer.CurrentNodeId = 101;
+            SaveGameDataContainer.Weapons["Spear"] = 1;
+            GameSessionModel.TempWeapons["Spear"] = 2;
+            GameSessionModel.TempMounts["Raptor"] = 1;
+            GameSessionModel.TempMounts["Mech"] = 1;
+            GameSessionModel.TempGems = 7;
+
+            GameSessionModel.FinishLevel();
+            Assert.False(player.UpdateEnabled);
+            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.Victory, DinocideMusicManager.Instance.CurrentMusicId);
+            Press(KeyCode.Return);
+            Assert.Null(Object.FindObjectOfType<InGameMenu>());
+
+            SaveGameDataContainer.Reset();
+            SaveGameUtility.Load();
+            Assert.Equal(new[] { 101 }, SaveGameDataContainer.CompletedLevels);
+            Assert.Equal(3, SaveGameDataContainer.Weapons["Spear"]);
+            Assert.Equal(new[] { "Raptor" }, SaveGameDataContainer.Mounts.Keys);
+            Assert.Equal(7, SaveGameDataContainer.Gems);
+            Assert.Equal(0, GameSessionModel.TempGems);
+            GameBoot.RunSeconds(3.7f);
+            Assert.Equal("Level1", Application.loadedLevelName);
+            WaitForScene("Map");
+        }
+
+        [Fact]
+        public void ADeadPlayerFinishesNothingAndDeathOutsideASpeedrunLeadsBackToTheMap()
+        {
+            PlayerModel player = null;
+            LoadScene("Level1", () => player = BuildLevelWithPlayer());
+            player.DataObject.Health = 0;
+            GameSessionModel.FinishLevel();
+            Assert.Empty(SaveGameDataContainer.CompletedLevels);
+            Assert.False(SaveGameUtility.IsSaveExists(0));
+
             GameSessionModel.OnPlayerCharacterDeath();
             WaitForScene("Map");
         }
@@ -364,6 +406,22 @@ namespace Dinocide.Tests
         {
             BuildControls();
             new GameObject("InGameMenuHandler").AddComponent<InGameMenuHandler>();
+        }
+
+        /// <summary>A level with its player (the player's own components; GameSessionModel gets it as it starts).</summary>
+        private static PlayerModel BuildLevelWithPlayer()
+        {
+            BuildLevel();
+            var root = new GameObject("Player");
+            root.SetActive(false);
+            root.AddComponent<Rigidbody2D>();
+            root.AddComponent<Animator>();
+            var player = root.AddComponent<PlayerModel>();
+            player.DataObject = new CharacterPlayer { HealthMax = 100 };
+            root.AddComponent<PlayerMovementController>();
+            root.SetActive(true);
+            GameSessionModel.PlayerModel = player;
+            return player;
         }
 
         /// <summary>What every scene holds: the event system, the focus manager and the prefabs of ControlsPrefabs.</summary>
