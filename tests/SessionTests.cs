@@ -143,7 +143,7 @@ namespace Dinocide.Tests
                 new[] { "Link #101->102", "Link #102->103", "Link #102->104", "Link #103->104" },
                 map.PanelLinks.GetComponentsInChildren<MapLinkControl>().Select(l => l.name));
             Assert.True(nodes[103].IsFocused);
-            Assert.Equal(DinocideMusicManager.Instance.CurrentMusicId, Assets.BelnoFen.Scripts.Enums.MusicId.WorldMap);
+            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.WorldMap, DinocideMusicManager.Instance.CurrentMusicId);
 
             Press(KeyCode.DownArrow);
             Assert.Same(nodes[104].gameObject, EventSystem.current.currentSelectedGameObject);
@@ -418,6 +418,7 @@ namespace Dinocide.Tests
             root.AddComponent<Animator>();
             var player = root.AddComponent<PlayerModel>();
             player.DataObject = new CharacterPlayer { HealthMax = 100 };
+            player.GroundCheck = Child<Transform>(root, "GroundCheck");
             root.AddComponent<PlayerMovementController>();
             root.SetActive(true);
             GameSessionModel.PlayerModel = player;
