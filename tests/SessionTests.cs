@@ -117,7 +117,7 @@ namespace Dinocide.Tests
             slots[1].OnDeleteGame();
             var dialog = Object.FindObjectOfType<AtomicMessagebox>();
             Assert.Equal("Delete this saved game? It cannot be undone.", dialog.Text);
-            Assert.Same(dialog.NegativeButtonControl.gameObject, EventSystem.current.currentSelectedGameObject);
+            Assert.Same(dialog.PositiveButtonControl.gameObject, EventSystem.current.currentSelectedGameObject);
             dialog.ExecuteNegativeAction();
             GameBoot.RunFrames(1);
             Assert.True(SaveGameUtility.IsSaveExists(1));
@@ -428,7 +428,7 @@ namespace Dinocide.Tests
         /// <summary>What every scene holds: the event system, the focus manager and the prefabs of ControlsPrefabs.</summary>
         private static void BuildControls()
         {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
             new GameObject("FocusManager").AddComponent<FocusManager>();
             var prefabs = new GameObject("ControlsPrefabs").AddComponent<ControlsPrefabs>();
 

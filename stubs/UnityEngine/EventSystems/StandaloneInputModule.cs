@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.EventSystems.StandaloneInputModule, written for this project (Dinocide scripts on .NET); not Unity's code.
 // Beside the scene's EventSystem, moves the selection along the selected control's navigation on the arrow/WASD keys
-// (the engine's default Horizontal/Vertical axes). A click is the Button's onClick.Invoke, by the host or a test.
+// (the engine's default Horizontal/Vertical axes), to a control that is active and enabled. A click is the Button's onClick.Invoke, by the host or a test.
 using System.Linq;
 using UnityEngine.UI;
 
@@ -29,7 +29,7 @@ namespace UnityEngine.EventSystems
             }
 
             var next = FindSelectable(from, direction);
-            if (next != null)
+            if (next != null && next.isActiveAndEnabled)
             {
                 eventSystem.SetSelectedGameObject(next.gameObject);
             }
