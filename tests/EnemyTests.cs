@@ -5,9 +5,15 @@ using Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControllers;
 using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
 using Assets.BelnoFen.Scripts.Models.Enemies;
 using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
+using Assets.BelnoFen.Scripts.Controllers.Objects;
+using Assets.BelnoFen.Scripts.Interfaces;
+using Assets.BelnoFen.Scripts.Models.Objects.Weapon;
+using Assets.BelnoFen.Scripts.Models.Objects.Weapon.Enemies;
 using Assets.BelnoFen.Scripts.Models.Player;
+using Assets.BelnoFen.Scripts.UI;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 namespace Dinocide.Tests
@@ -45,6 +51,95 @@ namespace Dinocide.Tests
             Assert.True(enemy.GetComponent<Animator>().GetBool("Moving"));
         }
 
+        [Fact]
+        public void MonstersThatDetectThePlayerAttackAsTheirModelsSay()
+        {
+            Level();
+            var player = Player(new Vector3(6f, 0f));
+            var polyp = Monster<EnemyPolypModel>("Polyp", Vector3.zero);
+            polyp.PolypWeapon = Prefab<WeaponPolypProjectile>("PolypProjectile");
+            var alot = Monster<EnemyAlotModel>("Alot", new Vector3(0f, 10f));
+            alot.AlotBeam = Prefab<WeaponAlotBeam>("AlotBeam");
+            var banshee = Monster<EnemyBansheeModel>("Banshee", new Vector3(0f, -20f));
+            banshee.BansheeProjectile = Prefab<WeaponBansheeProjectile>("BansheeProjectile");
+            var skeleton = Monster<EnemyHatSkeletonModel>("Skeleton", new Vector3(12f, 0f));
+            skeleton.HatGameObject = Prefab<WeaponSkeletonHat>("SkeletonHat");
+            skeleton.HeadGameObject = Prefab<WeaponSkeletonHead>("SkeletonHead");
+            var creeper = Monster<EnemyCreeperModel>("Creeper", new Vector3(3f, 0f));
+            creeper.CreepThorn = Prefab<WeaponCreepThorn>("CreepThorn");
+            foreach (var monster in new EnemyModel[] { polyp, alot, banshee, skeleton, creeper })
+            {
+                monster.gameObject.SetActive(true);
+            }
+
+            GameBoot.RunFrames(2);
+
+            // The polyp and the alot shoot by their own code; the banshee and the skeleton start their attack
+            // animations, whose events (sent here as the engine's clips would) throw their projectiles.
+            var shot = Object.FindObjectsOfType<WeaponPolypProjectile>().Single();
+            Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x > 0f);
+            Assert.Single(Object.FindObjectsOfType<WeaponAlotBeam>());
+            Assert.True(banshee.GetComponent<Animator>().IsTriggerSet("Attack"));
+            banshee.SendMessage("CreateProjectile");
+            Assert.Single(Object.FindObjectsOfType<WeaponBansheeProjectile>());
+            Assert.True(skeleton.GetComponent<Animator>().IsTriggerSet("ThrowHat"));
+            skeleton.SendMessage("ThrowHat");
+            GameBoot.RunFrames(2);
+            Assert.True(skeleton.GetComponent<Animator>().IsTriggerSet("ThrowHead"));
+            skeleton.SendMessage("ThrowHead");
+            Assert.True(Object.FindObjectsOfType<WeaponSkeletonHead>().Single().GetComponent<Rigidbody2D>().velocity.x < 0f);
+            Assert.True(creeper.GetComponent<Animator>().IsTriggerSet("PlayerDetected"));
+
+            // The polyp's shot reaches the player and hurts it by its weapon's damage, then is gone.
+            Assert.True(RunUntilTouching(shot.GetComponent<Collider2D>(), player.GetComponent<Collider2D>(), 1f));
+            shot.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
+            GameBoot.RunFrames(1);
+            Assert.Equal(80f, player.DataObject.Health);
+            Assert.True(shot == null);
+        }
+
+        [Fact]
+        public void ThePlayersWeaponHurtsAndBlinksAMonsterAndKillsItAtZeroHealth()
+        {
+            Level();
+            var player = Player(new Vector3(-3f, 0f));
+            var weapons = Weapons();
+            var effects = new GameObject("Effects").AddComponent<EffectDestroyThingController>();
+            effects.EffectGameObject = Prefab<Animator>("DestroyEffect");
+            var enemy = Monster<EnemyCaterpillarModel>("Caterpillar", new Vector3(5f, 0f), health: 3);
+            enemy.gameObject.SetActive(true);
+            GameBoot.RunFrames(2);
+
+            ThrowStoneAt(player, weapons, enemy.GetComponent<Collider2D>());
+            Assert.Equal(1f, enemy.DataObject.Health); // a stone does 2
+            Assert.Equal(Color.red, enemy.GetComponent<Renderer>().material.color);
+            GameBoot.RunSeconds(0.5f);
+            Assert.Equal(Color.white, enemy.GetComponent<Renderer>().material.color);
+
+            ThrowStoneAt(player, weapons, enemy.GetComponent<Collider2D>());
+            GameBoot.RunFrames(2);
+            Assert.True(enemy == null);
+            Assert.Single(Object.FindObjectsOfType<Animator>().Where(a => a.name.StartsWith("DestroyEffect")));
+        }
+
+        [Fact]
+        public void TouchingAMonsterHurtsThePlayerByItsDamage()
+        {
+            Level();
+            var player = Player(Vector3.zero);
+            var enemy = Monster<EnemyPigModel>("Pig", new Vector3(0.5f, 0f));
+            enemy.gameObject.SetActive(true);
+            GameBoot.RunFrames(2);
+
+            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+
+            Assert.Equal(90f, player.DataObject.Health); // the second touch falls in the immortality after a hit
+            GameBoot.RunSeconds(2f);
+            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
+            Assert.Equal(80f, player.DataObject.Health);
+        }
+
         private static void Level()
         {
             GameBoot.EnsureBooted();
@@ -74,6 +169,88 @@ namespace Dinocide.Tests
             child.SetParent(parent.transform, false);
             child.localPosition = localPosition;
             return child;
+        }
+
+        private static PlayerModel Player(Vector3 position)
+        {
+            var gameObject = Inactive("Player", position, "Player", PlayerLayer);
+            gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+            gameObject.AddComponent<BoxCollider2D>();
+            gameObject.AddComponent<SpriteRenderer>();
+            gameObject.AddComponent<Animator>();
+            gameObject.AddComponent<EffectBlinkController>();
+            var player = gameObject.AddComponent<PlayerModel>();
+            player.DataObject = new CharacterPlayer { HealthMax = 100 };
+            player.GroundCheck = Child(gameObject, "GroundCheck", new Vector3(0f, -0.6f));
+            player.WhatIsGround = 1 << GroundLayer;
+            player.IsStarving = false;
+            gameObject.SetActive(true);
+            return player;
+        }
+
+        /// <summary>A prefab (an asset outside the scene) with a trigger box, a body without gravity and the component.</summary>
+        private static GameObject Prefab<T>(string name, string tag = "Untagged")
+            where T : Component
+        {
+            var gameObject = Inactive(name, Vector3.zero, tag, 0);
+            gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
+            gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            gameObject.AddComponent<T>();
+            if (typeof(BaseWeaponModel).IsAssignableFrom(typeof(T)) && tag != "PlayerWeapon")
+            {
+                gameObject.AddComponent<EnemyWeaponController>();
+            }
+
+            Resources.Register("Prefabs/EnemyTests/" + name, gameObject);
+            gameObject.SetActive(true);
+            return gameObject;
+        }
+
+        /// <summary>The scene's weapon manager, holding the stone the player throws.</summary>
+        private static WeaponManager Weapons()
+        {
+            var stone = Resources.Load<GameObject>("Prefabs/PlayerWeapons/Stone");
+            if (stone == null)
+            {
+                stone = Inactive("Stone", Vector3.zero, "PlayerWeapon", 12);
+                stone.AddComponent<Rigidbody2D>();
+                stone.AddComponent<CircleCollider2D>().isTrigger = true;
+                stone.AddComponent<WeaponStoneModel>();
+                stone.AddComponent<WeaponController>().DestroingTime = 4f;
+                Resources.Register("Prefabs/PlayerWeapons/Stone", stone);
+                stone.SetActive(true);
+            }
+
+            var manager = new GameObject("WeaponManager").AddComponent<WeaponManager>();
+            manager.Init(stone.GetComponent<WeaponStoneModel>());
+            return manager;
+        }
+
+        /// <summary>The player throws its weapon (as its attack does); the engine reports the hit when it touches the target.</summary>
+        private static void ThrowStoneAt(PlayerModel player, WeaponManager weapons, Collider2D target)
+        {
+            GameBoot.RunFrames(1);
+            var before = Object.FindObjectsOfType<WeaponStoneModel>();
+            Assert.True(weapons.CurrentPlayerWeapon.Fire(player.DataObject, player.gameObject, null, true));
+            var stone = Object.FindObjectsOfType<WeaponStoneModel>().Except(before).Single();
+            Assert.True(RunUntilTouching(stone.GetComponent<Collider2D>(), target, 5f));
+            stone.SendMessage("OnTriggerEnter2D", target);
+        }
+
+        private static bool RunUntilTouching(Collider2D a, Collider2D b, float seconds)
+        {
+            for (var time = 0f; time < seconds; time += GameBoot.FrameSeconds)
+            {
+                Bounds x = a.bounds, y = b.bounds;
+                if (x.min.x <= y.max.x && y.min.x <= x.max.x && x.min.y <= y.max.y && y.min.y <= x.max.y)
+                {
+                    return true;
+                }
+
+                GameBoot.RunFrames(1);
+            }
+
+            return false;
         }
 
         /// <summary>A monster as a level holds it (inactive until the caller has added the rest and activates it).</summary>
