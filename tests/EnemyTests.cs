@@ -52,6 +52,38 @@ namespace Dinocide.Tests
         }
 
         [Fact]
+        public void FlyingMonstersFollowTheirMovementType()
+        {
+            Level();
+            Player(new Vector3(-10f, -5f));
+            var bat = Monster<EnemyBatModel>("Bat", new Vector3(0f, 10f));
+            var sine = bat.gameObject.AddComponent<EnemyFlyingMovementController>();
+            sine.MovementType = EnemyFlyingMovementController.EnemiesMovementType.Sin;
+            sine.Speed = 2f;
+            var crow = Monster<EnemyCrowModel>("Crow", Vector3.zero);
+            var dive = crow.gameObject.AddComponent<EnemyFlyingMovementController>();
+            dive.MovementType = EnemyFlyingMovementController.EnemiesMovementType.Dive;
+            dive.Speed = 5f;
+            dive.PlayerDetectDistance = 30f;
+            bat.gameObject.SetActive(true);
+            crow.gameObject.SetActive(true);
+
+            float minY = 10f, maxY = 10f;
+            for (var i = 0; i < 120; i++)
+            {
+                GameBoot.RunFrames(1);
+                minY = Math.Min(minY, bat.transform.position.y);
+                maxY = Math.Max(maxY, bat.transform.position.y);
+            }
+
+            Assert.InRange(minY, 4.9f, 5.5f);   // a sine wave of magnitude 5
+            Assert.InRange(maxY, 14.5f, 15.1f);
+            Assert.InRange(bat.transform.position.x, 3.5f, 4.5f); // drifting on at its speed
+            Assert.Equal(-5f, crow.transform.position.y); // dived down to where it saw the player, then flies on
+            Assert.Equal(EnemyFlyingMovementController.EnemiesMovementType.Normal, dive.MovementType);
+        }
+
+        [Fact]
         public void MonstersThatDetectThePlayerAttackAsTheirModelsSay()
         {
             Level();
