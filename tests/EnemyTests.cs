@@ -6,6 +6,7 @@ using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
 using Assets.BelnoFen.Scripts.Models.Enemies;
 using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 using Assets.BelnoFen.Scripts.Controllers.Objects;
+using Assets.BelnoFen.Scripts.Controllers.Objects.EnvironmentProjectiles;
 using Assets.BelnoFen.Scripts.Interfaces;
 using Assets.BelnoFen.Scripts.Models.Objects.Weapon;
 using Assets.BelnoFen.Scripts.Models.Objects.Weapon.Enemies;
@@ -81,6 +82,54 @@ namespace Dinocide.Tests
             Assert.InRange(bat.transform.position.x, 3.5f, 4.5f); // drifting on at its speed
             Assert.Equal(-5f, crow.transform.position.y); // dived down to where it saw the player, then flies on
             Assert.Equal(EnemyFlyingMovementController.EnemiesMovementType.Normal, dive.MovementType);
+        }
+
+        [Fact]
+        public void LavaDropsAndIciclesFallOnThePlayerHurtItAndAreDestroyed()
+        {
+            Level();
+            var player = Player(Vector3.zero);
+            var ground = Block("Ground", new Vector3(0f, -10f), new Vector2(40f, 1f), GroundLayer);
+            var lava = Prefab<LavaProjectile>("LavaDrop");
+            lava.GetComponent<Rigidbody2D>().gravityScale = 1f;
+            lava.GetComponent<LavaProjectile>().Damage = 10;
+            var spawner = new GameObject("LavaPit").AddComponent<ProjectileSpawnController>();
+            spawner.transform.position = new Vector3(0f, -6f);
+            spawner.ProjectileObject = lava;
+            spawner.SpawnDelay = 2f;
+            var icicle = Inactive("Icicle", new Vector3(8f, 6f), "Untagged", 0);
+            icicle.AddComponent<CircleCollider2D>().radius = 0.5f;
+            icicle.AddComponent<BoxCollider2D>().size = new Vector2(1f, 12f); // its detector reaches down to the player
+            var falling = icicle.AddComponent<IcicleProjectile>();
+            falling.Damage = 15;
+            falling.FallSpeed = 6f;
+            icicle.SetActive(true);
+
+            GameBoot.RunSeconds(1.1f);
+            Assert.Single(Object.FindObjectsOfType<LavaProjectile>()); // after the start delay
+            GameBoot.RunSeconds(2f);
+            var drops = Object.FindObjectsOfType<LavaProjectile>();
+            Assert.Equal(2, drops.Length); // and one more each interval, thrown up
+            var thrown = drops.Single(d => d.GetComponent<Rigidbody2D>().velocity.y > 0f);
+            Assert.True(RunUntilTouching(thrown.GetComponent<Collider2D>(), player.GetComponent<Collider2D>(), 1f));
+            thrown.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
+            GameBoot.RunFrames(1);
+            Assert.Equal(90f, player.DataObject.Health);
+            Assert.True(thrown == null);
+
+            GameBoot.RunSeconds(2f);
+            player.transform.position = new Vector3(8f, 0f);
+            icicle.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>()); // the player walks under it
+            Assert.False(icicle.GetComponent<BoxCollider2D>().enabled);
+            GameBoot.RunSeconds(0.5f);
+            Assert.InRange(icicle.transform.position.y, 2.8f, 3.2f);
+            Assert.True(RunUntilTouching(icicle.GetComponent<CircleCollider2D>(), player.GetComponent<Collider2D>(), 1f));
+            icicle.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
+            Assert.Equal(75f, player.DataObject.Health);
+            Assert.True(RunUntilTouching(icicle.GetComponent<CircleCollider2D>(), ground.GetComponent<Collider2D>(), 3f));
+            icicle.SendMessage("OnTriggerEnter2D", ground.GetComponent<Collider2D>());
+            GameBoot.RunFrames(1);
+            Assert.True(icicle == null);
         }
 
         [Fact]
