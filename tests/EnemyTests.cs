@@ -1,16 +1,22 @@
 using System;
+using System.IO;
 using System.Linq;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
 using Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControllers;
+using Assets.BelnoFen.Scripts.DataObjects;
 using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
 using Assets.BelnoFen.Scripts.Models.Enemies;
+using Assets.BelnoFen.Scripts.Models.Enemies.Bosses;
+using Assets.BelnoFen.Scripts.Models.Enemies.Bosses.E1BOSS_LavaDragon;
 using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
+using Assets.BelnoFen.Scripts.Controllers.Movements;
 using Assets.BelnoFen.Scripts.Controllers.Objects;
 using Assets.BelnoFen.Scripts.Controllers.Objects.EnvironmentProjectiles;
 using Assets.BelnoFen.Scripts.Interfaces;
 using Assets.BelnoFen.Scripts.Models.Objects.Weapon;
 using Assets.BelnoFen.Scripts.Models.Objects.Weapon.Enemies;
 using Assets.BelnoFen.Scripts.Models.Player;
+using Assets.BelnoFen.Scripts.SceneManagers;
 using Assets.BelnoFen.Scripts.UI;
 using UnityEngine;
 using Xunit;
@@ -133,6 +139,101 @@ namespace Dinocide.Tests
         }
 
         [Fact]
+        public void LavaDragonRunsItsAttackCycleAndItsDefeatEndsTheBossLevel()
+        {
+            Level();
+            UnityEngine.Random.seed = 7;
+            var player = Player(new Vector3(-10f, 0f));
+            var weapons = Weapons();
+            DestroyEffects();
+            var dragon = Monster<BossModel>("LavaDragon", Vector3.zero, health: 4, tag: "Boss");
+            dragon.GetComponent<BoxCollider2D>().size = new Vector2(4f, 4f);
+            var body = dragon.GetComponent<Animator>();
+            foreach (var state in new[] { "FireFireball", "FireThreeFireballs", "MoveLeft", "MoveRight" })
+            {
+                body.AddState(state);
+            }
+
+            dragon.gameObject.AddComponent<LavaDragon>();
+            var behaviour = dragon.gameObject.AddComponent<LavaDragonBehaviour>();
+            behaviour.EyeAnimator = Child(dragon.gameObject, "Eye", Vector3.up).gameObject.AddComponent<Animator>();
+            behaviour.HeadAnimator = Child(dragon.gameObject, "Head", Vector3.up).gameObject.AddComponent<Animator>();
+            behaviour.FireballSpawnLocation = Child(dragon.gameObject, "Mouth", new Vector3(-2f, 0f));
+            behaviour.PrefabFireball = Prefab<BossFireball>("Fireball").GetComponent<BossFireball>();
+            behaviour.PrefabFireball.Damage = 20;
+            behaviour.PrefabFireball.Speed = 0.5f;
+            var tongue = Child(dragon.gameObject, "Tongue", new Vector3(-2f, -1f)).gameObject.AddComponent<LavaDragonTongue>();
+            tongue.SegmentsCount = 4;
+            tongue.TongueSegmentConfigs = new[] { new TongueSegmentConfig { Radius = 0.5f, CountCoefficient = 1f } };
+            tongue.TimeAttackDuration = 1f;
+            tongue.TimeIdleDuration = 1f;
+            tongue.OffsetXMax = 4f;
+            behaviour.LavaDragonTongue = tongue;
+            dragon.gameObject.SetActive(true);
+            var level = new GameObject("BossLevelManager").AddComponent<BossLevelManager>();
+            level.Boss = dragon;
+
+            // Its body's clips, as the engine plays them: a trigger enters its state, whose events fire the
+            // fireballs, and the clip goes back to Idle after a second.
+            int fireballs = 0, tongueAttacks = 0, moves = 0;
+            for (var frame = 0; frame < 60 * 25; frame++)
+            {
+                GameBoot.RunFrames(1);
+                foreach (var state in new[] { "FireFireball", "FireThreeFireballs", "MoveLeft", "MoveRight" })
+                {
+                    if (body.IsTriggerSet(state))
+                    {
+                        body.ResetTrigger(state);
+                        body.Play(state);
+                        moves += state.StartsWith("Move") ? 1 : 0;
+                        for (var i = state == "FireFireball" ? 1 : state == "FireThreeFireballs" ? 3 : 0; i > 0; i--)
+                        {
+                            behaviour.SendMessage("FireFireball");
+                            fireballs++;
+                        }
+                    }
+                }
+
+                if (!body.GetCurrentAnimatorStateInfo(0).IsName("Idle") && body.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f)
+                {
+                    body.Play("Idle");
+                }
+
+                tongueAttacks += tongue.IsAttackMode && tongue.CurrentLengthScale >= tongue.LengthScaleMax ? 1 : 0;
+            }
+
+            Assert.True(fireballs >= 2);
+            Assert.True(tongueAttacks > 0); // the tongue stretched out to its full length
+            Assert.Equal(1, moves);         // after three attacks it swims to the other side
+
+            behaviour.SendMessage("FireFireball");
+            var fireball = Object.FindObjectsOfType<BossFireball>().Single();
+            Assert.True(RunUntilTouching(fireball.GetComponent<Collider2D>(), player.GetComponent<Collider2D>(), 1f));
+            fireball.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
+            Assert.Equal(80f, player.DataObject.Health);
+
+            // Stones hit the boss: its level's health goes down, and at zero the boss dies and the level is won.
+            player.gameObject.AddComponent<PlayerMovementController>().enabled = false; // it would fall: no ground contacts here
+            ThrowStoneAt(player, weapons, dragon.GetComponent<Collider2D>());
+            Assert.Equal(2f, level.BossHp);
+            Assert.Equal(Color.red, dragon.GetComponent<Renderer>().material.color);
+            GameBoot.RunSeconds(0.5f);
+            ThrowStoneAt(player, weapons, dragon.GetComponent<Collider2D>());
+            GameBoot.RunFrames(2);
+            Assert.True(dragon == null);
+            Assert.Contains(101, SaveGameDataContainer.CompletedLevels);
+            Assert.True(File.Exists(Path.Combine(GameBoot.DynamicDataPath, "Saves", "GameSave0.sav")));
+            GameBoot.RunSeconds(4f); // then the scene fades out, by the clock
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (Application.loadedLevelName != "Map" && clock.Elapsed.TotalSeconds < 5)
+            {
+                GameBoot.RunFrames(1);
+            }
+
+            Assert.Equal("Map", Application.loadedLevelName);
+        }
+
+        [Fact]
         public void MonstersThatDetectThePlayerAttackAsTheirModelsSay()
         {
             Level();
@@ -185,8 +286,7 @@ namespace Dinocide.Tests
             Level();
             var player = Player(new Vector3(-3f, 0f));
             var weapons = Weapons();
-            var effects = new GameObject("Effects").AddComponent<EffectDestroyThingController>();
-            effects.EffectGameObject = Prefab<Animator>("DestroyEffect");
+            DestroyEffects();
             var enemy = Monster<EnemyCaterpillarModel>("Caterpillar", new Vector3(5f, 0f), health: 3);
             enemy.gameObject.SetActive(true);
             GameBoot.RunFrames(2);
@@ -258,7 +358,9 @@ namespace Dinocide.Tests
             gameObject.AddComponent<Rigidbody2D>().gravityScale = 0f;
             gameObject.AddComponent<BoxCollider2D>();
             gameObject.AddComponent<SpriteRenderer>();
-            gameObject.AddComponent<Animator>();
+            var animator = gameObject.AddComponent<Animator>();
+            animator.AddState("Idle");
+            animator.AddState("Attack", 1);
             gameObject.AddComponent<EffectBlinkController>();
             var player = gameObject.AddComponent<PlayerModel>();
             player.DataObject = new CharacterPlayer { HealthMax = 100 };
@@ -285,6 +387,12 @@ namespace Dinocide.Tests
             Resources.Register("Prefabs/EnemyTests/" + name, gameObject);
             gameObject.SetActive(true);
             return gameObject;
+        }
+
+        /// <summary>The scene's effect that shows where a monster was destroyed.</summary>
+        private static void DestroyEffects()
+        {
+            new GameObject("Effects").AddComponent<EffectDestroyThingController>().EffectGameObject = Prefab<Animator>("DestroyEffect");
         }
 
         /// <summary>The scene's weapon manager, holding the stone the player throws.</summary>
