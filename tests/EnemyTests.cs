@@ -7,6 +7,7 @@ using Assets.BelnoFen.Scripts.DataObjects;
 using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
 using Assets.BelnoFen.Scripts.Models.Enemies;
 using Assets.BelnoFen.Scripts.Models.Enemies.Bosses;
+using Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod;
 using Assets.BelnoFen.Scripts.Models.Enemies.Bosses.E1BOSS_LavaDragon;
 using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 using Assets.BelnoFen.Scripts.Controllers.Movements;
@@ -231,6 +232,75 @@ namespace Dinocide.Tests
             }
 
             Assert.Equal("Map", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void DinoGodAttacksByTurnsAndItsPipkaClosesAfterTakingDamage()
+        {
+            Level();
+            UnityEngine.Random.seed = 5;
+            Player(new Vector3(-10f, 0f));
+            new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
+            var god = Inactive("DinoGod", new Vector3(10f, 0f), "Boss", EnemyLayer);
+            var body = Child(god, "Body", Vector3.zero).gameObject.AddComponent<Animator>();
+            var head = Child(god, "Head", new Vector3(0f, 8f)).gameObject;
+            var clouds = Child(god, "Clouds", Vector3.zero).gameObject.AddComponent<AcidCloudsSpawn>();
+            clouds.BossHead = head;
+            clouds.AcidCloud = Prefab<AcidCloudBehaviour>("AcidCloud");
+            clouds.AcidCloud.AddComponent<Animator>();
+            var spit = Child(god, "Spit", Vector3.zero).gameObject.AddComponent<AcidProjectilesSpawn>();
+            spit.BossHead = head;
+            spit.AcidProjectileObject = Prefab<AcidProjectileBehaviour>("AcidProjectile");
+            var pipka = Monster<DinoGod>("RedPipka", new Vector3(10f, 2f), health: 40, tag: "Boss");
+            pipka.GetComponent<Animator>().AddState("Stage", 3);
+            pipka.gameObject.AddComponent<RedPipka>();
+            pipka.transform.SetParent(god.transform, true);
+            pipka.gameObject.SetActive(true);
+            var behaviour = god.AddComponent<DinoGodBehavior>();
+            behaviour.RedPipka = pipka.gameObject;
+            var level = new GameObject("BossLevelManager").AddComponent<BossLevelManager>();
+            level.Boss = pipka;
+            var stalactites = new GameObject("Ceiling").AddComponent<StalaktiteSpawn>();
+            stalactites.Stalaktite = Prefab<StalaktiteProjectile>("Stalactite");
+            stalactites.Stalaktite.GetComponent<Rigidbody2D>().isKinematic = true;
+            stalactites.Stalaktite.GetComponent<Rigidbody2D>().gravityScale = 1f;
+            stalactites.StalaktiteArea = Block("Area", new Vector3(0f, 10f), new Vector2(1f, 1f), 0);
+            Child(stalactites.StalaktiteArea, "Point", new Vector3(-2f, 0f));
+            god.SetActive(true);
+
+            var attacks = new System.Collections.Generic.HashSet<string>();
+            for (var frame = 0; frame < 60 * 31; frame++)
+            {
+                GameBoot.RunFrames(1);
+                foreach (var trigger in new[] { "FistsAttack", "LeftHand", "RightHand" }.Where(body.IsTriggerSet))
+                {
+                    body.ResetTrigger(trigger);
+                    attacks.Add(trigger);
+                }
+
+                attacks.UnionWith(Object.FindObjectsOfType<AcidCloudBehaviour>().Select(c => "clouds"));
+                attacks.UnionWith(Object.FindObjectsOfType<AcidProjectileBehaviour>().Select(c => "projectiles"));
+            }
+
+            Assert.Superset(new System.Collections.Generic.HashSet<string> { "clouds", "projectiles", "FistsAttack" }, attacks);
+
+            // The fists shake the cave (the clip's event): its stalactites drop, then grow again.
+            var hanging = Object.FindObjectsOfType<StalaktiteProjectile>();
+            Assert.Equal(2, hanging.Length); // at the area and its point
+            stalactites.SendMessage("DropStalaktites");
+            GameBoot.RunSeconds(2f);
+            Assert.All(hanging, h => Assert.True(h.transform.position.y < 9f));
+            GameBoot.RunSeconds(1.1f);
+            Assert.All(hanging, h => Assert.True(h == null));
+            GameBoot.RunSeconds(2f);
+            Assert.Equal(2, Object.FindObjectsOfType<StalaktiteProjectile>().Length);
+
+            level.OnBossHit(10); // as the player's weapon reports a hit on a "Boss"
+            GameBoot.RunFrames(1);
+            Assert.Equal(30f, level.BossHp);
+            Assert.False(pipka.GetComponent<Collider2D>().enabled);
+            Assert.False(pipka.GetComponent<Animator>().GetBool("Opened"));
+            Assert.Equal(1f, pipka.GetComponent<Animator>().GetLayerWeight(1)); // its first wounded stage
         }
 
         [Fact]
