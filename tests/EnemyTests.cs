@@ -5,9 +5,11 @@ using Assets.BelnoFen.Scripts.Controllers.Effects;
 using Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControllers;
 using Assets.BelnoFen.Scripts.DataObjects;
 using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
+using Assets.BelnoFen.Scripts.Enums.Characters;
 using Assets.BelnoFen.Scripts.Models.Enemies;
 using Assets.BelnoFen.Scripts.Models.Enemies.Bosses;
 using Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod;
+using Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm;
 using Assets.BelnoFen.Scripts.Models.Enemies.Bosses.E1BOSS_LavaDragon;
 using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 using Assets.BelnoFen.Scripts.Controllers.Movements;
@@ -301,6 +303,40 @@ namespace Dinocide.Tests
             Assert.False(pipka.GetComponent<Collider2D>().enabled);
             Assert.False(pipka.GetComponent<Animator>().GetBool("Opened"));
             Assert.Equal(1f, pipka.GetComponent<Animator>().GetLayerWeight(1)); // its first wounded stage
+        }
+
+        [Fact]
+        public void SandWormsEmergeAroundTheArenaAndChangeStageAsTheBossWeakens()
+        {
+            Level();
+            UnityEngine.Random.seed = 3;
+            Player(Vector3.zero);
+            var template = Monster<SandWormBoss>("SandWorm", new Vector3(0f, -50f), health: 10, tag: "Boss");
+            template.gameObject.SetActive(true);
+            var level = new GameObject("BossLevelManager").AddComponent<BossLevelManager>();
+            level.Boss = template;
+            var behaviour = new GameObject("SandWorms").AddComponent<SandWormBehavior>();
+            foreach (Direction direction in Enum.GetValues(typeof(Direction)))
+            {
+                var spawn = Child(behaviour.gameObject, direction.ToString(), Vector3.zero).gameObject.AddComponent<SandWormSpawn>();
+                spawn.Direction = direction;
+                spawn.SpawnPoints = new[] { Child(spawn.gameObject, "Point", new Vector3(5f, 0f)).gameObject };
+                typeof(SandWormBehavior).GetField(direction + "SpawnObjects").SetValue(behaviour, spawn);
+            }
+
+            GameBoot.RunSeconds(5f);
+            var worms = Object.FindObjectsOfType<SandWormBoss>().Where(w => w != template).ToArray();
+            Assert.Equal(4, worms.Length); // one at each spawn point
+            Assert.Equal(4, level.BossObjects.Count);
+            Assert.Contains(worms, w => w.GetComponent<Animator>().IsTriggerSet("ShowAndStay"));
+            Assert.Equal(Color.white, worms[0].GetComponent<Renderer>().material.color);
+
+            level.OnBossHit(5);
+            GameBoot.RunSeconds(3f);
+            Assert.Equal(Color.blue, worms[0].GetComponent<Renderer>().material.color);
+            level.OnBossHit(3);
+            GameBoot.RunSeconds(3f);
+            Assert.Equal(Color.magenta, worms[0].GetComponent<Renderer>().material.color);
         }
 
         [Fact]
