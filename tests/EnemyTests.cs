@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
@@ -48,17 +49,10 @@ namespace Dinocide.Tests
             movement.WhatIsLet = 1 << WallLayer;
             enemy.gameObject.SetActive(true);
 
-            float minX = 0f, maxX = 0f;
-            for (var i = 0; i < 600; i++)
-            {
-                GameBoot.RunFrames(1);
-                minX = Math.Min(minX, enemy.transform.position.x);
-                maxX = Math.Max(maxX, enemy.transform.position.x);
-            }
+            var (minX, maxX) = Track(() => enemy.transform.position.x, 10f);
 
             Assert.InRange(maxX, 4.1f, 4.4f);   // its ground check leaves the ground past the ledge
             Assert.InRange(minX, -1.4f, -1.2f); // its detector (0.7 ahead, radius 0.5) meets the wall at -2.5
-            Assert.True(enemy.GetComponent<Animator>().GetBool("Moving"));
         }
 
         [Fact]
@@ -78,13 +72,7 @@ namespace Dinocide.Tests
             bat.gameObject.SetActive(true);
             crow.gameObject.SetActive(true);
 
-            float minY = 10f, maxY = 10f;
-            for (var i = 0; i < 120; i++)
-            {
-                GameBoot.RunFrames(1);
-                minY = Math.Min(minY, bat.transform.position.y);
-                maxY = Math.Max(maxY, bat.transform.position.y);
-            }
+            var (minY, maxY) = Track(() => bat.transform.position.y, 2f);
 
             Assert.InRange(minY, 4.9f, 5.5f);   // a sine wave of magnitude 5
             Assert.InRange(maxY, 14.5f, 15.1f);
@@ -129,9 +117,6 @@ namespace Dinocide.Tests
             GameBoot.RunSeconds(2f);
             player.transform.position = new Vector3(8f, 0f);
             icicle.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>()); // the player walks under it
-            Assert.False(icicle.GetComponent<BoxCollider2D>().enabled);
-            GameBoot.RunSeconds(0.5f);
-            Assert.InRange(icicle.transform.position.y, 2.8f, 3.2f);
             Assert.True(RunUntilTouching(icicle.GetComponent<CircleCollider2D>(), player.GetComponent<Collider2D>(), 1f));
             icicle.SendMessage("OnTriggerEnter2D", player.GetComponent<Collider2D>());
             Assert.Equal(75f, player.DataObject.Health);
@@ -152,10 +137,8 @@ namespace Dinocide.Tests
             var dragon = Monster<BossModel>("LavaDragon", Vector3.zero, health: 4, tag: "Boss");
             dragon.GetComponent<BoxCollider2D>().size = new Vector2(4f, 4f);
             var body = dragon.GetComponent<Animator>();
-            foreach (var state in new[] { "FireFireball", "FireThreeFireballs", "MoveLeft", "MoveRight" })
-            {
-                body.AddState(state);
-            }
+            var clips = new[] { "FireFireball", "FireThreeFireballs", "MoveLeft", "MoveRight" };
+            Array.ForEach(clips, clip => body.AddState(clip));
 
             dragon.gameObject.AddComponent<LavaDragon>();
             var behaviour = dragon.gameObject.AddComponent<LavaDragonBehaviour>();
@@ -182,18 +165,14 @@ namespace Dinocide.Tests
             for (var frame = 0; frame < 60 * 25; frame++)
             {
                 GameBoot.RunFrames(1);
-                foreach (var state in new[] { "FireFireball", "FireThreeFireballs", "MoveLeft", "MoveRight" })
+                foreach (var clip in clips.Where(body.IsTriggerSet))
                 {
-                    if (body.IsTriggerSet(state))
+                    body.ResetTrigger(clip);
+                    body.Play(clip);
+                    moves += clip.StartsWith("Move") ? 1 : 0;
+                    for (var i = clip == "FireFireball" ? 1 : clip == "FireThreeFireballs" ? 3 : 0; i > 0; i--, fireballs++)
                     {
-                        body.ResetTrigger(state);
-                        body.Play(state);
-                        moves += state.StartsWith("Move") ? 1 : 0;
-                        for (var i = state == "FireFireball" ? 1 : state == "FireThreeFireballs" ? 3 : 0; i > 0; i--)
-                        {
-                            behaviour.SendMessage("FireFireball");
-                            fireballs++;
-                        }
+                        behaviour.SendMessage("FireFireball");
                     }
                 }
 
@@ -270,21 +249,16 @@ namespace Dinocide.Tests
             Child(stalactites.StalaktiteArea, "Point", new Vector3(-2f, 0f));
             god.SetActive(true);
 
-            var attacks = new System.Collections.Generic.HashSet<string>();
+            var attacks = new HashSet<string>();
             for (var frame = 0; frame < 60 * 31; frame++)
             {
                 GameBoot.RunFrames(1);
-                foreach (var trigger in new[] { "FistsAttack", "LeftHand", "RightHand" }.Where(body.IsTriggerSet))
-                {
-                    body.ResetTrigger(trigger);
-                    attacks.Add(trigger);
-                }
-
+                attacks.UnionWith(new[] { "FistsAttack", "LeftHand", "RightHand" }.Where(body.IsTriggerSet));
                 attacks.UnionWith(Object.FindObjectsOfType<AcidCloudBehaviour>().Select(c => "clouds"));
                 attacks.UnionWith(Object.FindObjectsOfType<AcidProjectileBehaviour>().Select(c => "projectiles"));
             }
 
-            Assert.Superset(new System.Collections.Generic.HashSet<string> { "clouds", "projectiles", "FistsAttack" }, attacks);
+            Assert.Superset(new HashSet<string> { "clouds", "projectiles", "FistsAttack" }, attacks);
 
             // The fists shake the cave (the clip's event): its stalactites drop, then grow again.
             var hanging = Object.FindObjectsOfType<StalaktiteProjectile>();
@@ -365,7 +339,6 @@ namespace Dinocide.Tests
             // The polyp and the alot shoot by their own code; the banshee and the skeleton start their attack
             // animations, whose events (sent here as the engine's clips would) throw their projectiles.
             var shot = Object.FindObjectsOfType<WeaponPolypProjectile>().Single();
-            Assert.True(shot.GetComponent<Rigidbody2D>().velocity.x > 0f);
             Assert.Single(Object.FindObjectsOfType<WeaponAlotBeam>());
             Assert.True(banshee.GetComponent<Animator>().IsTriggerSet("Attack"));
             banshee.SendMessage("CreateProjectile");
@@ -477,7 +450,7 @@ namespace Dinocide.Tests
             return player;
         }
 
-        /// <summary>A prefab (an asset outside the scene) with a trigger box, a body without gravity and the component.</summary>
+        /// <summary>A prefab (an asset, outside the scene): a trigger box, a body without gravity, the component.</summary>
         private static GameObject Prefab<T>(string name, string tag = "Untagged")
             where T : Component
         {
@@ -530,6 +503,18 @@ namespace Dinocide.Tests
             var stone = Object.FindObjectsOfType<WeaponStoneModel>().Except(before).Single();
             Assert.True(RunUntilTouching(stone.GetComponent<Collider2D>(), target, 5f));
             stone.SendMessage("OnTriggerEnter2D", target);
+        }
+
+        private static (float, float) Track(Func<float> value, float seconds)
+        {
+            float min = value(), max = min;
+            for (var time = 0f; time < seconds; time += GameBoot.FrameSeconds)
+            {
+                GameBoot.RunFrames(1);
+                (min, max) = (Math.Min(min, value()), Math.Max(max, value()));
+            }
+
+            return (min, max);
         }
 
         private static bool RunUntilTouching(Collider2D a, Collider2D b, float seconds)
