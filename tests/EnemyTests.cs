@@ -350,6 +350,8 @@ namespace Dinocide.Tests
             skeleton.SendMessage("ThrowHead");
             Assert.True(Object.FindObjectsOfType<WeaponSkeletonHead>().Single().GetComponent<Rigidbody2D>().velocity.x < 0f);
             Assert.True(creeper.GetComponent<Animator>().IsTriggerSet("PlayerDetected"));
+            creeper.TakeDamage(1); // each wound spreads its thorns
+            Assert.Equal(5, Object.FindObjectsOfType<WeaponCreepThorn>().Length);
 
             // The polyp's shot reaches the player and hurts it by its weapon's damage, then is gone.
             Assert.True(RunUntilTouching(shot.GetComponent<Collider2D>(), player.GetComponent<Collider2D>(), 1f));
