@@ -11,8 +11,6 @@ namespace UnityEngine
         /// <summary>Name of the default clip (engine data, set by the host or a test).</summary>
         public string clipName { get; set; }
 
-        public bool playAutomatically { get; set; } = true;
-
         public string playingClip { get; private set; }
 
         public bool isPlaying

@@ -14,8 +14,6 @@ namespace UnityEngine
 
         private readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 
-        private readonly Dictionary<int, int> integers = new Dictionary<int, int>();
-
         private readonly HashSet<int> triggers = new HashSet<int>();
 
         private readonly List<Layer> layers = new List<Layer> { new Layer("Base Layer", 1f) };
@@ -137,21 +135,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             this.floats[StringToHash(name)] = value;
-        }
-
-        public float GetFloat(string name)
-        {
-            return this.floats.TryGetValue(StringToHash(name), out var value) ? value : 0f;
-        }
-
-        public void SetInteger(string name, int value)
-        {
-            this.integers[StringToHash(name)] = value;
-        }
-
-        public int GetInteger(string name)
-        {
-            return this.integers.TryGetValue(StringToHash(name), out var value) ? value : 0;
         }
 
         public void SetTrigger(string name)

@@ -145,17 +145,6 @@ namespace UnityEngine
             this.position = 0f;
         }
 
-        public void UnPause()
-        {
-            if (this.state != PlayState.Paused)
-            {
-                return;
-            }
-
-            this.state = PlayState.Playing;
-            this.startRealtime = Time.realtimeSinceStartup;
-        }
-
         // a source that is disabled, on an inactive object or destroyed stops playing
         internal override void RefreshLifecycle()
         {

@@ -26,11 +26,6 @@ namespace UnityEngine
             }
         }
 
-        public bool OverlapPoint(Vector2 point)
-        {
-            return this.DistanceTo(point) <= 0f;
-        }
-
         /// <summary>The collider's offset placed in the world by its transform.</summary>
         internal Vector2 WorldCenter
         {

@@ -14,11 +14,6 @@ namespace UnityEngine
             set { this.pointsValue = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
         }
 
-        public int pointCount
-        {
-            get { return this.pointsValue.Length; }
-        }
-
         internal Vector2[] WorldPoints()
         {
             var world = new Vector2[this.pointsValue.Length];

@@ -96,16 +96,6 @@ namespace UnityEngine
             return All.FirstOrDefault(o => o.activeInHierarchy && o.tag == tag);
         }
 
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return All.Where(o => o.activeInHierarchy && o.tag == tag).ToArray();
-        }
-
         public bool CompareTag(string tag)
         {
             return this.tag == tag;

@@ -9,23 +9,6 @@ namespace UnityEngine
     {
         private List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
 
-        public int positionCount
-        {
-            get { return this.positions.Count; }
-            set
-            {
-                while (this.positions.Count < value)
-                {
-                    this.positions.Add(Vector3.zero);
-                }
-
-                if (this.positions.Count > value)
-                {
-                    this.positions.RemoveRange(Math.Max(0, value), this.positions.Count - Math.Max(0, value));
-                }
-            }
-        }
-
         public bool useWorldSpace { get; set; } = true;
 
         public void SetPosition(int index, Vector3 position)
@@ -36,11 +19,6 @@ namespace UnityEngine
             }
 
             this.positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index)
-        {
-            return this.positions[index];
         }
 
         public override Bounds bounds

@@ -12,8 +12,6 @@ namespace UnityEngine
 
         public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 
-        public const int AllLayers = ~0;
-
         private static readonly HashSet<long> IgnoredPairs = new HashSet<long>();
 
         static Physics2D()
@@ -34,11 +32,6 @@ namespace UnityEngine
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
         {
             return LiveColliders(layerMask).FirstOrDefault(c => c.DistanceTo(point) <= radius);
-        }
-
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-        {
-            return LiveColliders(layerMask).Where(c => c.DistanceTo(point) <= radius).ToArray();
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)

@@ -23,11 +23,6 @@ namespace UnityEngine
             set { this.enabledValue = value; }
         }
 
-        public bool isVisible
-        {
-            get { return this.enabledValue && this.gameObject.activeInHierarchy; }
-        }
-
         public string sortingLayerName { get; set; }
 
         public int sortingOrder { get; set; }

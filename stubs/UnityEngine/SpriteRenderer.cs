@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.SpriteRenderer, written for this project (Dinocide scripts on .NET); not Unity's code.
-// Holds the sprite it shows, its tint and flips.
+// Holds the sprite it shows and its tint.
 namespace UnityEngine
 {
     public class SpriteRenderer : Renderer
@@ -12,9 +12,5 @@ namespace UnityEngine
         public Sprite sprite { get; set; }
 
         public Color color { get; set; }
-
-        public bool flipX { get; set; }
-
-        public bool flipY { get; set; }
     }
 }

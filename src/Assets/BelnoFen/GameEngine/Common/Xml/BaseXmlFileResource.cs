@@ -48,20 +48,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             return this.GetFile() != null;
         }
 
-        /// <summary>
-        /// Reads the whole file content from the virtual file system.
-        /// </summary>
-        public byte[] LoadBytes()
-        {
-            var file = this.GetFile();
-            if (file == null)
-            {
-                throw new Exception("File not found: " + this.LocalPath);
-            }
-
-            return Global.FileSystemProvider.LoadFileBytes(file);
-        }
-
         public override string ToString()
         {
             return this.LocalPath;

@@ -7,14 +7,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures.LockFree
     {
         private SingleLinkNode<T> head;
 
-        public bool IsEmpty
-        {
-            get
-            {
-                return this.head == null;
-            }
-        }
-
         /// <summary>
         /// Takes the item on top of the stack; the default value when the stack is empty.
         /// </summary>
