@@ -22,27 +22,16 @@ namespace Assets.BelnoFen.Scripts.Speedrun
 
         private readonly List<int> deathsPerLevel;
 
-        private readonly List<bool> finishedLevels;
-
         private int currentLevelIndex;
+
+        private LevelSpeedrunTimer recordedTimer;
 
         public SpeedrunSession(int startLevelIndex)
         {
-            this.levelScenes = ReadLevelScenes();
+            this.levelScenes = XmlDataProvider.Instance.XmlOther.WorldMap.Nodes.Select(n => n.SceneId).ToList();
             this.timePerLevel = this.levelScenes.Select(s => TimeSpan.Zero).ToList();
             this.deathsPerLevel = this.levelScenes.Select(s => 0).ToList();
-            this.finishedLevels = this.levelScenes.Select(s => false).ToList();
-            this.currentLevelIndex = Math.Max(0, startLevelIndex);
-        }
-
-        public int CurrentLevelIndex
-        {
-            get { return this.currentLevelIndex; }
-        }
-
-        public bool IsFinished
-        {
-            get { return this.currentLevelIndex >= this.levelScenes.Count; }
+            this.currentLevelIndex = startLevelIndex;
         }
 
         /// <summary>"mm:ss.fff"; minutes go past 59 rather than into hours.</summary>
@@ -52,15 +41,14 @@ namespace Assets.BelnoFen.Scripts.Speedrun
             return string.Format("{0:00}:{1:00}.{2:000}", totalMinutes, time.Seconds, time.Milliseconds);
         }
 
-        /// <summary>Keeps the time of the failed try and restarts the level.</summary>
+        /// <summary>Keeps the time of the failed try, counts the death and restarts the level.</summary>
         public void OnDeath()
         {
-            if (this.IsFinished)
+            if (!this.RecordTry())
             {
                 return;
             }
 
-            this.AddCurrentLevelTime();
             this.deathsPerLevel[this.currentLevelIndex]++;
             SceneManager.LoadScene(this.levelScenes[this.currentLevelIndex]);
         }
@@ -68,21 +56,19 @@ namespace Assets.BelnoFen.Scripts.Speedrun
         /// <summary>Records the level's time and goes to the next level, or to the results after the last one.</summary>
         public void OnLevelFinished()
         {
-            if (this.IsFinished)
+            if (!this.RecordTry())
             {
                 return;
             }
 
-            this.AddCurrentLevelTime();
-            this.finishedLevels[this.currentLevelIndex] = true;
             this.currentLevelIndex++;
-            if (this.IsFinished)
+            if (this.currentLevelIndex < this.levelScenes.Count)
             {
-                SpeedrunFinalScreen.Show();
+                SceneManager.LoadScene(this.levelScenes[this.currentLevelIndex]);
             }
             else
             {
-                SceneManager.LoadScene(this.levelScenes[this.currentLevelIndex]);
+                SpeedrunFinalScreen.Show();
             }
         }
 
@@ -94,14 +80,8 @@ namespace Assets.BelnoFen.Scripts.Speedrun
         /// <summary>The mark of the whole run: the mean of the level marks, rounded down to the worse one.</summary>
         public string GetTotalMark()
         {
-            if (this.levelScenes.Count == 0)
-            {
-                return Marks[Marks.Length - 1];
-            }
-
-            var grades = Enumerable.Range(0, this.levelScenes.Count).Select(this.GetGrade).ToList();
-            var mean = (int)Math.Ceiling(grades.Average());
-            return Marks[Math.Min(mean, Marks.Length - 1)];
+            var mean = Enumerable.Range(0, this.levelScenes.Count).Select(this.GetGrade).Average();
+            return Marks[(int)Math.Ceiling(mean)];
         }
 
         public IList<string> GetMarksPerLevel()
@@ -117,58 +97,38 @@ namespace Assets.BelnoFen.Scripts.Speedrun
         /// <summary>Fills the session with a finished run of made-up times and deaths (to look at the results screen).</summary>
         public void GenerateTestData()
         {
-            if (this.levelScenes.Count == 0)
-            {
-                for (var i = 0; i < 10; i++)
-                {
-                    this.levelScenes.Add("Level" + (i + 1));
-                    this.timePerLevel.Add(TimeSpan.Zero);
-                    this.deathsPerLevel.Add(0);
-                    this.finishedLevels.Add(false);
-                }
-            }
-
-            var random = new Random(this.levelScenes.Count);
+            var random = new Random();
             for (var i = 0; i < this.levelScenes.Count; i++)
             {
                 this.timePerLevel[i] = TimeSpan.FromMilliseconds(random.Next(30000, 240000));
                 this.deathsPerLevel[i] = random.Next(0, 6);
-                this.finishedLevels[i] = true;
             }
 
             this.currentLevelIndex = this.levelScenes.Count;
         }
 
-        private static List<string> ReadLevelScenes()
-        {
-            var provider = XmlDataProvider.Instance;
-            if (provider == null || provider.XmlOther == null || provider.XmlOther.WorldMap == null)
-            {
-                return new List<string>();
-            }
-
-            return provider.XmlOther.WorldMap.Nodes.Select(n => n.SceneId).Where(s => !string.IsNullOrEmpty(s)).ToList();
-        }
-
-        /// <summary>0 = "S" ... last = "D"; a level not finished gets the worst grade.</summary>
+        /// <summary>0 = "S" ... 4 = "D".</summary>
         private int GetGrade(int levelIndex)
         {
-            if (!this.finishedLevels[levelIndex])
-            {
-                return Marks.Length - 1;
-            }
-
             var deaths = this.deathsPerLevel[levelIndex];
-            return deaths <= 0 ? 0 : deaths == 1 ? 1 : deaths == 2 ? 2 : deaths <= 4 ? 3 : 4;
+            return deaths <= 2 ? deaths : deaths <= 4 ? 3 : 4;
         }
 
-        private void AddCurrentLevelTime()
+        /// <summary>
+        /// Adds the time of the level's current try, once: a dead player calls OnDeath every frame until the
+        /// level is loaded again (and its timer with it).
+        /// </summary>
+        private bool RecordTry()
         {
             var timer = SceneSingleton<LevelSpeedrunTimer>.Instance;
-            if (timer != null)
+            if (timer == this.recordedTimer)
             {
-                this.timePerLevel[this.currentLevelIndex] += timer.TimeElapsed;
+                return false;
             }
+
+            this.recordedTimer = timer;
+            this.timePerLevel[this.currentLevelIndex] += timer.TimeElapsed;
+            return true;
         }
     }
 }
