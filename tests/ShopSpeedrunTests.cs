@@ -127,8 +127,7 @@ namespace Dinocide.Tests
             GameSessionModel.SpeedrunSession = new SpeedrunSession(0);
             Load(levels[0]);
             GameBoot.RunSeconds(1f);
-            var timeText = Object.FindObjectOfType<SpeedrunGUICotroller>().TimeTextControl;
-            Assert.Matches(@"^00:01\.\d\d\d$", timeText.text);
+            Assert.Matches(@"^00:01\.\d\d\d$", Object.FindObjectOfType<SpeedrunGUICotroller>().TimeTextControl.text);
 
             // the dead player calls OnPlayerCharacterDeath each frame from 3 s on, until the level is loaded again
             var dead = Player;
