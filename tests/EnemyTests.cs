@@ -479,17 +479,14 @@ namespace Dinocide.Tests
         /// <summary>The scene's weapon manager, holding the stone the player throws.</summary>
         private static WeaponManager Weapons()
         {
-            var stone = Resources.Load<GameObject>("Prefabs/PlayerWeapons/Stone");
-            if (stone == null)
-            {
-                stone = Inactive("Stone", Vector3.zero, "PlayerWeapon", 12);
-                stone.AddComponent<Rigidbody2D>();
-                stone.AddComponent<CircleCollider2D>().isTrigger = true;
-                stone.AddComponent<WeaponStoneModel>();
-                stone.AddComponent<WeaponController>().DestroingTime = 4f;
-                Resources.Register("Prefabs/PlayerWeapons/Stone", stone);
-                stone.SetActive(true);
-            }
+            // the manager loads the weapon by its name from the game's own folder: this stone replaces another test's
+            var stone = Inactive("Stone", Vector3.zero, "PlayerWeapon", 12);
+            stone.AddComponent<Rigidbody2D>();
+            stone.AddComponent<CircleCollider2D>().isTrigger = true;
+            stone.AddComponent<WeaponStoneModel>();
+            stone.AddComponent<WeaponController>().DestroingTime = 4f;
+            Resources.Register("Prefabs/PlayerWeapons/Stone", stone);
+            stone.SetActive(true);
 
             var manager = new GameObject("WeaponManager").AddComponent<WeaponManager>();
             manager.Init(stone.GetComponent<WeaponStoneModel>());

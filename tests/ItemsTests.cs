@@ -398,13 +398,9 @@ namespace Dinocide.Tests
             Live(spawnObject);
         }
 
+        /// <summary>The prefabs, registered for each test: other tests register theirs under the game's paths too.</summary>
         private static void RegisterPrefabs()
         {
-            if (playerPrefab != null)
-            {
-                return;
-            }
-
             effectPrefab = Prefab("Prefabs/Effects/Effect", Make("Effect", typeof(Animator)));
             playerPrefab = Prefab("Prefabs/Player/a_player", Character<PlayerModel>("a_player", "Player"));
             guiPrefab = Prefab("Prefabs/GUI/PlayerGUI", Gui());

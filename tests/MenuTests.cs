@@ -140,7 +140,7 @@ namespace Dinocide.Tests
             EngineScenes.RegisterSceneBuilder("Map", () => new GameObject("Map"));
             EngineScenes.RegisterSceneBuilder("Shop", () => new GameObject("Shop"));
             EngineScenes.LoadScene("Map");
-            GameBoot.RunFrames(1);
+            WaitForSceneChange(); // the fade that a scene load starts (or one left by another test) is over
 
             GameScenes.LoadScene("Shop");
             GameScenes.LoadScene("Intro");
