@@ -41,8 +41,7 @@ namespace Dinocide.Tests
                 SceneManager.RegisterSceneBuilder(name, BuildControls);
             }
 
-            SaveGameDataContainer.Reset();
-            GameSessionModel.GameSlotId = 0;
+            ResetSession();
         }
 
         private static string SavesFolder
@@ -58,17 +57,10 @@ namespace Dinocide.Tests
             }
 
             FrameLoop.Broadcast("OnApplicationFocus", true);
-            GameSessionModel.SpeedrunSession = null;
-            GameSessionModel.PlayerModel = null;
-            GameSessionModel.ExitTriggered = false;
-            GameSessionModel.ClearCampItems();
+            ResetSession();
             LoadScene("SessionTests.Empty", () => { });
             GameBoot.RunSeconds(0.5f);
-            SaveGameDataContainer.Reset();
-            if (Directory.Exists(SavesFolder))
-            {
-                Directory.Delete(SavesFolder, true);
-            }
+            ResetSession();
         }
 
         [Fact]
@@ -332,6 +324,23 @@ namespace Dinocide.Tests
 
             screen.Close();
             WaitForScene("MainMenu");
+        }
+
+        /// <summary>The session of a fresh start (other tests finish levels, ride mounts and save games too): no speedrun,
+        /// player, mount or level exit, nothing collected or saved, the first slot.</summary>
+        private static void ResetSession()
+        {
+            GameSessionModel.SpeedrunSession = null;
+            GameSessionModel.PlayerModel = null;
+            GameSessionModel.MountModel = null;
+            GameSessionModel.ExitTriggered = false;
+            GameSessionModel.ClearCampItems();
+            GameSessionModel.GameSlotId = 0;
+            SaveGameDataContainer.Reset();
+            if (Directory.Exists(SavesFolder))
+            {
+                Directory.Delete(SavesFolder, true);
+            }
         }
 
         private static SlotControl[] LoadMainMenu()
