@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
@@ -9,6 +8,7 @@ using Assets.BelnoFen.Scripts.Input;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.Utilities;
 using Xunit;
+using static Dinocide.Tests.SceneParts;
 
 namespace Dinocide.Tests
 {
@@ -44,21 +44,6 @@ namespace Dinocide.Tests
             Assert.NotNull(CoroutineManager.Instance);
             Assert.NotNull(GameInputUpdater.Instance);
             Assert.NotNull(DinocideMusicManager.Instance);
-        }
-
-        private static int RunHost(string home)
-        {
-            var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Dinocide.dll") + "\" 30")
-                            {
-                                UseShellExecute = false,
-                                WorkingDirectory = AppContext.BaseDirectory
-                            };
-            start.Environment["HOME"] = home;
-            using (var process = Process.Start(start))
-            {
-                process.WaitForExit();
-                return process.ExitCode;
-            }
         }
     }
 }

@@ -24,6 +24,7 @@ using Assets.BelnoFen.Scripts.SceneManagers;
 using Assets.BelnoFen.Scripts.UI;
 using UnityEngine;
 using Xunit;
+using static Dinocide.Tests.SceneParts;
 using Object = UnityEngine.Object;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
@@ -142,13 +143,13 @@ namespace Dinocide.Tests
 
             dragon.gameObject.AddComponent<LavaDragon>();
             var behaviour = dragon.gameObject.AddComponent<LavaDragonBehaviour>();
-            behaviour.EyeAnimator = Child(dragon.gameObject, "Eye", Vector3.up).gameObject.AddComponent<Animator>();
-            behaviour.HeadAnimator = Child(dragon.gameObject, "Head", Vector3.up).gameObject.AddComponent<Animator>();
-            behaviour.FireballSpawnLocation = Child(dragon.gameObject, "Mouth", new Vector3(-2f, 0f));
+            behaviour.EyeAnimator = Child(dragon.gameObject, "Eye", 0f, 1f).AddComponent<Animator>();
+            behaviour.HeadAnimator = Child(dragon.gameObject, "Head", 0f, 1f).AddComponent<Animator>();
+            behaviour.FireballSpawnLocation = Child(dragon.gameObject, "Mouth", -2f).transform;
             behaviour.PrefabFireball = Prefab<BossFireball>("Fireball").GetComponent<BossFireball>();
             behaviour.PrefabFireball.Damage = 20;
             behaviour.PrefabFireball.Speed = 0.5f;
-            var tongue = Child(dragon.gameObject, "Tongue", new Vector3(-2f, -1f)).gameObject.AddComponent<LavaDragonTongue>();
+            var tongue = Child(dragon.gameObject, "Tongue", -2f, -1f).AddComponent<LavaDragonTongue>();
             tongue.SegmentsCount = 4;
             tongue.TongueSegmentConfigs = new[] { new TongueSegmentConfig { Radius = 0.5f, CountCoefficient = 1f } };
             tongue.TimeAttackDuration = 1f;
@@ -206,12 +207,7 @@ namespace Dinocide.Tests
             Assert.Contains(101, SaveGameDataContainer.CompletedLevels);
             Assert.True(File.Exists(Path.Combine(GameBoot.DynamicDataPath, "Saves", "GameSave0.sav")));
             GameBoot.RunSeconds(4f); // then the scene fades out, by the clock
-            var clock = System.Diagnostics.Stopwatch.StartNew();
-            while (Application.loadedLevelName != "Map" && clock.Elapsed.TotalSeconds < 5)
-            {
-                GameBoot.RunFrames(1);
-            }
-
+            RunRealFramesUntil(() => Application.loadedLevelName == "Map");
             Assert.Equal("Map", Application.loadedLevelName);
         }
 
@@ -223,13 +219,13 @@ namespace Dinocide.Tests
             Player(new Vector3(-10f, 0f));
             new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
             var god = Inactive("DinoGod", new Vector3(10f, 0f), "Boss", EnemyLayer);
-            var body = Child(god, "Body", Vector3.zero).gameObject.AddComponent<Animator>();
-            var head = Child(god, "Head", new Vector3(0f, 8f)).gameObject;
-            var clouds = Child(god, "Clouds", Vector3.zero).gameObject.AddComponent<AcidCloudsSpawn>();
+            var body = Child(god, "Body").AddComponent<Animator>();
+            var head = Child(god, "Head", 0f, 8f);
+            var clouds = Child(god, "Clouds").AddComponent<AcidCloudsSpawn>();
             clouds.BossHead = head;
             clouds.AcidCloud = Prefab<AcidCloudBehaviour>("AcidCloud");
             clouds.AcidCloud.AddComponent<Animator>();
-            var spit = Child(god, "Spit", Vector3.zero).gameObject.AddComponent<AcidProjectilesSpawn>();
+            var spit = Child(god, "Spit").AddComponent<AcidProjectilesSpawn>();
             spit.BossHead = head;
             spit.AcidProjectileObject = Prefab<AcidProjectileBehaviour>("AcidProjectile");
             var pipka = Monster<DinoGod>("RedPipka", new Vector3(10f, 2f), health: 40, tag: "Boss");
@@ -246,7 +242,7 @@ namespace Dinocide.Tests
             stalactites.Stalaktite.GetComponent<Rigidbody2D>().isKinematic = true;
             stalactites.Stalaktite.GetComponent<Rigidbody2D>().gravityScale = 1f;
             stalactites.StalaktiteArea = Block("Area", new Vector3(0f, 10f), new Vector2(1f, 1f), 0);
-            Child(stalactites.StalaktiteArea, "Point", new Vector3(-2f, 0f));
+            Child(stalactites.StalaktiteArea, "Point", -2f);
             god.SetActive(true);
 
             var attacks = new HashSet<string>();
@@ -292,9 +288,9 @@ namespace Dinocide.Tests
             var behaviour = new GameObject("SandWorms").AddComponent<SandWormBehavior>();
             foreach (Direction direction in Enum.GetValues(typeof(Direction)))
             {
-                var spawn = Child(behaviour.gameObject, direction.ToString(), Vector3.zero).gameObject.AddComponent<SandWormSpawn>();
+                var spawn = Child(behaviour.gameObject, direction.ToString()).AddComponent<SandWormSpawn>();
                 spawn.Direction = direction;
-                spawn.SpawnPoints = new[] { Child(spawn.gameObject, "Point", new Vector3(5f, 0f)).gameObject };
+                spawn.SpawnPoints = new[] { Child(spawn.gameObject, "Point", 5f) };
                 typeof(SandWormBehavior).GetField(direction + "SpawnObjects").SetValue(behaviour, spawn);
             }
 
@@ -425,14 +421,6 @@ namespace Dinocide.Tests
             return gameObject;
         }
 
-        private static Transform Child(GameObject parent, string name, Vector3 localPosition)
-        {
-            var child = new GameObject(name).transform;
-            child.SetParent(parent.transform, false);
-            child.localPosition = localPosition;
-            return child;
-        }
-
         private static PlayerModel Player(Vector3 position)
         {
             var gameObject = Inactive("Player", position, "Player", PlayerLayer);
@@ -445,7 +433,7 @@ namespace Dinocide.Tests
             gameObject.AddComponent<EffectBlinkController>();
             var player = gameObject.AddComponent<PlayerModel>();
             player.DataObject = new CharacterPlayer { HealthMax = 100 };
-            player.GroundCheck = Child(gameObject, "GroundCheck", new Vector3(0f, -0.6f));
+            player.GroundCheck = Child(gameObject, "GroundCheck", 0f, -0.6f).transform;
             player.WhatIsGround = 1 << GroundLayer;
             player.IsStarving = false;
             gameObject.SetActive(true);
@@ -548,10 +536,10 @@ namespace Dinocide.Tests
             model.DataObject = new CharacterMonster { HealthMax = health };
             model.Damage = 10;
             model.DetectLayerMask = 1 << PlayerLayer;
-            model.GroundCheck = Child(gameObject, "GroundCheck", new Vector3(0f, -0.6f));
+            model.GroundCheck = Child(gameObject, "GroundCheck", 0f, -0.6f).transform;
             model.GroundRadius = 0.2f;
             model.WhatIsGround = 1 << GroundLayer;
-            model.ColliderDetector = Child(gameObject, "ColliderDetector", new Vector3(-0.7f, 0f));
+            model.ColliderDetector = Child(gameObject, "ColliderDetector", -0.7f).transform;
             return model;
         }
     }

@@ -17,9 +17,9 @@ using Assets.BelnoFen.Scripts.Utilities;
 using Rewired;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using SceneManager = UnityEngine.SceneManagement.SceneManager;
 using UnityEngine.UI;
 using Xunit;
+using static Dinocide.Tests.SceneParts;
 using Object = UnityEngine.Object;
 
 namespace Dinocide.Tests
@@ -270,13 +270,6 @@ namespace Dinocide.Tests
             Assert.Null(ScreenshotCapturedMessage.Instance);
         }
 
-        private static void LoadScene(string name, Action build)
-        {
-            SceneManager.RegisterSceneBuilder(name, build);
-            SceneManager.LoadScene(name);
-            GameBoot.RunFrames(1);
-        }
-
         /// <summary>The menu scene's event system and prefabs (as ControlsPrefabs holds them).</summary>
         private static void BuildControlsScene()
         {
@@ -321,23 +314,6 @@ namespace Dinocide.Tests
                 Resources.Register("Prefabs/InputTests/" + prefab.name, prefab.gameObject);
                 prefab.gameObject.SetActive(true);
             }
-        }
-
-        /// <summary>A prefab's root, inactive until it is registered as an asset so that it never awakes.</summary>
-        private static T Prefab<T>(string name)
-            where T : Component
-        {
-            var root = new GameObject(name);
-            root.SetActive(false);
-            return root.AddComponent<T>();
-        }
-
-        private static T Child<T>(GameObject parent, string name)
-            where T : Component
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child.AddComponent<T>();
         }
 
         private static InputSettingsEntry Entry(InputSettingsMenu menu, GameKey gameKey)

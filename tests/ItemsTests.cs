@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using Assets.BelnoFen.Scripts.Camera;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
-using Assets.BelnoFen.Scripts.Controllers.Movements;
 using Assets.BelnoFen.Scripts.Controllers.Objects;
 using Assets.BelnoFen.Scripts.DataObjects;
 using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
 using Assets.BelnoFen.Scripts.DataObjects.WeaponObjects;
-using Assets.BelnoFen.Scripts.Enums;
 using Assets.BelnoFen.Scripts.Interfaces;
 using Assets.BelnoFen.Scripts.Models.Enemies;
 using Assets.BelnoFen.Scripts.Models.Objects.Dynamic;
@@ -20,12 +16,11 @@ using Assets.BelnoFen.Scripts.Models.Objects.Weapon;
 using Assets.BelnoFen.Scripts.Models.Player;
 using Assets.BelnoFen.Scripts.Models.Player.Mounts;
 using Assets.BelnoFen.Scripts.UI;
-using Assets.BelnoFen.Scripts.Utilities;
 using UnityEngine;
-using GameSceneManager = Assets.BelnoFen.Scripts.UI.SceneManager;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 using UnityEngine.UI;
 using Xunit;
+using static Dinocide.Tests.SceneParts;
 using Object = UnityEngine.Object;
 
 namespace Dinocide.Tests
@@ -34,7 +29,6 @@ namespace Dinocide.Tests
     public class ItemsTests : IDisposable
     {
         private const string LevelName = "Level_Items";
-        private const int GroundLayer = 9;
         private const int WallLayer = 10;
 
         private static GameObject playerPrefab, guiPrefab, effectPrefab, stonePrefab, arrowPrefab, boomerangPrefab;
@@ -48,9 +42,7 @@ namespace Dinocide.Tests
             RegisterPrefabs();
             GameSessionModel.ClearCampItems();
             SceneManager.RegisterSceneBuilder(LevelName, this.BuildLevel);
-            SceneManager.LoadScene(LevelName);
-            GameBoot.RunFrames(2);
-            RunRealFramesWhile(() => GameSceneManager.IsFadeOut);
+            LoadLevel(LevelName);
         }
 
         private static PlayerModel Player => GameSessionModel.PlayerModel;
@@ -74,8 +66,8 @@ namespace Dinocide.Tests
             Assert.Same(this.spawn.transform, mount.transform.parent);
             Assert.Equal(1, GameSessionModel.TempMounts["Tyrano"]);
 
-            Press(KeyCode.Z);
-            Press(KeyCode.Z);
+            Press(KeyCode.Z, 2);
+            Press(KeyCode.Z, 2);
             var fireball = Projectiles<WeaponFireballModel>().Single();
             Assert.True(fireball.GetComponent<Rigidbody2D>().velocity.x > 0);
             Assert.True(fireball.transform.position.x > mount.transform.position.x);
@@ -123,7 +115,7 @@ namespace Dinocide.Tests
             Live(wall).transform.position = new Vector3(2.5f, 0f);
             var mount = Ride(styrakoPrefab);
 
-            Press(KeyCode.Z);
+            Press(KeyCode.Z, 2);
             GameBoot.RunSeconds(0.6f);
             var blocks = Projectiles<WeaponIceWallModel>().Select(b => (int)Math.Round(b.transform.position.x - mount.transform.position.x)).OrderBy(x => x);
 
@@ -142,14 +134,14 @@ namespace Dinocide.Tests
             Assert.Equal(1, GameSessionModel.TempWeapons["Arrow"]);
             Assert.True(lying == null);
 
-            Press(KeyCode.X);
+            Press(KeyCode.X, 2);
             Assert.True(Projectiles<WeaponArrowModel>().Single().GetComponent<Rigidbody2D>().velocity.x > 0);
             Input.SetKey(KeyCode.LeftArrow, true);
             GameBoot.RunFrames(2);
             Input.SetKey(KeyCode.LeftArrow, false);
-            Press(KeyCode.X);
-            Press(KeyCode.X);
-            Press(KeyCode.X);
+            Press(KeyCode.X, 2);
+            Press(KeyCode.X, 2);
+            Press(KeyCode.X, 2);
 
             var arrows = Projectiles<WeaponArrowModel>().Select(a => a.GetComponent<Rigidbody2D>().velocity.x).ToArray();
             Assert.Equal(3, arrows.Length);
@@ -160,7 +152,7 @@ namespace Dinocide.Tests
         public void AProjectileHittingAnEnemyDamagesItAndIsDestroyedButNotByWhatItIgnores()
         {
             var enemy = Enemy(3);
-            Press(KeyCode.X);
+            Press(KeyCode.X, 2);
             var stone = Projectiles<WeaponStoneModel>().Single();
 
             stone.SendMessage("OnTriggerEnter2D", Player.GetComponent<BoxCollider2D>());
@@ -177,7 +169,7 @@ namespace Dinocide.Tests
         public void TheBoomerangFliesOutAndReturnsToThePlayer()
         {
             PickUp(boomerangPrefab);
-            Press(KeyCode.X);
+            Press(KeyCode.X, 2);
             var boomerang = Projectiles<WeaponBoomerangModel>().Single();
 
             var farthest = 0f;
@@ -189,7 +181,7 @@ namespace Dinocide.Tests
 
             Assert.InRange(farthest, 15f, 21f);
             Assert.True(boomerang == null);
-            Press(KeyCode.X);
+            Press(KeyCode.X, 2);
             Assert.Single(Projectiles<WeaponBoomerangModel>());
         }
 
@@ -297,11 +289,9 @@ namespace Dinocide.Tests
             Assert.True(System.IO.File.Exists(GameBoot.DynamicDataPath + "/Saves/GameSave" + GameSessionModel.GameSlotId + ".sav"));
 
             GameBoot.RunSeconds(3.8f);
-            RunRealFramesWhile(() => Application.loadedLevelName != "Map");
-            Assert.Equal("Map", Application.loadedLevelName);
+            WaitForScene("Map");
 
             // the game's scene change left its fade object (DontDestroyOnLoad): it goes with this test's save data
-            RunRealFramesWhile(() => GameSceneManager.IsFadeOut);
             Object.DestroyImmediate(GameObject.Find("SceneManager"));
             SaveGameDataContainer.Reset();
         }
@@ -347,24 +337,6 @@ namespace Dinocide.Tests
             return Live(enemy).GetComponent<EnemyModel>();
         }
 
-        private static void Press(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            GameBoot.RunFrames(2);
-            Input.SetKey(key, false);
-            GameBoot.RunFrames(1);
-        }
-
-        /// <summary>Frames of real length, while the game's fade (timed by a stopwatch) runs.</summary>
-        private static void RunRealFramesWhile(Func<bool> condition)
-        {
-            for (var frame = 0; frame < 120 && condition(); frame++)
-            {
-                System.Threading.Thread.Sleep(16);
-                GameBoot.RunFrames(1);
-            }
-        }
-
         private static string GuiText(string name)
         {
             return PlayerGUIController.Instance.GetComponentsInChildren<Text>().Single(t => t.name == name).text;
@@ -372,42 +344,27 @@ namespace Dinocide.Tests
 
         private void BuildLevel()
         {
-            var camera = Make("Main Camera", typeof(Camera), typeof(BoxCollider2D), typeof(GUICameraSingletone),
-                              typeof(ScreenStateWatcher), typeof(CameraMovementController));
-            camera.tag = "MainCamera";
-            camera.GetComponent<BoxCollider2D>().size = new Vector2(1000f, 1000f);
-            camera.GetComponent<CameraMovementController>().CameraBounds = camera.GetComponent<BoxCollider2D>();
-            Live(camera);
+            MainCamera();
 
             var effects = Make("Effects", typeof(EffectPickUpItemController), typeof(EffectDestroyThingController));
             effects.GetComponent<EffectPickUpItemController>().EffectGameObject = effectPrefab;
             effects.GetComponent<EffectDestroyThingController>().EffectGameObject = effectPrefab;
             Live(effects);
 
-            var ground = Live(Make("Ground", typeof(BoxCollider2D)));
-            ground.layer = GroundLayer;
-            ground.GetComponent<BoxCollider2D>().size = new Vector2(400f, 40f);
-            ground.transform.position = new Vector3(0f, -20.5f);
-
-            var spawnObject = Make("PlayerSpawn");
-            this.spawn = spawnObject.AddComponent<PlayerSpawn>();
-            this.spawn.DefaultWeapon = stonePrefab.GetComponent<BaseWeaponModel>();
-            this.spawn.PlayerPrefab = playerPrefab.GetComponent<PlayerModel>();
-            this.spawn.GUIManagerPrefab = guiPrefab.GetComponent<PlayerGUIController>();
-            this.spawn.LevelMusic = MusicId.WorldMap;
-            Live(spawnObject);
+            Ground();
+            this.spawn = Spawn(stonePrefab, playerPrefab, guiPrefab);
         }
 
         /// <summary>The prefabs, registered for each test: other tests register theirs under the game's paths too.</summary>
         private static void RegisterPrefabs()
         {
             effectPrefab = Prefab("Prefabs/Effects/Effect", Make("Effect", typeof(Animator)));
-            playerPrefab = Prefab("Prefabs/Player/a_player", Character<PlayerModel>("a_player", "Player"));
+            playerPrefab = Prefab("Prefabs/Player/a_player", Character<PlayerModel>("a_player", "Player", canSwim: true));
             guiPrefab = Prefab("Prefabs/GUI/PlayerGUI", Gui());
 
-            stonePrefab = Prefab("Prefabs/PlayerWeapons/Stone", Weapon<WeaponStoneModel>("Stone", "PlayerWeapon"));
-            arrowPrefab = Prefab("Prefabs/PlayerWeapons/Arrow", Weapon<WeaponArrowModel>("Arrow", "PlayerWeapon"));
-            var boomerang = Weapon<WeaponBoomerangModel>("Boomerang", "PlayerWeapon");
+            stonePrefab = Prefab("Prefabs/PlayerWeapons/Stone", Weapon<WeaponStoneModel>("Stone"));
+            arrowPrefab = Prefab("Prefabs/PlayerWeapons/Arrow", Weapon<WeaponArrowModel>("Arrow"));
+            var boomerang = Weapon<WeaponBoomerangModel>("Boomerang");
             boomerang.GetComponent<WeaponController>().DestroyByCollision = false;
             boomerang.GetComponent<WeaponController>().DestroingTime = 10f;
             Child(boomerang, "Sprite");
@@ -438,99 +395,12 @@ namespace Dinocide.Tests
             foodPrefab = Prefab("Prefabs/Items/Food", Make("Food", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(FoodGenericModel)));
         }
 
-        private static GameObject Character<T>(string name, string dataName)
-            where T : PlayerModel
-        {
-            var character = Make(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CircleCollider2D), typeof(SpriteRenderer),
-                                 typeof(Animator), typeof(EffectBlinkController));
-            character.GetComponent<Animator>().AddState("Swim", 1);
-            character.tag = "Player";
-            var model = character.AddComponent<T>();
-            model.DataObject = new CharacterPlayer { Name = dataName, HealthMax = 100f };
-            model.GroundCheck = Child(character, "GroundCheck").transform;
-            model.GroundCheck.localPosition = new Vector3(0f, -0.6f);
-            model.WhatIsGround = 1 << GroundLayer;
-            character.AddComponent<PlayerMovementController>();
-            return character;
-        }
-
         private static GameObject Mount<T>(string name, GameObject weaponPrefab)
             where T : MountModel
         {
-            var mount = Character<T>(name, name);
-            typeof(PlayerModel).GetField("currentWeapon", BindingFlags.Instance | BindingFlags.NonPublic)
-                               .SetValue(mount.GetComponent<T>(), weaponPrefab.transform);
+            var mount = Character<T>(name, name, canSwim: true);
+            SetField(mount.GetComponent<T>(), "currentWeapon", weaponPrefab.transform);
             return mount;
-        }
-
-        private static GameObject Weapon<T>(string name, string tag, params Type[] more)
-            where T : BaseWeaponModel
-        {
-            var weapon = Make(name, new[] { typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer) }
-                                    .Concat(more.Length > 0 ? more : new[] { typeof(WeaponController) }).Append(typeof(T)).ToArray());
-            weapon.tag = tag;
-            weapon.GetComponent<Rigidbody2D>().isKinematic = true;
-            var icon = typeof(T).GetField("WeaponIcon");
-            icon?.SetValue(weapon.GetComponent<T>(), new Sprite { name = name + " icon" });
-            return weapon;
-        }
-
-        private static GameObject Gui()
-        {
-            var gui = Make("PlayerGUI", typeof(Canvas), typeof(CanvasScaler), typeof(PlayerGUIController));
-            var controller = gui.GetComponent<PlayerGUIController>();
-            var healthBar = Child(gui, "Health bar");
-            Child(healthBar, "PlayerIcon").AddComponent<Image>();
-            Child(healthBar, "Fill").AddComponent<Image>();
-            SetField(controller, "healthbarSlider", healthBar.AddComponent<Slider>());
-            SetField(controller, "energybarSlider", Child(gui, "Energy bar").AddComponent<Slider>());
-            SetField(controller, "gemsCounter", Child(gui, "Gems").AddComponent<Text>());
-            SetField(controller, "playerWeaponIcon", Child(gui, "Weapon").AddComponent<Image>());
-            SetField(controller, "mountWeaponIcon", Child(gui, "Mount weapon").AddComponent<Image>());
-            return gui;
-        }
-
-        private static T Serialized<T>()
-        {
-            return (T)Activator.CreateInstance(typeof(T), true);
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        /// <summary>An object being built: inactive until its serialized fields are set, as a scene or prefab loads it.</summary>
-        private static GameObject Make(string name, params Type[] components)
-        {
-            var gameObject = new GameObject(name);
-            gameObject.SetActive(false);
-            foreach (var component in components)
-            {
-                gameObject.AddComponent(component);
-            }
-
-            return gameObject;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
-        private static GameObject Live(GameObject gameObject)
-        {
-            gameObject.SetActive(true);
-            return gameObject;
-        }
-
-        private static GameObject Prefab(string path, GameObject gameObject)
-        {
-            Resources.Register(path, gameObject);
-            gameObject.SetActive(true);
-            return gameObject;
         }
     }
 }

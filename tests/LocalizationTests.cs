@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -20,6 +19,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Dinocide.Tests.SceneParts;
 using UnitySceneManager = UnityEngine.SceneManagement.SceneManager;
 
 namespace Dinocide.Tests
@@ -73,7 +73,8 @@ namespace Dinocide.Tests
                 Assert.Equal("en_us", SavedLanguage(GameBoot.DynamicDataPath));
 
                 flags[1].OnClick();
-                RunRealTimeFramesUntil(() => LanguageSelectionMenu.Instance == null);
+                RunRealFramesUntil(() => LanguageSelectionMenu.Instance == null);
+                GameBoot.RunFrames(2);
                 Assert.Equal("ru_ru", SavedLanguage(GameBoot.DynamicDataPath));
                 Assert.Equal("MainMenu", Application.loadedLevelName);
                 Assert.Null(LanguageSelectionMenu.Instance);
@@ -164,18 +165,6 @@ namespace Dinocide.Tests
             }
         }
 
-        /// <summary>The game's scene switch fades by real time (a stopwatch): frames are run at their real pace.</summary>
-        private static void RunRealTimeFramesUntil(Func<bool> condition)
-        {
-            for (var frame = 0; frame < 300 && !condition(); frame++)
-            {
-                GameBoot.RunFrames(1);
-                Thread.Sleep(16);
-            }
-
-            GameBoot.RunFrames(2);
-        }
-
         /// <summary>Leaves a scene holding only the text styles, as the booted game's first scene did.</summary>
         private static void LeaveScene()
         {
@@ -238,8 +227,8 @@ namespace Dinocide.Tests
             flagObject.SetActive(false);
             flagObject.AddComponent<Button>();
             var flag = flagObject.AddComponent<LanguageFlagControl>();
-            flag.FocusBorder = ChildImage(flagObject, "FocusBorder");
-            flag.ImageFlag = ChildImage(flagObject, "Flag");
+            flag.FocusBorder = Child<Image>(flagObject, "FocusBorder");
+            flag.ImageFlag = Child<Image>(flagObject, "Flag");
             Resources.Register("Prefabs/UI/LanguageFlag", flagObject);
             flagObject.SetActive(true);
 
@@ -252,28 +241,6 @@ namespace Dinocide.Tests
             Resources.Register("Prefabs/UI/LanguageSelectionMenu", menuObject);
             menuObject.SetActive(true);
             return languageMenuPrefab;
-        }
-
-        private static Image ChildImage(GameObject parent, string name)
-        {
-            var image = new GameObject(name).AddComponent<Image>();
-            image.transform.SetParent(parent.transform, false);
-            return image;
-        }
-
-        private static int RunHost(string home)
-        {
-            var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Dinocide.dll") + "\" 30")
-                            {
-                                UseShellExecute = false,
-                                WorkingDirectory = AppContext.BaseDirectory
-                            };
-            start.Environment["HOME"] = home;
-            using (var process = Process.Start(start))
-            {
-                process.WaitForExit();
-                return process.ExitCode;
-            }
         }
     }
 }

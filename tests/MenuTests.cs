@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Xml.Linq;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Camera;
@@ -17,6 +15,7 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Dinocide.Tests.SceneParts;
 using EngineScenes = UnityEngine.SceneManagement.SceneManager;
 using GameScenes = Assets.BelnoFen.Scripts.UI.SceneManager;
 
@@ -332,37 +331,9 @@ namespace Dinocide.Tests
             GameBoot.RunFrames(1);
         }
 
-        private static void Press(KeyCode key)
-        {
-            Input.SetKey(key, true);
-            GameBoot.RunFrames(1);
-            Input.SetKey(key, false);
-            GameBoot.RunFrames(1);
-        }
-
         private static string Setting(string name)
         {
             return XDocument.Load(Global.Config.FilePath).Descendants(name).Single().Value;
-        }
-
-        /// <summary>The fade runs on real time: frames of the test's length that also take that long.</summary>
-        private static void RunRealFrames(int count)
-        {
-            for (var i = 0; i < count; i++)
-            {
-                Thread.Sleep(17);
-                GameBoot.RunFrames(1);
-            }
-        }
-
-        private static bool RunRealFramesUntil(Func<bool> done)
-        {
-            for (var i = 0; i < 300 && !done(); i++)
-            {
-                RunRealFrames(1);
-            }
-
-            return done();
         }
 
         private static void WaitForSceneChange()

@@ -1,5 +1,4 @@
 using System;
-using System.Reflection;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Camera;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
@@ -17,6 +16,7 @@ using Assets.BelnoFen.Scripts.Utilities;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Dinocide.Tests.SceneParts;
 
 namespace Dinocide.Tests
 {
@@ -26,8 +26,6 @@ namespace Dinocide.Tests
     /// </summary>
     public class PlayerTests : IDisposable
     {
-        private const int GroundLayer = 9;
-
         private const string LevelName = "Level_PlayerTest";
 
         private readonly Level level;
@@ -40,12 +38,7 @@ namespace Dinocide.Tests
             UnityEngine.SceneManagement.SceneManager.RegisterSceneBuilder(LevelName, this.level.Build);
             UnityEngine.SceneManagement.SceneManager.LoadScene(LevelName);
             Steps(1);
-            while (SceneManager.IsFadeOut)
-            {
-                // the game's fade after a level load goes by the wall clock
-                System.Threading.Thread.Sleep(17);
-                Steps(1);
-            }
+            RunRealFramesUntil(() => !SceneManager.IsFadeOut, Time.fixedDeltaTime);
         }
 
         private PlayerModel Player
@@ -251,7 +244,7 @@ namespace Dinocide.Tests
             Assert.True(animator.GetBool("Death"));
             Assert.Equal(17, this.Player.gameObject.layer);
             GameBoot.RunSeconds(3f);
-            RunUntil(() => Application.loadedLevelName == "Map" && !SceneManager.IsFadeOut);
+            RunRealFramesUntil(() => Application.loadedLevelName == "Map" && !SceneManager.IsFadeOut, Time.fixedDeltaTime);
             Assert.Equal("Map", Application.loadedLevelName);
         }
 
@@ -338,54 +331,12 @@ namespace Dinocide.Tests
             }
         }
 
-        /// <summary>Runs frames until the condition holds; the scene fades take their time by the wall clock.</summary>
-        private static void RunUntil(Func<bool> condition)
-        {
-            var watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!condition() && watch.Elapsed.TotalSeconds < 10)
-            {
-                Steps(1);
-            }
-        }
-
-        private static object Field(object target, string name)
-        {
-            return FindField(target.GetType(), name).GetValue(target);
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            FindField(target.GetType(), name).SetValue(target, value);
-        }
-
-        private static FieldInfo FindField(Type type, string name)
-        {
-            for (; type != null; type = type.BaseType)
-            {
-                var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (field != null)
-                {
-                    return field;
-                }
-            }
-
-            throw new MissingFieldException(name);
-        }
-
-        private static GameObject Child(GameObject parent, string name, float x = 0f, float y = 0f)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            child.transform.localPosition = new Vector3(x, y);
-            return child;
-        }
-
         /// <summary>The level scene and the prefabs it names, as the editor holds them.</summary>
         private sealed class Level
         {
             private readonly PlayerModel playerPrefab = MakePlayer();
 
-            private readonly PlayerGUIController guiPrefab = MakeGui();
+            private readonly PlayerGUIController guiPrefab = Prefab("Prefabs/UI/PlayerGUI", Gui()).GetComponent<PlayerGUIController>();
 
             private readonly BaseWeaponModel stonePrefab;
 
@@ -506,26 +457,6 @@ namespace Dinocide.Tests
                 character.AddComponent<PlayerMovementController>().MovementSpeed = 12f;
                 character.AddComponent<EffectBlinkController>();
                 return model;
-            }
-
-            private static PlayerGUIController MakeGui()
-            {
-                var gui = new GameObject("PlayerGUI");
-                gui.SetActive(false);
-                gui.AddComponent<Canvas>();
-                gui.AddComponent<CanvasScaler>();
-                var healthBar = Child(gui, "Health bar");
-                Child(healthBar, "PlayerIcon").AddComponent<Image>();
-                Child(healthBar, "Fill").AddComponent<Image>();
-                var controller = gui.AddComponent<PlayerGUIController>();
-                SetField(controller, "healthbarSlider", healthBar.AddComponent<Slider>());
-                SetField(controller, "energybarSlider", Child(gui, "Energy bar").AddComponent<Slider>());
-                SetField(controller, "gemsCounter", Child(gui, "Gems").AddComponent<Text>());
-                SetField(controller, "playerWeaponIcon", Child(gui, "Weapon").AddComponent<Image>());
-                SetField(controller, "mountWeaponIcon", Child(gui, "Mount weapon").AddComponent<Image>());
-                Resources.Register("Prefabs/UI/PlayerGUI", gui);
-                gui.SetActive(true);
-                return controller;
             }
         }
     }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Audio;
@@ -20,6 +19,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Dinocide.Tests.SceneParts;
 using Object = UnityEngine.Object;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
@@ -465,44 +465,13 @@ namespace Dinocide.Tests
             prefabs.WorldMapMenu = Register(mapMenu);
         }
 
-        private static void LoadScene(string name, Action build)
-        {
-            SceneManager.RegisterSceneBuilder(name, build);
-            SceneManager.LoadScene(name);
-            GameBoot.RunFrames(1);
-        }
-
-        /// <summary>Runs frames (as long in real time as in game time: the scene fade counts real time) until the game's
-        /// code has loaded the scene; its builder, when given, is what the scene holds.</summary>
+        /// <summary>The game's switch to the scene (its builder, when given, is what it holds), and a frame there.</summary>
         private static void WaitForScene(string name, Action build = null)
         {
             SceneManager.RegisterSceneBuilder(name, build ?? BuildControls);
-            for (var i = 0; i < 300 && Application.loadedLevelName != name; i++)
-            {
-                Thread.Sleep(5);
-                GameBoot.RunFrames(1);
-            }
-
+            RunRealFramesUntil(() => Application.loadedLevelName == name);
             Assert.Equal(name, Application.loadedLevelName);
             GameBoot.RunFrames(1);
-        }
-
-        /// <summary>Presses a key for a frame, and releases it.</summary>
-        private static void Press(KeyCode key)
-        {
-            UnityEngine.Input.SetKey(key, true);
-            GameBoot.RunFrames(1);
-            UnityEngine.Input.SetKey(key, false);
-            GameBoot.RunFrames(1);
-        }
-
-        /// <summary>A prefab's root, inactive until it is registered as an asset so that it never awakes.</summary>
-        private static T Prefab<T>(string name)
-            where T : Component
-        {
-            var root = new GameObject(name);
-            root.SetActive(false);
-            return root.AddComponent<T>();
         }
 
         private static T Register<T>(T prefab)
@@ -511,14 +480,6 @@ namespace Dinocide.Tests
             Resources.Register("Prefabs/SessionTests/" + prefab.name, prefab.gameObject);
             prefab.gameObject.SetActive(true);
             return prefab;
-        }
-
-        private static T Child<T>(GameObject parent, string name)
-            where T : Component
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child.AddComponent<T>();
         }
     }
 }

@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Assets.BelnoFen.Scripts.Camera;
-using Assets.BelnoFen.Scripts.Controllers.Movements;
 using Assets.BelnoFen.Scripts.Controllers.Objects;
 using Assets.BelnoFen.Scripts.DataObjects;
 using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
-using Assets.BelnoFen.Scripts.Enums;
 using Assets.BelnoFen.Scripts.Interfaces;
 using Assets.BelnoFen.Scripts.Models.Objects.Egg;
 using Assets.BelnoFen.Scripts.Models.Objects.Food;
@@ -22,7 +19,7 @@ using Assets.BelnoFen.Scripts.Xml;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using GameSceneManager = Assets.BelnoFen.Scripts.UI.SceneManager;
+using static Dinocide.Tests.SceneParts;
 using Object = UnityEngine.Object;
 using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
@@ -32,7 +29,6 @@ namespace Dinocide.Tests
     public class ShopSpeedrunTests : IDisposable
     {
         private const string LevelName = "Level_ShopSpeedrun";
-        private const int GroundLayer = 9;
 
         private static GameObject playerPrefab, guiPrefab, stonePrefab, rowPrefab;
 
@@ -74,7 +70,7 @@ namespace Dinocide.Tests
             SaveGameDataContainer.Mounts = new System.Collections.Generic.Dictionary<string, int> { { "Raptor", 1 } };
             SaveGameDataContainer.Gems = 12;
             GameSessionModel.CurrentSceneId = LevelName;
-            Load(LevelName);
+            LoadLevel(LevelName);
             Player.transform.parent.position = new Vector3(5f, 2f);
             var door = GameObject.Find("ShopDoor");
             Assert.Equal("opened", door.GetComponent<SpriteRenderer>().sprite.name);
@@ -125,7 +121,7 @@ namespace Dinocide.Tests
             }
 
             GameSessionModel.SpeedrunSession = new SpeedrunSession(0);
-            Load(levels[0]);
+            LoadLevel(levels[0]);
             GameBoot.RunSeconds(1f);
             Assert.Matches(@"^00:01\.\d\d\d$", Object.FindObjectOfType<SpeedrunGUICotroller>().TimeTextControl.text);
 
@@ -133,7 +129,7 @@ namespace Dinocide.Tests
             var dead = Player;
             dead.DataObject.IsDead = true;
             GameBoot.RunSeconds(3.2f);
-            RunRealFramesWhile(() => Player == dead);
+            RunRealFramesUntil(() => Player != dead);
             WaitForScene(levels[0]);
             Assert.Matches(@"^00:00\.", Object.FindObjectOfType<SpeedrunGUICotroller>().TimeTextControl.text);
 
@@ -165,13 +161,6 @@ namespace Dinocide.Tests
             WaitForScene("MainMenu");
         }
 
-        private static void Load(string level)
-        {
-            SceneManager.LoadScene(level);
-            GameBoot.RunFrames(2);
-            RunRealFramesWhile(() => GameSceneManager.IsFadeOut);
-        }
-
         private static void PressUpAndWaitFor(string scene)
         {
             Input.SetKey(KeyCode.UpArrow, true);
@@ -180,39 +169,14 @@ namespace Dinocide.Tests
             WaitForScene(scene);
         }
 
-        /// <summary>The game's scene switch (faded on a stopwatch) to the scene, and its fade in.</summary>
-        private static void WaitForScene(string scene)
-        {
-            RunRealFramesWhile(() => Application.loadedLevelName != scene);
-            Assert.Equal(scene, Application.loadedLevelName);
-            RunRealFramesWhile(() => GameSceneManager.IsFadeOut);
-        }
-
-        private static void RunRealFramesWhile(Func<bool> condition)
-        {
-            for (var frame = 0; frame < 120 && condition(); frame++)
-            {
-                System.Threading.Thread.Sleep(16);
-                GameBoot.RunFrames(1);
-            }
-        }
-
         private static void BuildLevel()
         {
-            var camera = Make("Main Camera", typeof(Camera), typeof(BoxCollider2D), typeof(GUICameraSingletone),
-                              typeof(ScreenStateWatcher), typeof(CameraMovementController));
-            camera.tag = "MainCamera";
-            camera.GetComponent<BoxCollider2D>().size = new Vector2(1000f, 1000f);
-            camera.GetComponent<CameraMovementController>().CameraBounds = camera.GetComponent<BoxCollider2D>();
-            Live(camera);
+            MainCamera();
             var parallax = Make("Parallax Camera", typeof(Camera), typeof(ParallaxCameraController));
             parallax.GetComponent<ParallaxCameraController>().ParallaxCamera = parallax.GetComponent<Camera>();
             Live(parallax);
 
-            var ground = Live(Make("Ground", typeof(BoxCollider2D)));
-            ground.layer = GroundLayer;
-            ground.GetComponent<BoxCollider2D>().size = new Vector2(400f, 40f);
-            ground.transform.position = new Vector3(0f, -20.5f);
+            Ground();
 
             Live(Make("SpeedrunTimer", typeof(LevelSpeedrunTimer)));
             Live(Make("Exit", typeof(BoxCollider2D), typeof(LevelExitController)));
@@ -220,7 +184,7 @@ namespace Dinocide.Tests
             door.GetComponent<ShopEnterScript>().SpriteDoorOpened = new Sprite { name = "opened" };
             door.GetComponent<ShopEnterScript>().SpriteDoorClosed = new Sprite { name = "closed" };
             Live(door);
-            Spawn();
+            Spawn(stonePrefab, playerPrefab, guiPrefab);
         }
 
         private static void BuildShop()
@@ -241,7 +205,7 @@ namespace Dinocide.Tests
             manager.TextControlNotEnoughMoney = notEnough.GetComponent<Text>();
             Live(shop);
             Live(Make("ShopExit", typeof(BoxCollider2D), typeof(ShopExitScript)));
-            Spawn();
+            Spawn(stonePrefab, playerPrefab, guiPrefab);
         }
 
         private static void BuildFinalScreen()
@@ -255,17 +219,6 @@ namespace Dinocide.Tests
             screen.SpeedrunResultsRowPrefab = rowPrefab.GetComponent<SpeedrunResultsRow>();
             Child(screenObject, "Continue").AddComponent<Button>();
             Live(screenObject);
-        }
-
-        private static void Spawn()
-        {
-            var spawnObject = Make("PlayerSpawn");
-            var spawn = spawnObject.AddComponent<PlayerSpawn>();
-            spawn.DefaultWeapon = stonePrefab.GetComponent<BaseWeaponModel>();
-            spawn.PlayerPrefab = playerPrefab.GetComponent<PlayerModel>();
-            spawn.GUIManagerPrefab = guiPrefab.GetComponent<PlayerGUIController>();
-            spawn.LevelMusic = MusicId.WorldMap;
-            Live(spawnObject);
         }
 
         private static void RegisterPrefabs()
@@ -296,85 +249,6 @@ namespace Dinocide.Tests
             Prefab("Prefabs/Eggs/EggRed", egg);
             Prefab("Prefabs/Food/Food", Make("Food", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(FoodGenericModel)));
             Prefab("Prefabs/Food/Meat", Make("Meat", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(FoodMeatModel)));
-        }
-
-        private static GameObject Character<T>(string name, string dataName)
-            where T : PlayerModel
-        {
-            var character = Make(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(CircleCollider2D), typeof(SpriteRenderer),
-                                 typeof(Animator), typeof(Assets.BelnoFen.Scripts.Controllers.Effects.EffectBlinkController));
-            character.tag = "Player";
-            var model = character.AddComponent<T>();
-            model.DataObject = new CharacterPlayer { Name = dataName, HealthMax = 100f };
-            model.GroundCheck = Child(character, "GroundCheck").transform;
-            model.GroundCheck.localPosition = new Vector3(0f, -0.6f);
-            model.WhatIsGround = 1 << GroundLayer;
-            character.AddComponent<PlayerMovementController>();
-            return character;
-        }
-
-        private static GameObject Weapon<T>(string name)
-            where T : BaseWeaponModel
-        {
-            var weapon = Make(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer), typeof(WeaponController), typeof(T));
-            weapon.tag = "PlayerWeapon";
-            weapon.GetComponent<Rigidbody2D>().isKinematic = true;
-            typeof(T).GetField("WeaponIcon")?.SetValue(weapon.GetComponent<T>(), new Sprite { name = name + " icon" });
-            return weapon;
-        }
-
-        private static GameObject Gui(GameObject speedrunGui)
-        {
-            var gui = Make("PlayerGUI", typeof(Canvas), typeof(CanvasScaler), typeof(PlayerGUIController));
-            var controller = gui.GetComponent<PlayerGUIController>();
-            controller.SpeedrunGUIPrefab = speedrunGui.GetComponent<SpeedrunGUICotroller>();
-            var healthBar = Child(gui, "Health bar");
-            Child(healthBar, "PlayerIcon").AddComponent<Image>();
-            Child(healthBar, "Fill").AddComponent<Image>();
-            SetField(controller, "healthbarSlider", healthBar.AddComponent<Slider>());
-            SetField(controller, "energybarSlider", Child(gui, "Energy bar").AddComponent<Slider>());
-            SetField(controller, "gemsCounter", Child(gui, "Gems").AddComponent<Text>());
-            SetField(controller, "playerWeaponIcon", Child(gui, "Weapon").AddComponent<Image>());
-            SetField(controller, "mountWeaponIcon", Child(gui, "Mount weapon").AddComponent<Image>());
-            return gui;
-        }
-
-        private static void SetField(object target, string name, object value)
-        {
-            target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-        }
-
-        /// <summary>An object being built: inactive until its serialized fields are set, as a scene or prefab loads it.</summary>
-        private static GameObject Make(string name, params Type[] components)
-        {
-            var gameObject = new GameObject(name);
-            gameObject.SetActive(false);
-            foreach (var component in components)
-            {
-                gameObject.AddComponent(component);
-            }
-
-            return gameObject;
-        }
-
-        private static GameObject Child(GameObject parent, string name)
-        {
-            var child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
-        private static GameObject Live(GameObject gameObject)
-        {
-            gameObject.SetActive(true);
-            return gameObject;
-        }
-
-        private static GameObject Prefab(string path, GameObject gameObject)
-        {
-            Resources.Register(path, gameObject);
-            gameObject.SetActive(true);
-            return gameObject;
         }
 
         /// <summary>A prefab other areas' tests register under the same path too: the one registered first serves all.</summary>
