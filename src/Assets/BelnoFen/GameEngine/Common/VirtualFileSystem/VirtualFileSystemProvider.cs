@@ -4,6 +4,8 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Text;
+using Assets.BelnoFen.GameEngine.Common.Helpers;
+using BelnoFen.GameEngine.Common.Extensions;
 
 namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
 {
@@ -129,11 +131,7 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
 
         public string LoadFileContent(VirtualFile file)
         {
-            var bytes = this.LoadFileBytes(file);
-            using (var reader = new StreamReader(new MemoryStream(bytes), Encoding.UTF8, true))
-            {
-                return reader.ReadToEnd();
-            }
+            return StringHelper.GetUtf8StringWithoutBOM(this.LoadFileBytes(file));
         }
 
         public string NormalizePath(string path)
@@ -308,10 +306,8 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
                 {
                     var entry = this.entries[path];
                     using (var stream = entry.Open())
-                    using (var memoryStream = new MemoryStream((int)entry.Length))
                     {
-                        stream.CopyTo(memoryStream);
-                        return memoryStream.ToArray();
+                        return stream.ReadAllBytes(entry.Length);
                     }
                 }
             }
