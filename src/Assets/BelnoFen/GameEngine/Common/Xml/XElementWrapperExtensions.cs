@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Assets.BelnoFen.GameEngine.Common.Extensions;
 using Assets.BelnoFen.GameEngine.Common.Xml.Exceptions;
 
 namespace Assets.BelnoFen.GameEngine.Common.Xml
@@ -45,8 +46,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             where TEnum : struct
         {
             var value = el.Value.Trim();
-            if (Enum.TryParse(value, true, out TEnum result)
-                && Enum.IsDefined(typeof(TEnum), result))
+            if (value.TryParse(out TEnum result))
             {
                 return result;
             }
@@ -73,17 +73,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             }
 
             throw new XElementException($"Not a number: \"{value}\"", el);
-        }
-
-        public static int ToInt32(this XElementWrapper el)
-        {
-            var value = el.Value.Trim();
-            if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out var result))
-            {
-                return result;
-            }
-
-            throw new XElementException($"Not an integer: \"{value}\"", el);
         }
 
         public static string ToStringWithDefault(this XElementWrapper el, string defaultValue)

@@ -5,11 +5,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources
     /// </summary>
     public class XmlMusicResource : BaseXmlFileResource
     {
-        public XmlMusicResource(string localPath)
-            : base(localPath)
-        {
-        }
-
         public XmlMusicResource(XElementWrapper xEl)
             : base(xEl.Value)
         {

@@ -5,11 +5,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources
     /// </summary>
     public class XmlSoundResource : BaseXmlFileResource
     {
-        public XmlSoundResource(string localPath)
-            : base(localPath)
-        {
-        }
-
         public XmlSoundResource(XElementWrapper xEl)
             : base(xEl.Value)
         {
