@@ -1,7 +1,5 @@
 namespace Assets.BelnoFen.GameEngine.Common.Unity.Threading
 {
-    using System.Collections;
-
     using UnityEngine;
 
     /// <summary>
@@ -25,16 +23,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Threading
         /// </summary>
         public static Coroutine ForRealSeconds(MonoBehaviour owner, float seconds)
         {
-            return owner.StartCoroutine(WaitRealSeconds(seconds));
-        }
-
-        private static IEnumerator WaitRealSeconds(float seconds)
-        {
-            var endTime = Time.realtimeSinceStartup + seconds;
-            while (Time.realtimeSinceStartup < endTime)
-            {
-                yield return null;
-            }
+            return owner.StartCoroutine(new WaitForSecondsRealtime(seconds));
         }
     }
 }
