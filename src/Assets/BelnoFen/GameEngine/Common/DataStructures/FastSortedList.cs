@@ -8,25 +8,17 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
     /// </summary>
     public class FastSortedList<TKey, TValue>
     {
-        private readonly IComparer<TKey> comparer;
-
         private TKey[] keys;
 
         private TValue[] values;
 
         public FastSortedList(int capacity)
-            : this(capacity, Comparer<TKey>.Default)
-        {
-        }
-
-        public FastSortedList(int capacity, IComparer<TKey> comparer)
         {
             if (capacity < 0)
             {
                 throw new ArgumentOutOfRangeException(nameof(capacity));
             }
 
-            this.comparer = comparer ?? Comparer<TKey>.Default;
             this.keys = new TKey[capacity];
             this.values = new TValue[capacity];
         }
@@ -94,7 +86,7 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
         /// </summary>
         private int IndexOfKey(TKey key)
         {
-            return Array.BinarySearch(this.keys, 0, this.Count, key, this.comparer);
+            return Array.BinarySearch(this.keys, 0, this.Count, key, Comparer<TKey>.Default);
         }
 
         private void Insert(int index, TKey key, TValue value)

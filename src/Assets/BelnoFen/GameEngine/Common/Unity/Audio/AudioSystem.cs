@@ -183,13 +183,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
         public static void PlaySound<TSoundEnum>(TSoundEnum sound)
             where TSoundEnum : struct
         {
-            var loadTask = AudioLoader.LoadAudioClip(sound);
-            if (loadTask == null)
-            {
-                return;
-            }
-
-            Instance.PlayLoadedSound(loadTask, sound.ToString());
+            Instance.PlayLoadedSound(AudioLoader.LoadAudioClip(sound), sound.ToString());
         }
 
         public void Dispose()
