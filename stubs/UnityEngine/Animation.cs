@@ -8,9 +8,6 @@ namespace UnityEngine
 
         private float sampledTime;
 
-        /// <summary>Name of the default clip (engine data, set by the host or a test).</summary>
-        public string clipName { get; set; }
-
         public string playingClip { get; private set; }
 
         public bool isPlaying
@@ -26,7 +23,7 @@ namespace UnityEngine
 
         public bool Play()
         {
-            return this.Play(this.clipName ?? string.Empty);
+            return this.Play(string.Empty);
         }
 
         public bool Play(string animation)

@@ -12,7 +12,5 @@ namespace UnityEngine
         {
             get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag(MainCameraTag)); }
         }
-
-        public float orthographicSize { get; set; } = 5f;
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.LineRenderer, written for this project (Dinocide scripts on .NET); not Unity's code.
-// Holds the points of the line it would draw (world or local); its bounds enclose them.
+// Holds the points (world) of the line it would draw; its bounds enclose them.
 using System;
 using System.Collections.Generic;
 
@@ -8,8 +8,6 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         private List<Vector3> positions = new List<Vector3> { Vector3.zero, Vector3.zero };
-
-        public bool useWorldSpace { get; set; } = true;
 
         public void SetPosition(int index, Vector3 position)
         {
@@ -32,9 +30,8 @@ namespace UnityEngine
 
                 var min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
                 var max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-                foreach (var local in this.positions)
+                foreach (var p in this.positions)
                 {
-                    var p = this.useWorldSpace ? local : this.transform.TransformPoint(local);
                     min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
                     max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
                 }

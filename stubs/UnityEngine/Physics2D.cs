@@ -17,12 +17,9 @@ namespace UnityEngine
         static Physics2D()
         {
             gravity = new Vector2(0f, -9.81f);
-            queriesHitTriggers = true;
         }
 
         public static Vector2 gravity { get; set; }
-
-        public static bool queriesHitTriggers { get; set; }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius)
         {
@@ -62,8 +59,7 @@ namespace UnityEngine
                 }
 
                 var point = origin + (unit * entry.Value);
-                hit = new RaycastHit2D(collider, point, normal, entry.Value,
-                                       float.IsInfinity(distance) ? 0f : entry.Value / distance);
+                hit = new RaycastHit2D(collider, point, normal, entry.Value);
             }
 
             return hit;
@@ -115,7 +111,7 @@ namespace UnityEngine
 
                 foreach (var collider in gameObject.GetComponents<Collider2D>())
                 {
-                    if (collider.enabled && (queriesHitTriggers || !collider.isTrigger))
+                    if (collider.enabled)
                     {
                         yield return collider;
                     }

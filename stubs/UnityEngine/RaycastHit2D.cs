@@ -4,14 +4,13 @@ namespace UnityEngine
 {
     public struct RaycastHit2D
     {
-        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance, float fraction)
+        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance)
         {
             this.collider = collider;
             this.point = point;
             this.centroid = point;
             this.normal = normal;
             this.distance = distance;
-            this.fraction = fraction;
         }
 
         public Collider2D collider { get; }
@@ -24,8 +23,6 @@ namespace UnityEngine
         public Vector2 normal { get; }
 
         public float distance { get; }
-
-        public float fraction { get; }
 
         public Transform transform
         {

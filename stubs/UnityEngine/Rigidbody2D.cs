@@ -16,8 +16,6 @@ namespace UnityEngine
 
         private float pendingRotation;
 
-        private float massValue = 1f;
-
         static Rigidbody2D()
         {
             FrameLoop.PhysicsStep += Step;
@@ -38,12 +36,6 @@ namespace UnityEngine
         public float drag { get; set; }
 
         public bool isKinematic { get; set; }
-
-        public float mass
-        {
-            get { return this.massValue; }
-            set { this.massValue = Mathf.Clamp(value, 0.0001f, 1000000f); }
-        }
 
         /// <summary>Degrees around the z axis, as the body's transform shows it.</summary>
         public float rotation
@@ -66,7 +58,7 @@ namespace UnityEngine
 
             if (mode == ForceMode2D.Impulse)
             {
-                this.velocity += force / this.massValue;
+                this.velocity += force;
             }
             else
             {
@@ -83,7 +75,7 @@ namespace UnityEngine
 
             if (mode == ForceMode2D.Impulse)
             {
-                this.angularVelocity += torque / this.massValue;
+                this.angularVelocity += torque;
             }
             else
             {
@@ -119,12 +111,11 @@ namespace UnityEngine
         {
             if (!this.isKinematic)
             {
-                var acceleration = this.accumulatedForce / this.massValue
-                                   + (Physics2D.gravity * this.gravityScale);
+                var acceleration = this.accumulatedForce + (Physics2D.gravity * this.gravityScale);
                 var newVelocity = this.velocity + (acceleration * deltaTime);
                 newVelocity *= 1f / (1f + (deltaTime * this.drag));
                 this.velocity = newVelocity;
-                this.angularVelocity += this.accumulatedTorque / this.massValue * deltaTime;
+                this.angularVelocity += this.accumulatedTorque * deltaTime;
             }
 
             this.accumulatedForce = Vector2.zero;
