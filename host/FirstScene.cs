@@ -3,8 +3,8 @@
 // (fonts are engine assets: blank placeholders registered with Resources), the Rewired input manager's data (player
 // "Player0", an action per game key, the default gamepad map: 0 left stick X, 1 left stick Y, buttons 4-7 C, B, A, Start),
 // and the object holding Main.
-using System;
 using System.Linq;
+using Assets.BelnoFen.GameEngine.Common.Extensions;
 using Assets.BelnoFen.Scripts.Enums;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.UI.Controls;
@@ -27,16 +27,16 @@ namespace Dinocide.Host
             var stylesObject = new GameObject("AtomicTextStyles");
             stylesObject.SetActive(false);
             var styles = stylesObject.AddComponent<AtomicTextStylesManager>();
-            styles.FontStyles = Enum.GetValues(typeof(AtomicFontStyleId)).Cast<AtomicFontStyleId>()
+            styles.FontStyles = EnumExtensions.GetValues<AtomicFontStyleId>()
                                     .Select(id => new AtomicFontStyleSet { FontStyleId = id })
                                     .ToArray();
-            styles.Styles = Enum.GetValues(typeof(AtomicTextStyleId)).Cast<AtomicTextStyleId>()
+            styles.Styles = EnumExtensions.GetValues<AtomicTextStyleId>()
                                 .Select(id => new AtomicTextStyleSet { StyleId = id, FontSize = 16 })
                                 .ToArray();
             stylesObject.SetActive(true);
 
             ReInput.players.AddPlayer(0, "Player0");
-            foreach (GameKey gameKey in Enum.GetValues(typeof(GameKey)))
+            foreach (var gameKey in EnumExtensions.GetValues<GameKey>())
             {
                 ReInput.mapping.AddAction((int)gameKey + 1, gameKey.ToString());
             }
