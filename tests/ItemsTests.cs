@@ -394,13 +394,5 @@ namespace Dinocide.Tests
             gemPrefab = Prefab("Prefabs/Items/GemBlueBig", Make("GemBlueBig", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(GemBlueBigModel)));
             foodPrefab = Prefab("Prefabs/Items/Food", Make("Food", typeof(Rigidbody2D), typeof(CircleCollider2D), typeof(FoodGenericModel)));
         }
-
-        private static GameObject Mount<T>(string name, GameObject weaponPrefab)
-            where T : MountModel
-        {
-            var mount = Character<T>(name, name, canSwim: true);
-            SetField(mount.GetComponent<T>(), "currentWeapon", weaponPrefab.transform);
-            return mount;
-        }
     }
 }

@@ -12,6 +12,7 @@ using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
 using Assets.BelnoFen.Scripts.Enums;
 using Assets.BelnoFen.Scripts.Interfaces;
 using Assets.BelnoFen.Scripts.Models.Player;
+using Assets.BelnoFen.Scripts.Models.Player.Mounts;
 using Assets.BelnoFen.Scripts.Speedrun;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.Utilities;
@@ -175,6 +176,15 @@ namespace Dinocide.Tests
             weapon.GetComponent<Rigidbody2D>().isKinematic = true;
             typeof(T).GetField("WeaponIcon")?.SetValue(weapon.GetComponent<T>(), new Sprite { name = name + " icon" });
             return weapon;
+        }
+
+        /// <summary>A mount prefab: a character whose attack is the weapon prefab.</summary>
+        public static GameObject Mount<T>(string name, GameObject weaponPrefab)
+            where T : MountModel
+        {
+            var mount = Character<T>(name, name, canSwim: true);
+            SetField(mount.GetComponent<T>(), "currentWeapon", weaponPrefab.transform);
+            return mount;
         }
 
         /// <summary>The player's HUD prefab: health and energy bars, gems, the weapons' icons (and the speedrun's, when given).</summary>

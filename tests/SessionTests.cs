@@ -7,7 +7,9 @@ using Assets.BelnoFen.Scripts.Audio;
 using Assets.BelnoFen.Scripts.Controllers.Movements;
 using Assets.BelnoFen.Scripts.DataObjects;
 using Assets.BelnoFen.Scripts.DataObjects.CharacterObjects;
+using Assets.BelnoFen.Scripts.Models.Objects.Weapon;
 using Assets.BelnoFen.Scripts.Models.Player;
+using Assets.BelnoFen.Scripts.Models.Player.Mounts;
 using Assets.BelnoFen.Scripts.Speedrun;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.UI.Controls;
@@ -148,6 +150,52 @@ namespace Dinocide.Tests
             WaitForScene("CampScreen");
             Assert.Equal(104, SaveGameDataContainer.CurrentNodeId);
             Assert.Equal("Level4", GameSessionModel.CurrentSceneId);
+        }
+
+        [Fact]
+        public void ANodesCampShowsTheSavedMountsAndWeaponsAndStartTakesThePickedOnesIntoTheNodesLevel()
+        {
+            var stone = Prefab("Prefabs/PlayerWeapons/Stone", Weapon<WeaponStoneModel>("Stone"));
+            Prefab("Prefabs/PlayerWeapons/Axe", Weapon<WeaponAxeModel>("Axe"));
+            var fireball = Prefab("Prefabs/MountWeapons/Fireball", Weapon<WeaponFireballModel>("Fireball", "MountProjectile"));
+            foreach (var mount in new[] { Mount<MountTyranoModel>("Tyrano", fireball), Mount<MountRaptorModel>("Raptor", fireball) })
+            {
+                mount.GetComponent<MountModel>().ItemCampAvailableSprite = new Sprite { name = mount.name };
+                mount.GetComponent<MountModel>().ItemCampNotAvailableSprite = new Sprite { name = mount.name + " taken" };
+                Prefab("Prefabs/Mounts/" + mount.name, mount);
+            }
+
+            var player = Prefab("Prefabs/Player/a_player", Character<PlayerModel>("a_player", "Player"));
+            var gui = Prefab("Prefabs/GUI/PlayerGUI", Gui());
+            SaveGameDataContainer.Mounts["Tyrano"] = 1;
+            SaveGameDataContainer.Mounts["Raptor"] = 1;
+            SaveGameDataContainer.Weapons["Stone Axe"] = 1;
+
+            LoadMap().PanelNodes.GetComponentInChildren<MapNodeControl>().OnClick();
+            CampMenu camp = null;
+            WaitForScene("CampScreen", () => camp = BuildCamp());
+            var items = camp.PanelMounts.GetComponentsInChildren<Button>().Concat(camp.PanelWeapons.GetComponentsInChildren<Button>()).ToArray();
+            Func<Button, string> shown = item => item.GetComponent<Image>().sprite.name + " " + item.GetComponentInChildren<Text>().text;
+            Assert.Equal(new[] { "Tyrano 1", "Raptor 1", "Axe icon 1" }, items.Select(shown));
+            Assert.Same(items[0].gameObject, EventSystem.current.currentSelectedGameObject);
+
+            camp.OnStart();
+            var message = Object.FindObjectOfType<AtomicMessagebox>();
+            Assert.Equal("Please select a mount or a weapon first.", message.Text);
+            message.ExecutePositiveAction();
+            items[0].onClick.Invoke();
+            items[2].onClick.Invoke();
+            Assert.Equal(new[] { "Tyrano taken 0", "Raptor 1", "Axe icon 0" }, items.Select(shown));
+
+            camp.OnStart();
+            WaitForScene("Level1", () => { BuildLevel(); MainCamera(); Spawn(stone, player, gui); });
+            Assert.IsType<MountTyranoModel>(GameSessionModel.MountModel);
+            Assert.True(GameSessionModel.PlayerModel.IsRidingMount);
+            Assert.Equal("Stone Axe", WeaponManager.Instance.CurrentPlayerWeapon.AbstractWeaponDataObject.Name);
+            Assert.Equal(new[] { 0, 1 }, SaveGameDataContainer.Mounts.Values);
+            Assert.Equal(0, SaveGameDataContainer.Weapons["Stone Axe"]);
+            Assert.Equal(1, GameSessionModel.TempMounts["Tyrano"]);
+            Assert.Equal(1, GameSessionModel.TempWeapons["Stone Axe"]);
         }
 
         [Fact]
@@ -408,6 +456,26 @@ namespace Dinocide.Tests
                     root.SetActive(true);
                 });
             return map;
+        }
+
+        /// <summary>The camp screen: its panels of mounts and weapons, the item prefab (a button with its count) and Start.</summary>
+        private static CampMenu BuildCamp()
+        {
+            BuildControls();
+            var root = new GameObject("Camp");
+            root.SetActive(false);
+            var camp = root.AddComponent<CampMenu>();
+            camp.PanelMounts = Child<Transform>(root, "Mounts");
+            camp.PanelWeapons = Child<Transform>(root, "Weapons");
+            camp.ButtonStart = Child<Button>(root, "Start");
+            Child<AtomicText>(camp.ButtonStart.gameObject, "Text").gameObject.AddComponent<AtomicLocalizeText>().Key =
+                Assets.BelnoFen.Scripts.Enums.UILocalizationKeys.CampMenu_Button_Start;
+            var item = Prefab<Button>("CampItem");
+            item.gameObject.AddComponent<Image>();
+            Child<AtomicText>(item.gameObject, "Count");
+            camp.ItemControlPrefab = Register(item);
+            root.SetActive(true);
+            return camp;
         }
 
         /// <summary>A level's menu objects: the in-game menu handler with the controls of every scene.</summary>
