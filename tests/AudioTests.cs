@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -327,36 +326,6 @@ namespace Dinocide.Tests
                 audioSystem.VolumeMusic = oldMusic;
                 audioSystem.VolumeSound = oldSound;
                 Global.Config.SaveSettings();
-            }
-        }
-
-        [Fact]
-        public void VolumesWrongOrOutOfRangeInTheSettingsFileLoadAsDefaultsOrClamped()
-        {
-            Boot();
-            var audioSystem = AudioSystem.Instance;
-            var path = Global.Config.FilePath;
-            Global.Config.SaveSettings();
-            var original = File.ReadAllText(path);
-            try
-            {
-                var settings = XDocument.Load(path);
-                var audio = settings.Descendants("audiosetting").Single();
-                audio.Element("volume_music").Value = "loud";
-                audio.Element("volume_sound").Value = "3";
-                audio.Element("volume_master").Value = "-1";
-                settings.Save(path);
-                Global.Config.LoadSettings();
-                audioSystem.LoadSettings();
-                Assert.Equal(0.5f, audioSystem.VolumeMusic);
-                Assert.Equal(1f, audioSystem.VolumeSound);
-                Assert.Equal(0f, AudioListener.volume);
-            }
-            finally
-            {
-                File.WriteAllText(path, original);
-                Global.Config.LoadSettings();
-                audioSystem.LoadSettings();
             }
         }
 

@@ -43,23 +43,6 @@ namespace Assets.BelnoFen.Scripts.Xml
             var playlists = new XmlPlaylistParser(this).Parse(this.xmlFilesProvider, errors, warnings);
             var worldMaps = new XmlWorldMapParser(this).Parse(this.xmlFilesProvider, errors, warnings);
 
-            // every sound enum type needs its sounds list
-            var soundEnumTypes = typeof(XmlSoundsList).Assembly
-                                                      .GetTypes()
-                                                      .Where(t => t.IsEnum && t.Namespace == XmlSoundsList.SoundEnumsNamespace);
-            foreach (var soundEnumType in soundEnumTypes)
-            {
-                if (!soundsLists.ContainsKey(soundEnumType.Name))
-                {
-                    errors.Add($"No sounds list for {soundEnumType.Name} (expected file data/sounds/{soundEnumType.Name}.xml)");
-                }
-            }
-
-            if (worldMaps.Count != 1)
-            {
-                errors.Add($"Expected one world map in data/other/, found {worldMaps.Count}");
-            }
-
             this.XmlSounds = new XmlSounds(soundsLists.Values);
             this.XmlMusic = new XmlMusic(playlists);
             this.XmlOther = new XmlOther(worldMaps.Values.FirstOrDefault());

@@ -14,11 +14,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
 
         public FastSortedList(int capacity)
         {
-            if (capacity < 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(capacity));
-            }
-
             this.keys = new TKey[capacity];
             this.values = new TValue[capacity];
         }

@@ -1,4 +1,3 @@
-using System;
 using Assets.BelnoFen.GameEngine.Common.VirtualFileSystem;
 using Assets.BelnoFen.Scripts;
 
@@ -11,11 +10,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
     {
         protected BaseXmlFileResource(string localPath)
         {
-            if (string.IsNullOrEmpty(localPath))
-            {
-                throw new ArgumentException("File path is empty");
-            }
-
             this.LocalPath = localPath.Trim();
         }
 

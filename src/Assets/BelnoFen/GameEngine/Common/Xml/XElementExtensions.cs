@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using System.Xml.Linq;
 
@@ -11,11 +10,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
     {
         public static int ToInt32(this XElement el)
         {
-            if (el == null)
-            {
-                throw new ArgumentNullException(nameof(el));
-            }
-
             return int.Parse(el.Value.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture);
         }
     }

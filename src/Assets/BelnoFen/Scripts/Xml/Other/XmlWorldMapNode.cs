@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Assets.BelnoFen.GameEngine.Common.Xml;
-using Assets.BelnoFen.GameEngine.Common.Xml.Exceptions;
 using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Primitives;
 
 namespace Assets.BelnoFen.Scripts.Xml.Other
@@ -42,18 +41,11 @@ namespace Assets.BelnoFen.Scripts.Xml.Other
             this.SceneId = xEl.Element("scene").Value.Trim();
             this.Position = new XmlVector2(xEl.Element("position"));
 
-            var xNext = xEl.Element("next");
-            var nextValue = xNext.ToStringWithDefault(string.Empty);
-            try
-            {
-                this.NextNodesIds = nextValue.Split(new[] { ';', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries)
-                                             .Select(ushort.Parse)
-                                             .ToArray();
-            }
-            catch (Exception ex) when (ex is FormatException || ex is OverflowException)
-            {
-                throw new XElementException($"Wrong list of next nodes ids: \"{nextValue}\"", xNext);
-            }
+            this.NextNodesIds = xEl.Element("next")
+                                   .ToStringWithDefault(string.Empty)
+                                   .Split(new[] { ';', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries)
+                                   .Select(ushort.Parse)
+                                   .ToArray();
         }
 
         public override string ToString()

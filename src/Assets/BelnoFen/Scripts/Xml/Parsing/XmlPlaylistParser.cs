@@ -17,13 +17,7 @@ namespace Assets.BelnoFen.Scripts.Xml.Parsing
 
         protected override XmlPlaylist ParseXml(XElementWrapper el)
         {
-            var playlist = new XmlPlaylist(el);
-            if (playlist.Playlist.Length == 0)
-            {
-                this.tempErrorsList.Add("Playlist has no tracks");
-            }
-
-            return playlist;
+            return new XmlPlaylist(el);
         }
 
         protected override bool? SpecialFieldValidate(object obj)

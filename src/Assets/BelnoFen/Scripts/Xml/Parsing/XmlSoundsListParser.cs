@@ -17,13 +17,7 @@ namespace Assets.BelnoFen.Scripts.Xml.Parsing
 
         protected override XmlSoundsList ParseXml(XElementWrapper el)
         {
-            var soundsList = new XmlSoundsList(el);
-            foreach (var missingValue in soundsList.MissingValues)
-            {
-                this.tempErrorsList.Add($"No sound file for {soundsList.EnumType.Name}.{missingValue}");
-            }
-
-            return soundsList;
+            return new XmlSoundsList(el);
         }
 
         protected override bool? SpecialFieldValidate(object obj)

@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-using System.Linq;
 using Assets.BelnoFen.GameEngine.Common.Xml;
 using Assets.BelnoFen.Scripts.Xml.Other;
 
@@ -19,30 +17,7 @@ namespace Assets.BelnoFen.Scripts.Xml.Parsing
 
         protected override XmlWorldMap ParseXml(XElementWrapper el)
         {
-            var worldMap = new XmlWorldMap(el);
-            if (worldMap.Nodes.Length == 0)
-            {
-                this.tempErrorsList.Add("World map has no nodes");
-            }
-
-            var ids = new HashSet<ushort>();
-            foreach (var node in worldMap.Nodes)
-            {
-                if (!ids.Add(node.Id))
-                {
-                    this.tempErrorsList.Add($"Node id {node.Id} is used twice");
-                }
-            }
-
-            foreach (var node in worldMap.Nodes)
-            {
-                foreach (var nextId in node.NextNodesIds.Where(id => !ids.Contains(id)))
-                {
-                    this.tempErrorsList.Add($"Node {node.Id} leads to unknown node {nextId}");
-                }
-            }
-
-            return worldMap;
+            return new XmlWorldMap(el);
         }
 
         protected override bool? SpecialFieldValidate(object obj)

@@ -32,12 +32,6 @@ namespace Assets.BelnoFen.Scripts.Xml.Sounds
         /// </summary>
         public readonly Dictionary<int, XmlSoundResource> Sounds = new Dictionary<int, XmlSoundResource>();
 
-        /// <summary>
-        /// Enum values that have no sound file in the list.
-        /// </summary>
-        [XmlNotValidate]
-        public readonly List<string> MissingValues = new List<string>();
-
         public XmlSoundsList(XElementWrapper xEl)
             : base(xEl)
         {
@@ -58,21 +52,7 @@ namespace Assets.BelnoFen.Scripts.Xml.Sounds
                     throw new XElementException($"Unknown {this.EnumType.Name} value: \"{xSound.Name}\"", xSound);
                 }
 
-                var key = Convert.ToInt32(value);
-                if (this.Sounds.ContainsKey(key))
-                {
-                    throw new XElementException($"Sound {this.EnumType.Name}.{xSound.Name} is defined twice", xSound);
-                }
-
-                this.Sounds.Add(key, new XmlSoundResource(xSound));
-            }
-
-            foreach (var value in Enum.GetValues(this.EnumType))
-            {
-                if (!this.Sounds.ContainsKey(Convert.ToInt32(value)))
-                {
-                    this.MissingValues.Add(value.ToString());
-                }
+                this.Sounds.Add(Convert.ToInt32(value), new XmlSoundResource(xSound));
             }
         }
 

@@ -169,11 +169,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
         public static float ClampVolume(float volume)
         {
-            if (float.IsNaN(volume))
-            {
-                return 0f;
-            }
-
             return Mathf.Clamp01(volume);
         }
 
