@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Threading;
@@ -58,11 +59,6 @@ namespace Dinocide.Tests
             Assert.False(awaited.HasEnded);
             Assert.Equal(42, awaited.Await());
             Assert.Equal(1, runs);
-
-            var failing = new OwnTask(() => throw new InvalidOperationException("boom"), true);
-            failing.Await();
-            Assert.True(failing.HasEnded);
-            Assert.IsType<InvalidOperationException>(failing.Exception);
         }
 
         [Fact]
@@ -143,8 +139,6 @@ namespace Dinocide.Tests
             Assert.Equal(3, sorted.Count);
             Assert.False(sorted.Contains(1) || sorted.Contains(2));
             Assert.True(sorted.Contains(3) && sorted.Contains(5));
-            Assert.Equal("v4", sorted.SortedList[4]);
-            Assert.Throws<KeyNotFoundException>(() => sorted.SortedList[1]);
 
             var manager = BufferManager.CreateBufferManager(1024 * 1024, 4096);
             var taken = manager.TakeBuffer(1000);
@@ -309,7 +303,8 @@ namespace Dinocide.Tests
                 Path.Combine(folder, "language.bad.xml"),
                 "<language><header><id>language.bad</id><enabled>maybe</enabled></header><data/></language>");
 
-            using (var fileSystem = new VirtualFileSystemProvider(pack, new string[0]))
+            ZipFile.CreateFromDirectory(pack, pack + ".cpk");
+            using (var fileSystem = new VirtualFileSystemProvider(pack + ".cpk", new string[0]))
             {
                 var provider = new XmlLanguagesProvider("data/languages/", new XmlFilesProvider(fileSystem));
 
@@ -331,6 +326,7 @@ namespace Dinocide.Tests
             }
 
             Directory.Delete(pack, true);
+            File.Delete(pack + ".cpk");
         }
 
         private static void RunFramesUntil(Func<bool> condition, int maxFrames)

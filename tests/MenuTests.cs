@@ -211,6 +211,7 @@ namespace Dinocide.Tests
             Assert.Equal("Screen mode: windowed. Render mode: pixel perfect. Change them in the options.", notice.GetComponent<Text>().text);
 
             var guiCamera = new GameObject("GUICamera", typeof(UnityEngine.Camera), typeof(GUICameraSingletone));
+            guiCamera.GetComponent<GUICameraSingletone>().GUICamera = guiCamera.GetComponent<UnityEngine.Camera>();
             new GameObject("Watchers", typeof(ScreenStateWatcher), typeof(PixelPerfectWatcher));
             var canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler), typeof(PixelPerfectCanvas)).GetComponent<Canvas>();
             canvas.worldCamera = null;

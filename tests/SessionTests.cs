@@ -135,7 +135,7 @@ namespace Dinocide.Tests
                 new[] { "Link #101->102", "Link #102->103", "Link #102->104", "Link #103->104" },
                 map.PanelLinks.GetComponentsInChildren<MapLinkControl>().Select(l => l.name));
             Assert.True(nodes[103].IsFocused);
-            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.WorldMap, DinocideMusicManager.Instance.CurrentMusicId);
+            AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId.WorldMap);
 
             Press(KeyCode.DownArrow);
             Assert.Same(nodes[104].gameObject, EventSystem.current.currentSelectedGameObject);
@@ -259,7 +259,7 @@ namespace Dinocide.Tests
 
             GameSessionModel.FinishLevel();
             Assert.False(player.UpdateEnabled);
-            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.Victory, DinocideMusicManager.Instance.CurrentMusicId);
+            AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId.Victory);
             Press(KeyCode.Return);
             Assert.Null(Object.FindObjectOfType<InGameMenu>());
 
@@ -309,7 +309,7 @@ namespace Dinocide.Tests
                 });
             GameBoot.RunSeconds(0.3f);
             Assert.Equal(1f, screen.AtomicScrollbar.Value);
-            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.GameEnd, DinocideMusicManager.Instance.CurrentMusicId);
+            AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId.GameEnd);
 
             screen.SendMessage("AnimationEnd");
             GameBoot.RunSeconds(3.2f);
@@ -472,6 +472,12 @@ namespace Dinocide.Tests
             RunRealFramesUntil(() => Application.loadedLevelName == name);
             Assert.Equal(name, Application.loadedLevelName);
             GameBoot.RunFrames(1);
+        }
+
+        private static void AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId musicId)
+        {
+            var tracks = Assets.BelnoFen.Scripts.Xml.XmlDataProvider.Instance.XmlMusic.FindPlaylist(musicId.ToString()).Playlist;
+            Assert.True(RunRealFramesUntil(() => tracks.Contains(MusicSource.Instance.CurrentMusicTrack?.MusicResource)));
         }
 
         private static T Register<T>(T prefab)

@@ -18,14 +18,6 @@ namespace Assets.BelnoFen.Scripts.Audio
 
         private float volumeMultiplier = 1f;
 
-        public MusicId? CurrentMusicId
-        {
-            get
-            {
-                return this.currentMusicId;
-            }
-        }
-
         public float VolumeMultiplier
         {
             get

@@ -22,17 +22,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
 
         public TValue this[TKey key]
         {
-            get
-            {
-                var index = this.IndexOfKey(key);
-                if (index < 0)
-                {
-                    throw new KeyNotFoundException("Key not found: " + key);
-                }
-
-                return this.values[index];
-            }
-
             set
             {
                 var index = this.IndexOfKey(key);
@@ -60,11 +49,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
 
         public void RemoveAt(int index)
         {
-            if (index < 0 || index >= this.Count)
-            {
-                throw new ArgumentOutOfRangeException(nameof(index));
-            }
-
             this.Count--;
             if (index < this.Count)
             {

@@ -35,8 +35,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
             }
         }
 
-        public Exception Exception { get; private set; }
-
         public bool HasEnded
         {
             get
@@ -95,7 +93,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
             }
             catch (Exception ex)
             {
-                this.Exception = ex;
                 Global.Logger?.LogException(ex, "Task execution exception");
             }
             finally

@@ -11,7 +11,7 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
 {
     /// <summary>
     /// File system over the data packs: the core pack and then the mods packs, each one overriding the files
-    /// of the packs before it by path. A pack is a ZIP archive (".cpk"); a plain folder is read the same way.
+    /// of the packs before it by path. A pack is a ZIP archive (".cpk").
     /// </summary>
     public class VirtualFileSystemProvider : IFileSystemProvider
     {
@@ -28,13 +28,8 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
 
         public VirtualFileSystemProvider(string coreModPath, string[] modsPaths)
         {
-            if (string.IsNullOrEmpty(coreModPath))
-            {
-                throw new ArgumentNullException(nameof(coreModPath));
-            }
-
             this.CurrentCoreModPath = coreModPath;
-            this.CurrentModsPacksPaths = (modsPaths ?? new string[0]).ToArray();
+            this.CurrentModsPacksPaths = modsPaths;
 
             var allPaths = new[] { coreModPath }.Concat(this.CurrentModsPacksPaths).ToArray();
             this.packs = new Pack[allPaths.Length];
@@ -116,11 +111,6 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
 
         public byte[] LoadFileBytes(VirtualFile file)
         {
-            if (file == null)
-            {
-                throw new ArgumentNullException(nameof(file));
-            }
-
             if (this.isDisposed)
             {
                 throw new ObjectDisposedException(nameof(VirtualFileSystemProvider));
@@ -224,9 +214,6 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
             }
         }
 
-        /// <summary>
-        /// One data pack: a ZIP archive or a folder.
-        /// </summary>
         private sealed class Pack : IDisposable
         {
             private readonly ZipArchive archive;
@@ -234,25 +221,11 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
             private readonly Dictionary<string, ZipArchiveEntry> entries =
                 new Dictionary<string, ZipArchiveEntry>(StringComparer.OrdinalIgnoreCase);
 
-            private readonly string folderPath;
-
             private readonly object syncRoot = new object();
 
             public Pack(string path)
             {
-                this.Name = Path.GetFileNameWithoutExtension(path.TrimEnd('/', '\\'));
-
-                if (Directory.Exists(path))
-                {
-                    this.folderPath = Path.GetFullPath(path);
-                    return;
-                }
-
-                if (!File.Exists(path))
-                {
-                    throw new FileNotFoundException("Data pack not found: " + path, path);
-                }
-
+                this.Name = Path.GetFileNameWithoutExtension(path);
                 this.archive = ZipFile.OpenRead(path);
                 foreach (var entry in this.archive.Entries)
                 {
@@ -266,41 +239,22 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
             {
                 lock (this.syncRoot)
                 {
-                    this.archive?.Dispose();
+                    this.archive.Dispose();
                 }
             }
 
             public long GetStamp(string path)
             {
-                if (this.archive != null)
-                {
-                    return this.entries[path].Crc32;
-                }
-
-                return File.GetLastWriteTimeUtc(this.GetFullPath(path)).Ticks;
+                return this.entries[path].Crc32;
             }
 
             public IEnumerable<KeyValuePair<string, long>> ListFiles()
             {
-                if (this.archive != null)
-                {
-                    return this.entries.Select(e => new KeyValuePair<string, long>(e.Key, e.Value.Length)).ToList();
-                }
-
-                return Directory.GetFiles(this.folderPath, "*", SearchOption.AllDirectories)
-                                .Select(f => new KeyValuePair<string, long>(
-                                            Normalize(Path.GetRelativePath(this.folderPath, f)),
-                                            new FileInfo(f).Length))
-                                .ToList();
+                return this.entries.Select(e => new KeyValuePair<string, long>(e.Key, e.Value.Length)).ToList();
             }
 
             public byte[] ReadAllBytes(string path)
             {
-                if (this.archive == null)
-                {
-                    return File.ReadAllBytes(this.GetFullPath(path));
-                }
-
                 // ZipArchive is not thread-safe: audio and data may be read from background threads
                 lock (this.syncRoot)
                 {
@@ -310,11 +264,6 @@ namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
                         return stream.ReadAllBytes(entry.Length);
                     }
                 }
-            }
-
-            private string GetFullPath(string path)
-            {
-                return Path.Combine(this.folderPath, path.Replace(Separator, Path.DirectorySeparatorChar));
             }
         }
     }

@@ -48,11 +48,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
         /// </summary>
         public string CurrentLanguage { get; set; }
 
-        public IFileSystemProvider FileSystemProvider
-        {
-            get { return this.fileSystemProvider; }
-        }
-
         public IEnumerable<XmlFile> GetAllFiles()
         {
             return this.files;

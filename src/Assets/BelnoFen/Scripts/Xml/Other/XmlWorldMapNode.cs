@@ -47,10 +47,5 @@ namespace Assets.BelnoFen.Scripts.Xml.Other
                                    .Select(ushort.Parse)
                                    .ToArray();
         }
-
-        public override string ToString()
-        {
-            return $"Node #{this.Id} ({this.SceneId})";
-        }
     }
 }

@@ -100,10 +100,5 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             this.audioClip = null;
             Object.Destroy(clip);
         }
-
-        public override string ToString()
-        {
-            return this.audioClip != null || this.samples != null ? this.name : "(unloaded audio clip)";
-        }
     }
 }

@@ -45,15 +45,12 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
         private bool muteSounds;
 
-        private float volumeMaster = DefaultVolumeMaster;
-
         private float volumeMusic = DefaultVolumeMusic;
 
         private float volumeSound = DefaultVolumeSound;
 
         private AudioSystem()
         {
-            AudioListener.volume = this.volumeMaster;
         }
 
         public static AudioSystem Instance
@@ -99,24 +96,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
                 this.muteSounds = value;
                 this.RefreshVolumes();
-            }
-        }
-
-        /// <summary>
-        /// The volume everything is heard at (the listener's volume).
-        /// </summary>
-        public float VolumeMaster
-        {
-            get
-            {
-                return this.volumeMaster;
-            }
-
-            set
-            {
-                this.volumeMaster = ClampVolume(value);
-                AudioListener.volume = this.volumeMaster;
-                StoreSetting(AudioSetting.VolumeMaster, this.volumeMaster);
             }
         }
 
@@ -214,10 +193,9 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
         /// </summary>
         public void LoadSettings()
         {
-            this.volumeMaster = ReadSetting(AudioSetting.VolumeMaster, DefaultVolumeMaster);
+            AudioListener.volume = ReadSetting(AudioSetting.VolumeMaster, DefaultVolumeMaster);
             this.volumeSound = ReadSetting(AudioSetting.VolumeSound, DefaultVolumeSound);
             this.volumeMusic = ReadSetting(AudioSetting.VolumeMusic, DefaultVolumeMusic);
-            AudioListener.volume = this.volumeMaster;
 
             this.RefreshVolumes();
         }

@@ -24,10 +24,5 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Localization
             this.FontName = xEl.Element("name").Value.Trim();
             this.FontStyle = xEl.Element("font_style").ToEnumWithDefault(FontStyle.Normal);
         }
-
-        public override string ToString()
-        {
-            return $"{this.StyleId}: {this.FontName} ({this.FontStyle})";
-        }
     }
 }

@@ -1,5 +1,3 @@
-using System.Globalization;
-
 namespace Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Primitives
 {
     /// <summary>
@@ -12,23 +10,12 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Primitives
 
         public readonly float? Y;
 
-        public XmlVector2(float? x, float? y)
-        {
-            this.X = x;
-            this.Y = y;
-        }
-
         public XmlVector2(XElementWrapper xEl)
         {
             var xX = xEl.Element("x");
             var xY = xEl.Element("y");
             this.X = xX.IsMissing() ? (float?)null : xX.ToFloat();
             this.Y = xY.IsMissing() ? (float?)null : xY.ToFloat();
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0}; {1})", this.X, this.Y);
         }
     }
 }
