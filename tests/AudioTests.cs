@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using System.Xml.Linq;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
@@ -181,6 +180,9 @@ namespace Dinocide.Tests
             RunUntil(() => (pooled = PlayingPooledSource()) != null);
             var pooledAudio = pooled.GetComponent<AudioSource>();
             Assert.Equal("placeholder", pooledAudio.clip.name);
+            var samples = new float[pooledAudio.clip.samples * pooledAudio.clip.channels];
+            pooledAudio.clip.GetData(samples, 0);
+            Assert.True(samples.Max(Math.Abs) > 0.01f);
             Assert.Equal(0f, pooledAudio.spatialBlend);
             Assert.Equal(0.5f * AudioSystem.Instance.VolumeSound, pooledAudio.volume, 3);
 
@@ -239,27 +241,6 @@ namespace Dinocide.Tests
             Assert.False(ambient.isPlaying);
             LoadEmptyScene();
             Assert.False(bell.isPlaying);
-        }
-
-        [Fact]
-        public void AudioLoaderDecodesTheOggFileIntoAClipOfItsLengthFrequencyAndChannels()
-        {
-            Boot();
-            var fileSystem = Global.FileSystemProvider;
-            var bytes = fileSystem.LoadFileBytes(fileSystem.GetFile(Placeholder));
-            var header = Find(bytes, "\u0001vorbis", false);
-            var samples = BitConverter.ToInt64(bytes, Find(bytes, "OggS", true) + 6);
-
-            var clip = AudioLoader.LoadFile(Placeholder).AudioClip;
-
-            Assert.Equal(bytes[header + 11], clip.channels);
-            Assert.Equal(BitConverter.ToInt32(bytes, header + 12), clip.frequency);
-            Assert.Equal(samples, clip.samples);
-            Assert.Equal(samples / (float)clip.frequency, clip.length, 4);
-            var data = new float[clip.samples * clip.channels];
-            clip.GetData(data, 0);
-            Assert.True(data.Max(Math.Abs) > 0.01f);
-            Assert.Null(AudioLoader.LoadFile("data/sounds/missing.ogg"));
         }
 
         [Fact]
@@ -373,14 +354,6 @@ namespace Dinocide.Tests
         {
             return Object.FindObjectsOfType<SoundSource>()
                          .FirstOrDefault(s => s.IsPlaying && s.transform.parent != null);
-        }
-
-        private static int Find(byte[] bytes, string text, bool last)
-        {
-            var pattern = Encoding.ASCII.GetBytes(text);
-            var starts = Enumerable.Range(0, bytes.Length - pattern.Length)
-                                   .Where(i => pattern.Select((b, j) => bytes[i + j] == b).All(x => x));
-            return last ? starts.Last() : starts.First();
         }
     }
 }

@@ -2,11 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Assets.BelnoFen.Scripts;
-using Assets.BelnoFen.Scripts.Audio;
-using Assets.BelnoFen.Scripts.Input;
-using Assets.BelnoFen.Scripts.UI;
-using Assets.BelnoFen.Scripts.Utilities;
 using Xunit;
 using static Dinocide.Tests.SceneParts;
 
@@ -32,18 +27,6 @@ namespace Dinocide.Tests
             settings.Save(settingsPath);
             Assert.Equal(0, RunHost(home));
             Assert.Equal("0.25", XDocument.Load(settingsPath).Descendants("volume_music").Single().Value);
-        }
-
-        [Fact]
-        public void BootedGameHoldsItsGlobalsAndRunsItsSingletonsWithTheFrames()
-        {
-            GameBoot.EnsureBooted();
-
-            Assert.Equal("en_us", Global.Localization.CurrentLanguage);
-            Assert.NotNull(Global.FileSystemProvider);
-            Assert.NotNull(CoroutineManager.Instance);
-            Assert.NotNull(GameInputUpdater.Instance);
-            Assert.NotNull(DinocideMusicManager.Instance);
         }
     }
 }

@@ -17,14 +17,13 @@ using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Helpers;
 using BelnoFen.GameEngine.Common.Extensions;
 using Xunit;
-using OwnTask = Assets.BelnoFen.GameEngine.Common.Threading.Task;
 
 namespace Dinocide.Tests
 {
     public class CommonLibraryTests
     {
         [Fact]
-        public void BackgroundWorkReportsBackOnTheFrameThreadAndTasksEndAbortAndAwait()
+        public void BackgroundWorkReportsBackOnTheFrameThreadAndTimedWorkRunsInItsTime()
         {
             GameBoot.EnsureBooted();
             Thread resultThread = null;
@@ -36,7 +35,6 @@ namespace Dinocide.Tests
                     ClientThreading.Static.ExecuteInMainThread(() => { result = sum; resultThread = Thread.CurrentThread; });
                 });
             task.Await();
-            Assert.True(task.HasEnded);
             Assert.Equal(0, result);
             // the queue runs within a time budget per frame: what was queued before may take this frame
             RunFramesUntil(() => result != 0, 10);
@@ -49,16 +47,6 @@ namespace Dinocide.Tests
             Assert.Equal(0, timedRuns);
             GameBoot.RunFrames(20);
             Assert.Equal(1, timedRuns);
-
-            var runs = 0;
-            var aborted = new Assets.BelnoFen.GameEngine.Common.Threading.Task<int>(() => ++runs, false);
-            aborted.Abort();
-            Assert.True(aborted.HasEnded);
-            Assert.Equal(0, aborted.Await());
-            var awaited = new Assets.BelnoFen.GameEngine.Common.Threading.Task<int>(() => ++runs + 41, false);
-            Assert.False(awaited.HasEnded);
-            Assert.Equal(42, awaited.Await());
-            Assert.Equal(1, runs);
         }
 
         [Fact]

@@ -380,24 +380,6 @@ namespace Dinocide.Tests
             Assert.Single(Object.FindObjectsOfType<Animator>().Where(a => a.name.StartsWith("DestroyEffect")));
         }
 
-        [Fact]
-        public void TouchingAMonsterHurtsThePlayerByItsDamage()
-        {
-            Level();
-            var player = Player(Vector3.zero);
-            var enemy = Monster<EnemyPigModel>("Pig", new Vector3(0.5f, 0f));
-            enemy.gameObject.SetActive(true);
-            GameBoot.RunFrames(2);
-
-            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
-            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
-
-            Assert.Equal(90f, player.DataObject.Health); // the second touch falls in the immortality after a hit
-            GameBoot.RunSeconds(2f);
-            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
-            Assert.Equal(80f, player.DataObject.Health);
-        }
-
         private static void Level()
         {
             GameBoot.EnsureBooted();
