@@ -72,7 +72,11 @@ namespace Dinocide.Tests
             RunUntil(() => Current == twoTracks.Playlist[0]);
             Assert.False(MusicAudio.loop);
             RunUntil(() => Current == twoTracks.Playlist[1]);
-            RunUntil(() => Current == twoTracks.Playlist[0]);
+            RunUntil(() => Current == twoTracks.Playlist[0] && MusicAudio.isPlaying);
+
+            // a null playlist stops the music
+            Manager.PlaySpecificPlaylist(null);
+            Assert.False(MusicAudio.isPlaying);
 
             // the victory music plays once and nothing follows it
             Manager.PlayMusicById(MusicId.Victory, false);

@@ -293,11 +293,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
                 this.StartCoroutine(
                     CoroutineHelper.ExecuteQueued(
                         () => translation.TranslateOut(this),
-                        () => CoroutineHelper.CreateCoroutine(this.OnStopPlaying)));
+                        () => CoroutineHelper.CreateCoroutine(base.StopPlaying)));
             }
             else
             {
-                this.OnStopPlaying();
+                base.StopPlaying();
             }
         }
 
