@@ -6,10 +6,6 @@ namespace Assets.BelnoFen.Scripts.Audio
     using Assets.BelnoFen.Scripts.Xml;
     using static Assets.BelnoFen.Scripts.Global;
 
-    /// <summary>
-    /// The game's music: plays the playlist of a MusicId (from the music data) and goes on through it as its
-    /// play mode says, or plays it once; VolumeMultiplier lowers the music (the pause menu does).
-    /// </summary>
     public class DinocideMusicManager : BaseMusicManager<DinocideMusicManager>
     {
         private MusicId? currentMusicId;
@@ -32,10 +28,6 @@ namespace Assets.BelnoFen.Scripts.Audio
             }
         }
 
-        /// <summary>
-        /// Plays the playlist of the music id (nothing changes when it plays already); when not looped, the music
-        /// stops after its track instead of going on to the next one.
-        /// </summary>
         public void PlayMusicById(MusicId musicId, bool isLoop)
         {
             this.currentMusicId = musicId;

@@ -2,10 +2,7 @@ using Assets.BelnoFen.Scripts.Helpers;
 
 namespace Assets.BelnoFen.Scripts.Enums
 {
-    /// <summary>
-    /// The keys of the game (a gamepad's d-pad, A/B/C buttons and Start, plus the screenshot key); each is bound to
-    /// keyboard keys by GameInput and has the same name as its Rewired action for gamepads.
-    /// </summary>
+    /// <summary>Each name is also the name of its Rewired action.</summary>
     public enum GameKey
     {
         [Localize(UILocalizationKeys.GameKey_Left)]

@@ -3,8 +3,7 @@ using Assets.BelnoFen.Scripts.Helpers;
 namespace Assets.BelnoFen.Scripts.Enums
 {
     /// <summary>
-    /// How the picture fills a fullscreen display. The options switcher selects a mode by its value and
-    /// shows selection 1 in windowed mode, where the mode is always Normal: so Normal is 1.
+    /// The options switcher shows selection 1 in windowed mode, where the mode is always Normal: so Normal is 1.
     /// </summary>
     public enum GameRenderMode
     {

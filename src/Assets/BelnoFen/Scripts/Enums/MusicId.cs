@@ -1,8 +1,5 @@
 namespace Assets.BelnoFen.Scripts.Enums
 {
-    /// <summary>
-    /// The game's pieces of music; each has a playlist in the music data.
-    /// </summary>
     public enum MusicId
     {
         MainMenu,

@@ -6,10 +6,6 @@ using UnityEngine;
 
 namespace Assets.BelnoFen.Scripts.Input
 {
-    /// <summary>
-    /// The game's input: the game keys bound to keyboard keys (saved in the config) and to the gamepad's Rewired actions
-    /// of the same names. GameInputUpdater updates it each frame; the game asks it through the static methods.
-    /// </summary>
     public class GameInput : BaseGameInput<GameKey>
     {
         private static GameInput instance;
@@ -29,10 +25,6 @@ namespace Assets.BelnoFen.Scripts.Input
             get { return GameSetting.Input; }
         }
 
-        /// <summary>
-        /// Whether the game key went down in this frame. With release, a key found down is released at once, so that
-        /// nothing else reacts to the same press in this frame.
-        /// </summary>
         public static bool IsGameKeyDown(GameKey key, bool release = false)
         {
             var input = Instance;
@@ -59,7 +51,6 @@ namespace Assets.BelnoFen.Scripts.Input
             return ((BaseGameInput<GameKey>)Instance).IsGameKeyUp(key);
         }
 
-        /// <summary>Forgets that the game key went down in this frame (the press was handled).</summary>
         public static new void ReleaseGameKeyDown(GameKey key)
         {
             Instance.ReleaseKeyDown(key);

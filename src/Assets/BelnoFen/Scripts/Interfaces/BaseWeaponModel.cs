@@ -5,11 +5,6 @@ using UnityEngine;
 
 namespace Assets.BelnoFen.Scripts.Interfaces
 {
-    /// <summary>
-    /// The model of any weapon, whatever its data object: player weapons, mount attacks, enemy projectiles.
-    /// Fire checks the shooter's energy and the weapon's projectile limit, takes the energy and lets the weapon
-    /// shoot in OnFire; the weapon counts its projectiles in flight in projectilesCounter.
-    /// </summary>
     public abstract class BaseWeaponModel : MonoBehaviour, ICampItem
     {
         protected int projectilesCounter;
@@ -51,7 +46,6 @@ namespace Assets.BelnoFen.Scripts.Interfaces
             return this.AbstractWeaponDataObjectIcon;
         }
 
-        /// <summary>Shoots if the character has the energy and the weapon has projectiles left; false otherwise.</summary>
         public bool Fire(CharacterPlayer playerCharacter, GameObject playerGameObject, Transform weaponTransform, bool isFacingRight)
         {
             var weaponData = this.AbstractWeaponDataObject;
@@ -75,7 +69,6 @@ namespace Assets.BelnoFen.Scripts.Interfaces
             return true;
         }
 
-        /// <summary>Makes the shot: the weapon's own projectile, movement and sound.</summary>
         protected virtual void OnFire(CharacterPlayer playerCharacter, GameObject playerGameObject, Transform weaponTransform, bool isFacingRight)
         {
         }

@@ -7,11 +7,6 @@ using Assets.BelnoFen.Scripts.Xml;
 
 namespace Assets.BelnoFen.Scripts.Speedrun
 {
-    /// <summary>
-    /// One run through the levels of the world map in their order. The time of a level is what its
-    /// LevelSpeedrunTimer counted, summed over every try (a death restarts the level); a level's mark
-    /// comes from the deaths in it, from "S" (none) down to "D".
-    /// </summary>
     public class SpeedrunSession
     {
         private static readonly string[] Marks = { "S", "A", "B", "C", "D" };
@@ -34,14 +29,12 @@ namespace Assets.BelnoFen.Scripts.Speedrun
             this.currentLevelIndex = startLevelIndex;
         }
 
-        /// <summary>"mm:ss.fff"; minutes go past 59 rather than into hours.</summary>
         public static string FormatTime(TimeSpan time)
         {
             var totalMinutes = (int)Math.Floor(time.TotalMinutes);
             return string.Format("{0:00}:{1:00}.{2:000}", totalMinutes, time.Seconds, time.Milliseconds);
         }
 
-        /// <summary>Keeps the time of the failed try, counts the death and restarts the level.</summary>
         public void OnDeath()
         {
             if (!this.RecordTry())
@@ -53,7 +46,6 @@ namespace Assets.BelnoFen.Scripts.Speedrun
             SceneManager.LoadScene(this.levelScenes[this.currentLevelIndex]);
         }
 
-        /// <summary>Records the level's time and goes to the next level, or to the results after the last one.</summary>
         public void OnLevelFinished()
         {
             if (!this.RecordTry())
@@ -77,7 +69,6 @@ namespace Assets.BelnoFen.Scripts.Speedrun
             return this.timePerLevel.Aggregate(TimeSpan.Zero, (sum, time) => sum + time);
         }
 
-        /// <summary>The mark of the whole run: the mean of the level marks, rounded down to the worse one.</summary>
         public string GetTotalMark()
         {
             var mean = Enumerable.Range(0, this.levelScenes.Count).Select(this.GetGrade).Average();
@@ -94,7 +85,6 @@ namespace Assets.BelnoFen.Scripts.Speedrun
             return this.timePerLevel.ToList();
         }
 
-        /// <summary>Fills the session with a finished run of made-up times and deaths (to look at the results screen).</summary>
         public void GenerateTestData()
         {
             var random = new Random();
@@ -107,17 +97,13 @@ namespace Assets.BelnoFen.Scripts.Speedrun
             this.currentLevelIndex = this.levelScenes.Count;
         }
 
-        /// <summary>0 = "S" ... 4 = "D".</summary>
         private int GetGrade(int levelIndex)
         {
             var deaths = this.deathsPerLevel[levelIndex];
             return deaths <= 2 ? deaths : deaths <= 4 ? 3 : 4;
         }
 
-        /// <summary>
-        /// Adds the time of the level's current try, once: a dead player calls OnDeath every frame until the
-        /// level is loaded again (and its timer with it).
-        /// </summary>
+        /// <summary>Once a try: a dead player calls OnDeath every frame until the level is loaded again.</summary>
         private bool RecordTry()
         {
             var timer = SceneSingleton<LevelSpeedrunTimer>.Instance;

@@ -1,8 +1,5 @@
 namespace Assets.BelnoFen.Scripts.UI
 {
-    /// <summary>
-    /// Switches the game to another screen (scene), with the fade of the scene manager.
-    /// </summary>
     public sealed class GameScreenSwitcher
     {
         public static readonly GameScreenSwitcher Instance = new GameScreenSwitcher();

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace Assets.BelnoFen.Scripts.Utilities
 {
-    /// <summary>
-    /// The one instance of a component for the whole game: created once at start and kept across scenes.
-    /// </summary>
     public class GlobalSingleton<T> : MonoBehaviour
         where T : GlobalSingleton<T>
     {

@@ -9,10 +9,6 @@ using Assets.BelnoFen.Scripts.Xml.Sounds;
 
 namespace Assets.BelnoFen.Scripts.Xml
 {
-    /// <summary>
-    /// The game's XML data: sounds lists ("data/sounds/"), music playlists ("data/music/")
-    /// and the world map ("data/other/").
-    /// </summary>
     public class XmlDataProvider : BaseXmlDataProvider
     {
         public XmlDataProvider(XmlFilesProvider xmlFilesProvider)
@@ -21,9 +17,6 @@ namespace Assets.BelnoFen.Scripts.Xml
             this.Reload();
         }
 
-        /// <summary>
-        /// The data provider in use (set when the data is loaded).
-        /// </summary>
         public static XmlDataProvider Instance { get; set; }
 
         public XmlMusic XmlMusic { get; private set; }

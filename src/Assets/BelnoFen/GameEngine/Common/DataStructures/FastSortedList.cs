@@ -3,9 +3,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
     using System;
     using System.Collections.Generic;
 
-    /// <summary>
-    /// Key/value pairs kept sorted by key in two arrays (binary search for lookups; index 0 holds the smallest key).
-    /// </summary>
     public class FastSortedList<TKey, TValue>
     {
         private TKey[] keys;
@@ -60,9 +57,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
             this.values[this.Count] = default(TValue);
         }
 
-        /// <summary>
-        /// The index of the key, or the bitwise complement of the index where it would be inserted.
-        /// </summary>
         private int IndexOfKey(TKey key)
         {
             return Array.BinarySearch(this.keys, 0, this.Count, key, Comparer<TKey>.Default);

@@ -2,9 +2,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
 {
     using System;
 
-    /// <summary>
-    /// Runs work in background threads, in the main thread (queued for its next update) and after a delay.
-    /// </summary>
     public interface IClientThreadHelper
     {
         event Action OnUpdate;

@@ -5,11 +5,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
 
     using Assets.BelnoFen.Scripts;
 
-    /// <summary>
-    /// A piece of work that runs once: in a background thread when started at creation,
-    /// or in the thread that calls <see cref="DoInternal" /> (or the first <see cref="Await" />).
-    /// Other threads may wait for it with <see cref="Await" />.
-    /// </summary>
     public class Task
     {
         private const int StateCreated = 0;
@@ -51,9 +46,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
             }
         }
 
-        /// <summary>
-        /// Marks the task as aborted: it will not run if it has not started yet, and whoever waits for it is released at once.
-        /// </summary>
         public void Abort()
         {
             this.isAborted = true;
@@ -61,9 +53,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
             this.endedEvent.Set();
         }
 
-        /// <summary>
-        /// Blocks until the task has ended (or is aborted). A task that has not been started yet runs in the calling thread.
-        /// </summary>
         public void Await()
         {
             if (Volatile.Read(ref this.state) == StateCreated)
@@ -74,9 +63,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
             this.endedEvent.WaitOne();
         }
 
-        /// <summary>
-        /// Runs the task in the calling thread, unless it has already run, is running or was aborted.
-        /// </summary>
         public void DoInternal()
         {
             if (Interlocked.CompareExchange(ref this.state, StateRunning, StateCreated) != StateCreated)
@@ -102,9 +88,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
             }
         }
 
-        /// <summary>
-        /// Runs the task in a thread of the thread pool.
-        /// </summary>
         public void Start()
         {
             ThreadPool.QueueUserWorkItem(_ => this.DoInternal());

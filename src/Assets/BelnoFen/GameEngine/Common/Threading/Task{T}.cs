@@ -2,10 +2,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Threading
 {
     using System;
 
-    /// <summary>
-    /// A <see cref="Task" /> that computes a value; <see cref="Result" /> holds it once the task has ended
-    /// (the default value if it failed or was aborted).
-    /// </summary>
     public class Task<T> : Task
     {
         private readonly Func<T> func;

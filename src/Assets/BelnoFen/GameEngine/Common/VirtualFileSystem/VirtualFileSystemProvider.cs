@@ -9,10 +9,6 @@ using BelnoFen.GameEngine.Common.Extensions;
 
 namespace Assets.BelnoFen.GameEngine.Common.VirtualFileSystem
 {
-    /// <summary>
-    /// File system over the data packs: the core pack and then the mods packs, each one overriding the files
-    /// of the packs before it by path. A pack is a ZIP archive (".cpk").
-    /// </summary>
     public class VirtualFileSystemProvider : IFileSystemProvider
     {
         private const char Separator = '/';

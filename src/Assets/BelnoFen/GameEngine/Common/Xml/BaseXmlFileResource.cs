@@ -3,9 +3,6 @@ using Assets.BelnoFen.Scripts;
 
 namespace Assets.BelnoFen.GameEngine.Common.Xml
 {
-    /// <summary>
-    /// A file of the virtual file system named by an XML object (a sound, a music track...).
-    /// </summary>
     public abstract class BaseXmlFileResource
     {
         protected BaseXmlFileResource(string localPath)
@@ -13,14 +10,8 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             this.LocalPath = localPath.Trim();
         }
 
-        /// <summary>
-        /// The path of the file in the virtual file system, as written in the XML.
-        /// </summary>
         public string LocalPath { get; }
 
-        /// <summary>
-        /// The path with the pack the file is taken from, e.g. "core:data/music/main_menu.ogg" (the local path if not found).
-        /// </summary>
         public string FullPath
         {
             get

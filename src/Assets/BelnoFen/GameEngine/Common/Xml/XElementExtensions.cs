@@ -3,9 +3,6 @@ using System.Xml.Linq;
 
 namespace Assets.BelnoFen.GameEngine.Common.Xml
 {
-    /// <summary>
-    /// Reading typed values from plain XML elements (save files and settings).
-    /// </summary>
     public static class XElementExtensions
     {
         public static int ToInt32(this XElement el)

@@ -5,9 +5,6 @@ using Assets.BelnoFen.GameEngine.Common.Xml.Exceptions;
 
 namespace Assets.BelnoFen.GameEngine.Common.Xml
 {
-    /// <summary>
-    /// Reading typed values from XML elements; a wrong value is reported with the element's place in the file.
-    /// </summary>
     public static class XElementWrapperExtensions
     {
         public static bool IsMissing(this XElementWrapper el)

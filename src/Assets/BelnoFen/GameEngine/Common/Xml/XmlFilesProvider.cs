@@ -10,7 +10,6 @@ using Assets.BelnoFen.Scripts;
 namespace Assets.BelnoFen.GameEngine.Common.Xml
 {
     /// <summary>
-    /// All the XML files of the virtual file system, loaded as documents (with line info).
     /// The documents are shared: localization writes the localized texts into them before the parsers read them.
     /// </summary>
     public class XmlFilesProvider
@@ -43,9 +42,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             }
         }
 
-        /// <summary>
-        /// The language the XML documents are localized for (null until localized).
-        /// </summary>
         public string CurrentLanguage { get; set; }
 
         public IEnumerable<XmlFile> GetAllFiles()
@@ -53,9 +49,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             return this.files;
         }
 
-        /// <summary>
-        /// Gets the XML files in the folder and its sub-folders.
-        /// </summary>
         public XmlFile[] GetFolder(string folderPath)
         {
             var folder = this.fileSystemProvider.NormalizePath(folderPath ?? string.Empty);

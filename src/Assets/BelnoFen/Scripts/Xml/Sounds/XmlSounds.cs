@@ -4,9 +4,6 @@ using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
 
 namespace Assets.BelnoFen.Scripts.Xml.Sounds
 {
-    /// <summary>
-    /// All the sounds lists: for each sound enum type, the sound file per enum value (as int).
-    /// </summary>
     public class XmlSounds
     {
         public XmlSounds(IEnumerable<XmlSoundsList> soundsLists)

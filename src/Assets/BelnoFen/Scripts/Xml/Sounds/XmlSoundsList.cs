@@ -8,28 +8,10 @@ using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
 
 namespace Assets.BelnoFen.Scripts.Xml.Sounds
 {
-    /// <summary>
-    /// The sound files of one sound enum type; the file's id is the enum type's name, each element of data is
-    /// named after an enum value and holds the sound file path:
-    /// <code>
-    /// &lt;sounds&gt;
-    ///   &lt;header&gt;&lt;id&gt;SoundUI&lt;/id&gt;&lt;/header&gt;
-    ///   &lt;data&gt;
-    ///     &lt;MenuItemFocused&gt;data/sounds/ui_menu_item_focused.ogg&lt;/MenuItemFocused&gt;
-    ///   &lt;/data&gt;
-    /// &lt;/sounds&gt;
-    /// </code>
-    /// </summary>
     public sealed class XmlSoundsList : BaseXmlObject, IXmlSoundsList
     {
-        /// <summary>
-        /// The namespace holding the sound enum types.
-        /// </summary>
         public const string SoundEnumsNamespace = "Assets.BelnoFen.Scripts.Enums.Sounds";
 
-        /// <summary>
-        /// Sound file per enum value (as int).
-        /// </summary>
         public readonly Dictionary<int, XmlSoundResource> Sounds = new Dictionary<int, XmlSoundResource>();
 
         public XmlSoundsList(XElementWrapper xEl)

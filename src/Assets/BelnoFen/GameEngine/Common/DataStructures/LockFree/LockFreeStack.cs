@@ -1,15 +1,9 @@
 namespace Assets.BelnoFen.GameEngine.Common.DataStructures.LockFree
 {
-    /// <summary>
-    /// A stack that many threads may push to and pop from without locks (compare-and-swap on its head node).
-    /// </summary>
     public class LockFreeStack<T>
     {
         private SingleLinkNode<T> head;
 
-        /// <summary>
-        /// Takes the item on top of the stack; the default value when the stack is empty.
-        /// </summary>
         public T Pop()
         {
             T item;

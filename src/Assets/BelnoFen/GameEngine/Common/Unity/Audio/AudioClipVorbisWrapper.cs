@@ -10,9 +10,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
     using Object = UnityEngine.Object;
 
     /// <summary>
-    /// An AudioClip decoded from an Ogg Vorbis stream (with NVorbis): all its samples, its channels and frequency.
-    /// The stream may be decoded in the background; the clip is made when it is first asked for, on the main
-    /// thread that plays it. Dispose unloads the clip.
+    /// The stream may be decoded in the background; the clip is made when first asked for, on the main thread.
     /// </summary>
     public sealed class AudioClipVorbisWrapper : IDisposable
     {

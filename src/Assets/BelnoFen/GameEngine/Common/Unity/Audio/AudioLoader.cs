@@ -9,19 +9,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
     using Assets.BelnoFen.Scripts.Utilities;
     using static Assets.BelnoFen.Scripts.Global;
 
-    /// <summary>
-    /// Loads Ogg Vorbis files of the virtual file system (Global.FileSystemProvider) into audio clips, in the
-    /// background: music each time it's asked for (its queue item unloads it), sounds once (kept till UnloadSounds).
-    /// A file that can't be read or decoded gives a null clip and an error in the log.
-    /// </summary>
     public static class AudioLoader
     {
         private static readonly Dictionary<string, Task<AudioClipVorbisWrapper>> soundTasks =
             new Dictionary<string, Task<AudioClipVorbisWrapper>>(StringComparer.OrdinalIgnoreCase);
 
-        /// <summary>
-        /// The clip of a sound enum's value (SoundAction, SoundMonster, SoundUI, SoundWeapon) from the sounds list.
-        /// </summary>
         public static Task<AudioClipVorbisWrapper> LoadAudioClip<TSoundEnum>(TSoundEnum sound)
             where TSoundEnum : struct
         {
@@ -57,9 +49,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// Reads and decodes a file at once, in the calling thread; null when it can't.
-        /// </summary>
         public static AudioClipVorbisWrapper LoadFile(string path)
         {
             try
@@ -82,9 +71,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// Unloads every sound clip loaded so far.
-        /// </summary>
         public static void UnloadSounds()
         {
             lock (soundTasks)

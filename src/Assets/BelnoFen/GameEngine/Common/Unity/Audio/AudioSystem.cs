@@ -14,11 +14,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
     using Object = UnityEngine.Object;
 
-    /// <summary>
-    /// The game's audio: master, sound and music volumes (kept in the config's AudioSetting values), muting of
-    /// sounds and music, the sound and music sources (their volumes follow every change) and a pool of sound
-    /// sources that plays a sound by its enum value (SoundAction, SoundMonster, SoundUI, SoundWeapon).
-    /// </summary>
     public sealed class AudioSystem : IDisposable
     {
         private const int MaxPooledSoundSources = 16;
@@ -99,9 +94,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// The music volume; 0 while the music is muted.
-        /// </summary>
         public float VolumeMusic
         {
             get
@@ -117,9 +109,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// The sound volume; 0 while the sounds are muted.
-        /// </summary>
         public float VolumeSound
         {
             get
@@ -135,9 +124,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// The sound volume for the sources that are heard even while the sounds are muted.
-        /// </summary>
         public float VolumeSoundIgnoreMute
         {
             get
@@ -151,9 +137,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             return Mathf.Clamp01(volume);
         }
 
-        /// <summary>
-        /// Plays the sound of an enum value (its clip is found in the sounds list) on a free pooled sound source.
-        /// </summary>
         public static void PlaySound<TSoundEnum>(TSoundEnum sound)
             where TSoundEnum : struct
         {
@@ -188,9 +171,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// Reads the volumes from the config (the defaults where a value is missing or wrong).
-        /// </summary>
         public void LoadSettings()
         {
             AudioListener.volume = ReadSetting(AudioSetting.VolumeMaster, DefaultVolumeMaster);

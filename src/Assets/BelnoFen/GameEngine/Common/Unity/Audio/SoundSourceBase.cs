@@ -2,11 +2,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 {
     using UnityEngine;
 
-    /// <summary>
-    /// A component playing clips through its AudioSource: its own volume (VolumeSelf) times the audio system's
-    /// volumes gives the final volume; it can be paused, resumed and stopped. The audio system refreshes every
-    /// source's volume when the volumes or mutes change.
-    /// </summary>
     [RequireComponent(typeof(AudioSource))]
     public abstract class SoundSourceBase : MonoBehaviour
     {
@@ -18,9 +13,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
         private bool isThreeD;
 
-        /// <summary>
-        /// The volume the AudioSource plays at now (a fade changes it between silence and VolumeFinal).
-        /// </summary>
         public float AudioVolume
         {
             get
@@ -34,16 +26,10 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// Plays at the sound volume ignoring the mute (the audio system's VolumeSoundIgnoreMute).
-        /// </summary>
         public bool IgnoreMute { get; set; }
 
         public bool IsPaused { get; protected set; }
 
-        /// <summary>
-        /// A 3D sound is heard from where its object is; a 2D one is the same everywhere.
-        /// </summary>
         public bool IsThreeD
         {
             get
@@ -121,9 +107,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
         protected abstract void OnStopPlaying();
 
-        /// <summary>
-        /// Sets the AudioSource's volume from VolumeSelf and the audio system's volumes; returns it.
-        /// </summary>
         protected abstract float RefreshFinalVolume();
 
         protected abstract void ResumeSound();

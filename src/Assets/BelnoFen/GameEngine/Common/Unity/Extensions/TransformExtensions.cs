@@ -2,14 +2,8 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Extensions
 {
     using UnityEngine;
 
-    /// <summary>
-    /// Searches of the transform hierarchy.
-    /// </summary>
     public static class TransformExtensions
     {
-        /// <summary>
-        /// Finds a descendant (child, grandchild...) by name, depth first; null when there is none.
-        /// </summary>
         public static Transform FindChildRecursive(this Transform transform, string name)
         {
             for (var i = 0; i < transform.childCount; i++)
@@ -30,9 +24,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Extensions
             return null;
         }
 
-        /// <summary>
-        /// Finds the component on the transform's object or on the nearest of its parents; null when there is none.
-        /// </summary>
         public static T FindParentComponentRecursive<T>(this Transform transform)
             where T : Component
         {

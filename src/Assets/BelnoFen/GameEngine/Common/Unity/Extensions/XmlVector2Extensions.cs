@@ -5,9 +5,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Extensions
 {
     public static class XmlVector2Extensions
     {
-        /// <summary>
-        /// The point as a Unity vector (a missing coordinate is 0).
-        /// </summary>
         public static Vector2 ToUnityVector2(this XmlVector2 vector)
         {
             return new Vector2(vector.X ?? 0f, vector.Y ?? 0f);

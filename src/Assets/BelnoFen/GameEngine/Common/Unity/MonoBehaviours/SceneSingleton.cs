@@ -2,15 +2,12 @@ using UnityEngine;
 
 namespace Assets.BelnoFen.GameEngine.Common.Unity.MonoBehaviours
 {
-    /// <summary>
-    /// The one instance of a component in the current scene: it registers itself when it awakes
-    /// and unregisters when it is destroyed with its scene; one whose own Awake hides this one is found in the scene.
-    /// </summary>
     public class SceneSingleton<T> : MonoBehaviour
         where T : SceneSingleton<T>
     {
         private static T instance;
 
+        // one whose own Awake hides this one is found in the scene
         public static T Instance
         {
             get { return instance != null ? instance : (instance = FindObjectOfType<T>()); }

@@ -9,11 +9,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Threading
 
     using UnityEngine;
 
-    /// <summary>
-    /// Runs the work queued for the main thread on each Update (within a time budget per frame),
-    /// the timed work when its time comes, and raises <see cref="OnUpdate" />.
-    /// Registers itself as <see cref="ClientThreading.Current" />.
-    /// </summary>
     public class ClientThreadHelper : MonoBehaviour, IClientThreadHelper
     {
         private readonly ConcurrentQueue<Action> mainThreadQueue = new ConcurrentQueue<Action>();

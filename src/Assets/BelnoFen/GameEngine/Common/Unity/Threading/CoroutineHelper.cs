@@ -6,25 +6,15 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Threading
 
     using UnityEngine;
 
-    /// <summary>
-    /// Builds coroutines out of other coroutines and plain actions.
-    /// </summary>
     public static class CoroutineHelper
     {
-        /// <summary>
-        /// Wraps an action into a coroutine that runs it on its first step.
-        /// </summary>
         public static IEnumerator CreateCoroutine(Action action)
         {
             action();
             yield break;
         }
 
-        /// <summary>
-        /// Runs the coroutines one after another, each created when its turn comes.
-        /// Nested coroutines are run inside, so only the wait instructions are yielded
-        /// (the result may be started as a coroutine or stepped by hand).
-        /// </summary>
+        /// <summary>Runs nested coroutines inside, so it may also be stepped by hand (MusicSource's pause does).</summary>
         public static IEnumerator ExecuteQueued(params Func<IEnumerator>[] coroutineFactories)
         {
             var stack = new Stack<IEnumerator>();

@@ -2,9 +2,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Threading
 {
     using System.Threading;
 
-    /// <summary>
-    /// Remembers which thread is the main (Unity) thread.
-    /// </summary>
     public static class ThreadValidation
     {
         private static volatile Thread mainThread;

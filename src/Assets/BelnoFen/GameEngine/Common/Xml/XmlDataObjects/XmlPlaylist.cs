@@ -3,20 +3,6 @@ using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
 
 namespace Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects
 {
-    /// <summary>
-    /// Music playlist, one per file in the music data folder:
-    /// <code>
-    /// &lt;playlist&gt;
-    ///   &lt;header&gt;&lt;id&gt;MainMenu&lt;/id&gt;&lt;/header&gt;
-    ///   &lt;data&gt;
-    ///     &lt;mode&gt;RepeatOne&lt;/mode&gt;                  (Sequental, RepeatOne, Random, PlayOnlyOnce; default Sequental)
-    ///     &lt;start_track&gt;First&lt;/start_track&gt;        (First, Random; default First)
-    ///     &lt;seconds_to_continue&gt;30&lt;/seconds_to_continue&gt; (resume a track stopped less than that ago; 0 = never)
-    ///     &lt;tracks&gt;&lt;track&gt;data/music/main_menu.ogg&lt;/track&gt;&lt;/tracks&gt;
-    ///   &lt;/data&gt;
-    /// &lt;/playlist&gt;
-    /// </code>
-    /// </summary>
     public sealed class XmlPlaylist : BaseXmlObject
     {
         public readonly PlayMode Mode;
@@ -42,24 +28,12 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects
 
         public enum PlayMode
         {
-            /// <summary>
-            /// The tracks one after another, then again from the first.
-            /// </summary>
             Sequental,
 
-            /// <summary>
-            /// The current track is looped.
-            /// </summary>
             RepeatOne,
 
-            /// <summary>
-            /// A random track after each one.
-            /// </summary>
             Random,
 
-            /// <summary>
-            /// The track is played once, then the music stops.
-            /// </summary>
             PlayOnlyOnce
         }
 
@@ -70,9 +44,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects
             Random
         }
 
-        /// <summary>
-        /// When enabled, the playlist starts with the track stopped most recently (if it stopped less than <see cref="SecondsToContinue"/> ago).
-        /// </summary>
         public bool IsContinueEnabled
         {
             get { return this.SecondsToContinue > 0; }

@@ -4,10 +4,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio.Translations
 
     using UnityEngine;
 
-    /// <summary>
-    /// Raises a source's volume from silence to its final volume, or lowers it to silence, over FadeLengthSeconds
-    /// of real time (music fades while the game is paused too).
-    /// </summary>
+    /// <summary>Over real time: music fades while the game is paused too.</summary>
     public class FadeTranslation
     {
         public float FadeLengthSeconds = 1f;
