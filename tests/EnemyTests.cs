@@ -422,7 +422,6 @@ namespace Dinocide.Tests
             return player;
         }
 
-        /// <summary>A prefab (an asset, outside the scene): a trigger box, a body without gravity, the component.</summary>
         private static GameObject Prefab<T>(string name, string tag = "Untagged")
             where T : Component
         {
@@ -440,13 +439,11 @@ namespace Dinocide.Tests
             return gameObject;
         }
 
-        /// <summary>The scene's effect that shows where a monster was destroyed.</summary>
         private static void DestroyEffects()
         {
             new GameObject("Effects").AddComponent<EffectDestroyThingController>().EffectGameObject = Prefab<Animator>("DestroyEffect");
         }
 
-        /// <summary>The scene's weapon manager, holding the stone the player throws.</summary>
         private static WeaponManager Weapons()
         {
             // the manager loads the weapon by its name from the game's own folder: this stone replaces another test's
@@ -463,7 +460,6 @@ namespace Dinocide.Tests
             return manager;
         }
 
-        /// <summary>The player throws its weapon (as its attack does); the engine reports the hit when it touches the target.</summary>
         private static void ThrowStoneAt(PlayerModel player, WeaponManager weapons, Collider2D target)
         {
             GameBoot.RunFrames(1);

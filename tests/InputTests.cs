@@ -24,10 +24,6 @@ using Object = UnityEngine.Object;
 
 namespace Dinocide.Tests
 {
-    /// <summary>
-    /// The game's input: game keys from the keyboard, the keyboard settings menu, the gamepad remap menu and watchers, and
-    /// the screenshot key, each in a scene built as the game's scenes hold them.
-    /// </summary>
     public class InputTests : IDisposable
     {
         private static readonly ControllerElementIdentifier[] PadElements =
@@ -270,7 +266,6 @@ namespace Dinocide.Tests
             Assert.Null(ScreenshotCapturedMessage.Instance);
         }
 
-        /// <summary>The menu scene's event system and prefabs (as ControlsPrefabs holds them).</summary>
         private static void BuildControlsScene()
         {
             new GameObject("EventSystem").AddComponent<EventSystem>();
@@ -321,7 +316,6 @@ namespace Dinocide.Tests
             return menu.ParentForControlsEntries.GetComponentsInChildren<InputSettingsEntry>().Single(e => e.GameKey == gameKey);
         }
 
-        /// <summary>Presses or releases a key, then runs the frame that sees it.</summary>
         private void Press(KeyCode key, bool isDown)
         {
             this.pressedKeys.Add(key);

@@ -25,7 +25,6 @@ using Object = UnityEngine.Object;
 
 namespace Dinocide.Tests
 {
-    /// <summary>Mounts, weapons, pickups and level objects, in a level scene built as the game's level holds them.</summary>
     public class ItemsTests : IDisposable
     {
         private const string LevelName = "Level_Items";

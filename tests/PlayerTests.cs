@@ -20,10 +20,6 @@ using static Dinocide.Tests.SceneParts;
 
 namespace Dinocide.Tests
 {
-    /// <summary>
-    /// The player in a level: the level scene holds the cameras (the main one following the player in its bounds),
-    /// the ground and the player spawn, which brings in the player prefab, the default weapon and the HUD prefab.
-    /// </summary>
     public class PlayerTests : IDisposable
     {
         private const string LevelName = "Level_PlayerTest";
@@ -331,7 +327,6 @@ namespace Dinocide.Tests
             }
         }
 
-        /// <summary>The level scene and the prefabs it names, as the editor holds them.</summary>
         private sealed class Level
         {
             private readonly PlayerModel playerPrefab = MakePlayer();
@@ -375,7 +370,6 @@ namespace Dinocide.Tests
                 spawnObject.SetActive(true);
             }
 
-            /// <summary>A piece of ground with what makes it special (ice, sand, water...).</summary>
             public GameObject Surface(string name, params Type[] components)
             {
                 var surface = Child(this.ground, name, 0f, 19.5f);

@@ -25,7 +25,6 @@ using SceneManager = UnityEngine.SceneManagement.SceneManager;
 
 namespace Dinocide.Tests
 {
-    /// <summary>The shop entered from a level and left back to it; a speedrun through the world map's levels to its results.</summary>
     public class ShopSpeedrunTests : IDisposable
     {
         private const string LevelName = "Level_ShopSpeedrun";
