@@ -327,7 +327,7 @@ namespace Dinocide.Tests
         }
 
         /// <summary>The session of a fresh start (other tests finish levels, ride mounts and save games too): no speedrun,
-        /// player, mount or level exit, nothing collected or saved, the first slot.</summary>
+        /// player, mount or level exit, nothing collected or saved, the first slot, the main menu's music.</summary>
         private static void ResetSession()
         {
             GameSessionModel.SpeedrunSession = null;
@@ -337,6 +337,7 @@ namespace Dinocide.Tests
             GameSessionModel.ClearCampItems();
             GameSessionModel.GameSlotId = 0;
             SaveGameDataContainer.Reset();
+            DinocideMusicManager.Instance.PlayMusicById(Assets.BelnoFen.Scripts.Enums.MusicId.MainMenu, true);
             if (Directory.Exists(SavesFolder))
             {
                 Directory.Delete(SavesFolder, true);
