@@ -74,11 +74,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             public VirtualFile VirtualFile { get; }
 
             public XDocument XDocument { get; }
-
-            public override string ToString()
-            {
-                return this.VirtualFile.ToString();
-            }
         }
     }
 }
