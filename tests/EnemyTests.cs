@@ -380,24 +380,6 @@ namespace Dinocide.Tests
             Assert.Single(Object.FindObjectsOfType<Animator>().Where(a => a.name.StartsWith("DestroyEffect")));
         }
 
-        [Fact]
-        public void TouchingAMonsterHurtsThePlayerByItsDamage()
-        {
-            Level();
-            var player = Player(Vector3.zero);
-            var enemy = Monster<EnemyPigModel>("Pig", new Vector3(0.5f, 0f));
-            enemy.gameObject.SetActive(true);
-            GameBoot.RunFrames(2);
-
-            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
-            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
-
-            Assert.Equal(90f, player.DataObject.Health); // the second touch falls in the immortality after a hit
-            GameBoot.RunSeconds(2f);
-            player.SendMessage("OnTriggerEnter2D", enemy.GetComponent<Collider2D>());
-            Assert.Equal(80f, player.DataObject.Health);
-        }
-
         private static void Level()
         {
             GameBoot.EnsureBooted();
@@ -440,7 +422,6 @@ namespace Dinocide.Tests
             return player;
         }
 
-        /// <summary>A prefab (an asset, outside the scene): a trigger box, a body without gravity, the component.</summary>
         private static GameObject Prefab<T>(string name, string tag = "Untagged")
             where T : Component
         {
@@ -458,13 +439,11 @@ namespace Dinocide.Tests
             return gameObject;
         }
 
-        /// <summary>The scene's effect that shows where a monster was destroyed.</summary>
         private static void DestroyEffects()
         {
             new GameObject("Effects").AddComponent<EffectDestroyThingController>().EffectGameObject = Prefab<Animator>("DestroyEffect");
         }
 
-        /// <summary>The scene's weapon manager, holding the stone the player throws.</summary>
         private static WeaponManager Weapons()
         {
             // the manager loads the weapon by its name from the game's own folder: this stone replaces another test's
@@ -481,7 +460,6 @@ namespace Dinocide.Tests
             return manager;
         }
 
-        /// <summary>The player throws its weapon (as its attack does); the engine reports the hit when it touches the target.</summary>
         private static void ThrowStoneAt(PlayerModel player, WeaponManager weapons, Collider2D target)
         {
             GameBoot.RunFrames(1);

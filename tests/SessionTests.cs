@@ -137,7 +137,7 @@ namespace Dinocide.Tests
                 new[] { "Link #101->102", "Link #102->103", "Link #102->104", "Link #103->104" },
                 map.PanelLinks.GetComponentsInChildren<MapLinkControl>().Select(l => l.name));
             Assert.True(nodes[103].IsFocused);
-            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.WorldMap, DinocideMusicManager.Instance.CurrentMusicId);
+            AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId.WorldMap);
 
             Press(KeyCode.DownArrow);
             Assert.Same(nodes[104].gameObject, EventSystem.current.currentSelectedGameObject);
@@ -307,7 +307,7 @@ namespace Dinocide.Tests
 
             GameSessionModel.FinishLevel();
             Assert.False(player.UpdateEnabled);
-            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.Victory, DinocideMusicManager.Instance.CurrentMusicId);
+            AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId.Victory);
             Press(KeyCode.Return);
             Assert.Null(Object.FindObjectOfType<InGameMenu>());
 
@@ -357,7 +357,7 @@ namespace Dinocide.Tests
                 });
             GameBoot.RunSeconds(0.3f);
             Assert.Equal(1f, screen.AtomicScrollbar.Value);
-            Assert.Equal(Assets.BelnoFen.Scripts.Enums.MusicId.GameEnd, DinocideMusicManager.Instance.CurrentMusicId);
+            AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId.GameEnd);
 
             screen.SendMessage("AnimationEnd");
             GameBoot.RunSeconds(3.2f);
@@ -375,7 +375,7 @@ namespace Dinocide.Tests
         }
 
         /// <summary>The session of a fresh start (other tests finish levels, ride mounts and save games too): no speedrun,
-        /// player, mount or level exit, nothing collected or saved, the first slot.</summary>
+        /// player, mount or level exit, nothing collected or saved, the first slot, the main menu's music.</summary>
         private static void ResetSession()
         {
             GameSessionModel.SpeedrunSession = null;
@@ -385,6 +385,7 @@ namespace Dinocide.Tests
             GameSessionModel.ClearCampItems();
             GameSessionModel.GameSlotId = 0;
             SaveGameDataContainer.Reset();
+            DinocideMusicManager.Instance.PlayMusicById(Assets.BelnoFen.Scripts.Enums.MusicId.MainMenu, true);
             if (Directory.Exists(SavesFolder))
             {
                 Directory.Delete(SavesFolder, true);
@@ -540,6 +541,12 @@ namespace Dinocide.Tests
             RunRealFramesUntil(() => Application.loadedLevelName == name);
             Assert.Equal(name, Application.loadedLevelName);
             GameBoot.RunFrames(1);
+        }
+
+        private static void AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId musicId)
+        {
+            var tracks = Assets.BelnoFen.Scripts.Xml.XmlDataProvider.Instance.XmlMusic.FindPlaylist(musicId.ToString()).Playlist;
+            Assert.True(RunRealFramesUntil(() => tracks.Contains(MusicSource.Instance.CurrentMusicTrack?.MusicResource)));
         }
 
         private static T Register<T>(T prefab)

@@ -3,9 +3,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
     using System;
     using System.Collections.Generic;
 
-    /// <summary>
-    /// Key/value pairs kept sorted by key in two arrays (binary search for lookups; index 0 holds the smallest key).
-    /// </summary>
     public class FastSortedList<TKey, TValue>
     {
         private TKey[] keys;
@@ -14,11 +11,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
 
         public FastSortedList(int capacity)
         {
-            if (capacity < 0)
-            {
-                throw new ArgumentOutOfRangeException(nameof(capacity));
-            }
-
             this.keys = new TKey[capacity];
             this.values = new TValue[capacity];
         }
@@ -27,17 +19,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
 
         public TValue this[TKey key]
         {
-            get
-            {
-                var index = this.IndexOfKey(key);
-                if (index < 0)
-                {
-                    throw new KeyNotFoundException("Key not found: " + key);
-                }
-
-                return this.values[index];
-            }
-
             set
             {
                 var index = this.IndexOfKey(key);
@@ -65,11 +46,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
 
         public void RemoveAt(int index)
         {
-            if (index < 0 || index >= this.Count)
-            {
-                throw new ArgumentOutOfRangeException(nameof(index));
-            }
-
             this.Count--;
             if (index < this.Count)
             {
@@ -81,9 +57,6 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
             this.values[this.Count] = default(TValue);
         }
 
-        /// <summary>
-        /// The index of the key, or the bitwise complement of the index where it would be inserted.
-        /// </summary>
         private int IndexOfKey(TKey key)
         {
             return Array.BinarySearch(this.keys, 0, this.Count, key, Comparer<TKey>.Default);

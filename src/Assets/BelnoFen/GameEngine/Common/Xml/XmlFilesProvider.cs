@@ -10,7 +10,6 @@ using Assets.BelnoFen.Scripts;
 namespace Assets.BelnoFen.GameEngine.Common.Xml
 {
     /// <summary>
-    /// All the XML files of the virtual file system, loaded as documents (with line info).
     /// The documents are shared: localization writes the localized texts into them before the parsers read them.
     /// </summary>
     public class XmlFilesProvider
@@ -43,24 +42,13 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             }
         }
 
-        /// <summary>
-        /// The language the XML documents are localized for (null until localized).
-        /// </summary>
         public string CurrentLanguage { get; set; }
-
-        public IFileSystemProvider FileSystemProvider
-        {
-            get { return this.fileSystemProvider; }
-        }
 
         public IEnumerable<XmlFile> GetAllFiles()
         {
             return this.files;
         }
 
-        /// <summary>
-        /// Gets the XML files in the folder and its sub-folders.
-        /// </summary>
         public XmlFile[] GetFolder(string folderPath)
         {
             var folder = this.fileSystemProvider.NormalizePath(folderPath ?? string.Empty);
@@ -86,11 +74,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             public VirtualFile VirtualFile { get; }
 
             public XDocument XDocument { get; }
-
-            public override string ToString()
-            {
-                return this.VirtualFile.ToString();
-            }
         }
     }
 }

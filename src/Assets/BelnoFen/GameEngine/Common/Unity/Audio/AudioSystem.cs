@@ -14,11 +14,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
     using Object = UnityEngine.Object;
 
-    /// <summary>
-    /// The game's audio: master, sound and music volumes (kept in the config's AudioSetting values), muting of
-    /// sounds and music, the sound and music sources (their volumes follow every change) and a pool of sound
-    /// sources that plays a sound by its enum value (SoundAction, SoundMonster, SoundUI, SoundWeapon).
-    /// </summary>
     public sealed class AudioSystem : IDisposable
     {
         private const int MaxPooledSoundSources = 16;
@@ -45,15 +40,12 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
         private bool muteSounds;
 
-        private float volumeMaster = DefaultVolumeMaster;
-
         private float volumeMusic = DefaultVolumeMusic;
 
         private float volumeSound = DefaultVolumeSound;
 
         private AudioSystem()
         {
-            AudioListener.volume = this.volumeMaster;
         }
 
         public static AudioSystem Instance
@@ -102,27 +94,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// The volume everything is heard at (the listener's volume).
-        /// </summary>
-        public float VolumeMaster
-        {
-            get
-            {
-                return this.volumeMaster;
-            }
-
-            set
-            {
-                this.volumeMaster = ClampVolume(value);
-                AudioListener.volume = this.volumeMaster;
-                StoreSetting(AudioSetting.VolumeMaster, this.volumeMaster);
-            }
-        }
-
-        /// <summary>
-        /// The music volume; 0 while the music is muted.
-        /// </summary>
         public float VolumeMusic
         {
             get
@@ -138,9 +109,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// The sound volume; 0 while the sounds are muted.
-        /// </summary>
         public float VolumeSound
         {
             get
@@ -156,9 +124,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// The sound volume for the sources that are heard even while the sounds are muted.
-        /// </summary>
         public float VolumeSoundIgnoreMute
         {
             get
@@ -169,17 +134,9 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 
         public static float ClampVolume(float volume)
         {
-            if (float.IsNaN(volume))
-            {
-                return 0f;
-            }
-
             return Mathf.Clamp01(volume);
         }
 
-        /// <summary>
-        /// Plays the sound of an enum value (its clip is found in the sounds list) on a free pooled sound source.
-        /// </summary>
         public static void PlaySound<TSoundEnum>(TSoundEnum sound)
             where TSoundEnum : struct
         {
@@ -214,15 +171,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
             }
         }
 
-        /// <summary>
-        /// Reads the volumes from the config (the defaults where a value is missing or wrong).
-        /// </summary>
         public void LoadSettings()
         {
-            this.volumeMaster = ReadSetting(AudioSetting.VolumeMaster, DefaultVolumeMaster);
+            AudioListener.volume = ReadSetting(AudioSetting.VolumeMaster, DefaultVolumeMaster);
             this.volumeSound = ReadSetting(AudioSetting.VolumeSound, DefaultVolumeSound);
             this.volumeMusic = ReadSetting(AudioSetting.VolumeMusic, DefaultVolumeMusic);
-            AudioListener.volume = this.volumeMaster;
 
             this.RefreshVolumes();
         }
