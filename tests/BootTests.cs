@@ -15,14 +15,15 @@ namespace Dinocide.Tests
     public class BootTests
     {
         [Fact]
-        public void HostStartsWritesSettingsAndLogAndASecondStartKeepsAChangedSetting()
+        public void HostStartShowsTheLanguageMenuInTheSystemsLanguageOverTheMainMenuAndASecondStartTheMainMenuWithTheSavedSettings()
         {
             var home = Path.Combine(Path.GetTempPath(), "dinocide-host-" + Guid.NewGuid().ToString("N"));
             var settingsPath = Path.Combine(home, ".config", "BelnoFenStudio", "Dinocide", "Settings.xml");
 
-            Assert.Equal(0, RunHost(home));
+            Assert.Contains("Shown: LanguageSelectionMenu(Clone) with LanguageFlag(Clone) selected in language ru_ru; music: MainMenu",
+                            RunHost(home, "ru_RU.UTF-8"));
             var settings = XDocument.Load(settingsPath);
-            Assert.Equal("en_us", settings.Descendants("language").Single().Value);
+            Assert.Equal("ru_ru", settings.Descendants("language").Single().Value);
             Assert.Equal("Important", settings.Descendants("min_log_severity").Single().Value);
             var log = File.ReadAllText(Directory.GetFiles(Path.Combine(home, ".config", "BelnoFenStudio", "Dinocide", "Logs")).Single());
             Assert.Contains("requires selecting language", log);
@@ -30,7 +31,7 @@ namespace Dinocide.Tests
 
             settings.Descendants("volume_music").Single().Value = "0.25";
             settings.Save(settingsPath);
-            Assert.Equal(0, RunHost(home));
+            Assert.Contains("Shown: Canvas with MainMenu_Button_StartGame selected in language ru_ru; music: MainMenu", RunHost(home));
             Assert.Equal("0.25", XDocument.Load(settingsPath).Descendants("volume_music").Single().Value);
         }
 

@@ -11,7 +11,7 @@ using Xunit;
 namespace Dinocide.Tests
 {
     /// <summary>
-    /// Boots the game in this process once, as the host does (its first scene, with Main), with HOME in a fresh
+    /// Boots the game in this process once, as the host does (its first scene, the MainMenu scene with Main), with HOME in a fresh
     /// folder, and drives frames for the tests that need the booted game.
     /// </summary>
     internal static class GameBoot
@@ -37,7 +37,7 @@ namespace Dinocide.Tests
             Home = Path.Combine(Path.GetTempPath(), "dinocide-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Home);
             Environment.SetEnvironmentVariable("HOME", Home);
-            Dinocide.Host.FirstScene.Build();
+            Dinocide.Host.FirstScene.Load();
             RunFrames(1);
         }
 

@@ -20,14 +20,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static Dinocide.Tests.SceneParts;
+using Object = UnityEngine.Object;
 using UnitySceneManager = UnityEngine.SceneManagement.SceneManager;
 
 namespace Dinocide.Tests
 {
     public class LocalizationTests
     {
-        private static LanguageSelectionMenu languageMenuPrefab;
-
         [Fact]
         public void LocalizedTextShowsItsKeyInTheCurrentLanguageWithArgumentsAndAMissingKeyIsReported()
         {
@@ -49,11 +48,10 @@ namespace Dinocide.Tests
         }
 
         [Fact]
-        public void FirstStartAsksForTheLanguageAndTheChosenOneIsSavedShownAndUsedAtTheNextStart()
+        public void FirstStartAsksForTheLanguageWithTheCurrentOneFocusedAndTheChosenOneIsSavedAndShown()
         {
             GameBoot.EnsureBooted();
             GameInitializer.IsRequiresLanguageSelection = true; // as the boot sets it when no language is saved
-            UnitySceneManager.RegisterSceneBuilder("MainMenu", BuildMainMenuScene);
             try
             {
                 UnitySceneManager.LoadScene("MainMenu");
@@ -62,14 +60,13 @@ namespace Dinocide.Tests
                 Assert.NotNull(menu);
                 var flags = menu.GridFlags.GetComponentsInChildren<LanguageFlagControl>();
                 Assert.Equal(new[] { "en_us", "ru_ru" }, flags.Select(f => f.LanguageId));
-                Assert.Equal("Start game", GameObject.Find("StartGame").GetComponent<Text>().text);
-                Assert.Equal("ENGLISH", GameObject.Find("CurrentLanguage").GetComponent<Text>().text);
+                Assert.Same(flags[0].gameObject, EventSystem.current.currentSelectedGameObject);
+                Assert.Equal("Start game", StartGameText());
 
                 // focusing the flag tries the language out, without saving it
                 EventSystem.current.SetSelectedGameObject(flags[1].gameObject);
                 GameBoot.RunFrames(2);
                 Assert.Equal("ru_ru", Global.Localization.CurrentLanguage);
-                Assert.Equal("РУССКИЙ", GameObject.Find("CurrentLanguage").GetComponent<Text>().text);
                 Assert.Equal("en_us", SavedLanguage(GameBoot.DynamicDataPath));
 
                 flags[1].OnClick();
@@ -78,26 +75,15 @@ namespace Dinocide.Tests
                 Assert.Equal("ru_ru", SavedLanguage(GameBoot.DynamicDataPath));
                 Assert.Equal("MainMenu", Application.loadedLevelName);
                 Assert.Null(LanguageSelectionMenu.Instance);
-                Assert.Equal("Начать игру", GameObject.Find("StartGame").GetComponent<Text>().text);
+                Assert.Equal("Начать игру", StartGameText());
+                Object.FindObjectOfType<MenuActionsController>().ShowOptionsMenu();
+                GameBoot.RunFrames(1);
                 Assert.Equal("РУССКИЙ", GameObject.Find("CurrentLanguage").GetComponent<Text>().text);
-
-                var home = Path.Combine(Path.GetTempPath(), "dinocide-lang-" + Guid.NewGuid().ToString("N"));
-                var dataPath = Path.Combine(home, ".config", "BelnoFenStudio", "Dinocide");
-                Directory.CreateDirectory(dataPath);
-                var settings = XDocument.Load(Path.Combine(GameBoot.DynamicDataPath, "Settings.xml"));
-                settings.Descendants("min_log_severity").Single().Value = "Info";
-                settings.Save(Path.Combine(dataPath, "Settings.xml"));
-                Assert.Equal(0, RunHost(home));
-                var log = File.ReadAllText(Directory.GetFiles(Path.Combine(dataPath, "Logs")).Single());
-                Assert.Contains("Current language: ru_ru", log);
-                Assert.DoesNotContain("requires selecting language", log);
-                Assert.Equal("ru_ru", SavedLanguage(dataPath));
             }
             finally
             {
                 LeaveScene();
                 SwitchLanguage("en_us");
-                GameInitializer.IsRequiresLanguageSelection = true;
             }
         }
 
@@ -165,12 +151,16 @@ namespace Dinocide.Tests
             }
         }
 
-        /// <summary>Leaves a scene holding only the text styles, as the booted game's first scene did.</summary>
+        /// <summary>Leaves the scene for the main menu, which holds the text styles the languages' fonts go to.</summary>
         private static void LeaveScene()
         {
-            UnitySceneManager.RegisterSceneBuilder("TextStylesScene", BuildTextStyles);
-            UnitySceneManager.LoadScene("TextStylesScene");
+            UnitySceneManager.LoadScene("MainMenu");
             GameBoot.RunFrames(1);
+        }
+
+        private static string StartGameText()
+        {
+            return GameObject.Find("MainMenu_Button_StartGame").GetComponentInChildren<Text>().text;
         }
 
         private static GameObject LocalizedText(string name, UILocalizationKeys key)
@@ -178,69 +168,6 @@ namespace Dinocide.Tests
             var text = new GameObject(name).AddComponent<AtomicLocalizeText>();
             text.Key = key;
             return text.gameObject;
-        }
-
-        private static void BuildTextStyles()
-        {
-            var stylesObject = new GameObject("AtomicTextStyles");
-            stylesObject.SetActive(false);
-            var styles = stylesObject.AddComponent<AtomicTextStylesManager>();
-            styles.FontStyles = Enum.GetValues(typeof(AtomicFontStyleId)).Cast<AtomicFontStyleId>()
-                                    .Select(id => new AtomicFontStyleSet { FontStyleId = id }).ToArray();
-            styles.Styles = Enum.GetValues(typeof(AtomicTextStyleId)).Cast<AtomicTextStyleId>()
-                                .Select(id => new AtomicTextStyleSet { StyleId = id, FontSize = 16 }).ToArray();
-            stylesObject.SetActive(true);
-        }
-
-        /// <summary>The main menu scene: text styles, event system with focus, controls prefabs, the menu with its controller.</summary>
-        private static void BuildMainMenuScene()
-        {
-            BuildTextStyles();
-            var eventSystem = new GameObject("EventSystem");
-            eventSystem.AddComponent<EventSystem>();
-            eventSystem.AddComponent<FocusManager>();
-            new GameObject("ControlsPrefabs").AddComponent<ControlsPrefabs>().LanguageSelectionMenuPrefab = LanguageMenuPrefab();
-
-            var menu = new GameObject("MainMenuButtons");
-            var startGame = LocalizedText("StartGame", UILocalizationKeys.MainMenu_Button_StartGame);
-            startGame.AddComponent<Button>();
-            startGame.AddComponent<AtomicText>();
-            startGame.transform.SetParent(menu.transform, false);
-            new GameObject("CurrentLanguage").AddComponent<CurrentLanguageDisplay>();
-
-            var controllerObject = new GameObject("MenuActionsController");
-            controllerObject.SetActive(false);
-            var controller = controllerObject.AddComponent<MenuActionsController>();
-            controller.MenuObjects = new[] { menu };
-            controller.VersionText = new GameObject("Version").AddComponent<Text>();
-            controllerObject.SetActive(true);
-        }
-
-        private static LanguageSelectionMenu LanguageMenuPrefab()
-        {
-            if (languageMenuPrefab != null)
-            {
-                return languageMenuPrefab;
-            }
-
-            var flagObject = new GameObject("LanguageFlag");
-            flagObject.SetActive(false);
-            flagObject.AddComponent<Button>();
-            var flag = flagObject.AddComponent<LanguageFlagControl>();
-            flag.FocusBorder = Child<Image>(flagObject, "FocusBorder");
-            flag.ImageFlag = Child<Image>(flagObject, "Flag");
-            Resources.Register("Prefabs/UI/LanguageFlag", flagObject);
-            flagObject.SetActive(true);
-
-            var menuObject = new GameObject("LanguageSelectionMenu");
-            menuObject.SetActive(false);
-            languageMenuPrefab = menuObject.AddComponent<LanguageSelectionMenu>();
-            languageMenuPrefab.FlagControlPrefab = flag;
-            languageMenuPrefab.GridFlags = new GameObject("GridFlags").transform;
-            languageMenuPrefab.GridFlags.SetParent(menuObject.transform, false);
-            Resources.Register("Prefabs/UI/LanguageSelectionMenu", menuObject);
-            menuObject.SetActive(true);
-            return languageMenuPrefab;
         }
     }
 }

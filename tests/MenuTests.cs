@@ -23,8 +23,6 @@ namespace Dinocide.Tests
 {
     public class MenuTests
     {
-        private static AtomicMessagebox messageboxPrefab;
-
         private static MenuActionsController menu;
 
         [Fact]
@@ -40,7 +38,7 @@ namespace Dinocide.Tests
             Assert.False(mainButtons[0].GetComponentInChildren<AtomicText>().IsFocused);
             Assert.True(mainButtons[1].GetComponentInChildren<AtomicText>().IsFocused);
 
-            Click(mainButtons[1]);
+            Click(mainButtons[2]);
             Assert.False(menu.MenuObjects[0].activeSelf);
             Assert.Same(menu.MenuObjects[1].GetComponentInChildren<Slider>().gameObject, EventSystem.current.currentSelectedGameObject);
             File.Delete(Global.Config.FilePath);
@@ -52,7 +50,7 @@ namespace Dinocide.Tests
             Assert.True(menu.MenuObjects[3].activeSelf);
             Press(KeyCode.C);
 
-            Click(mainButtons[2]);
+            Click(mainButtons[3]);
             var extras = menu.MenuObjects[2].GetComponentsInChildren<Button>();
             Click(extras[0]);
             var credits = UnityEngine.Object.FindObjectOfType<AtomicMessagebox>();
@@ -69,7 +67,7 @@ namespace Dinocide.Tests
 
             // the booted game stays alive: its Main sits out the quit message
             Main.Instance.gameObject.SetActive(false);
-            Click(mainButtons[3]);
+            Click(mainButtons[4]);
             Assert.True(FrameLoop.IsQuitting);
             typeof(FrameLoop).GetProperty(nameof(FrameLoop.IsQuitting)).SetValue(null, false);
             Main.Instance.gameObject.SetActive(true);
@@ -164,12 +162,13 @@ namespace Dinocide.Tests
         public void VideoSwitchersCycleTheModesShowTheirNamesSaveThemAndApplyThemToTheScreen()
         {
             LoadMainMenu();
-            Click(menu.MenuObjects[0].GetComponentsInChildren<Button>()[1]);
+            Click(menu.MenuObjects[0].GetComponentsInChildren<Button>()[2]);
             var screenMode = menu.GetComponentInChildren<ScreenModeSwitcherControl>();
             var renderMode = menu.GetComponentInChildren<RenderModeSwitcherControl>();
             Assert.Equal("Windowed", screenMode.ValueControl.text);
             Assert.Equal("Pixel perfect", renderMode.ValueControl.text);
 
+            Press(KeyCode.DownArrow);
             Press(KeyCode.DownArrow);
             Press(KeyCode.RightArrow);
             Assert.Equal("Fullscreen", screenMode.ValueControl.text);
@@ -229,62 +228,9 @@ namespace Dinocide.Tests
         private static void LoadMainMenu()
         {
             GameBoot.EnsureBooted();
-            EngineScenes.RegisterSceneBuilder("MainMenu", BuildMainMenu);
             EngineScenes.LoadScene("MainMenu");
             GameBoot.RunFrames(2);
-        }
-
-        /// <summary>The main menu scene: its canvas of menus, the focus manager, the prefabs holder, the event system.</summary>
-        private static void BuildMainMenu()
-        {
-            new GameObject("ControlsPrefabs", typeof(ControlsPrefabs)).GetComponent<ControlsPrefabs>().MessageboxPrefab = MessageboxPrefab();
-            new GameObject("FocusManager", typeof(FocusManager));
-            var canvas = new GameObject("Canvas", typeof(MenuActionsController), typeof(ExtrasMenuController), typeof(OptionsMenu));
-            menu = canvas.GetComponent<MenuActionsController>();
-            var extras = canvas.GetComponent<ExtrasMenuController>();
-            menu.VersionText = canvas.AddComponent<Text>();
-            var main = Panel("Main", canvas, menu.ShowStartGameMenu, menu.ShowOptionsMenu, menu.ShowExtrasMenu, menu.QuitGame);
-            var options = Panel("Options", canvas);
-            Control("Music", options.transform, 0).AddComponent<Slider>();
-            var screenMode = Control("ScreenMode", options.transform, -1);
-            screenMode.AddComponent<Button>();
-            screenMode.AddComponent<ScreenModeSwitcherControl>().ValueControl = Label(screenMode.transform);
-            var renderMode = Control("RenderMode", options.transform, -2);
-            renderMode.AddComponent<Button>();
-            renderMode.AddComponent<RenderModeSwitcherControl>().ValueControl = Label(renderMode.transform);
-            Control("Back", options.transform, -3).AddComponent<Button>();
-            var extrasPanel = Panel("Extras", canvas, extras.OpenCredits, extras.OpenDevelopersBlogWebsite, extras.OpenGameWebsite, menu.Return);
-            var startGame = Panel("StartGame", canvas, () => { });
-            menu.MenuObjects = new[] { main, options, extrasPanel, startGame };
-            new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
-        }
-
-        private static AtomicMessagebox MessageboxPrefab()
-        {
-            if (messageboxPrefab != null)
-            {
-                return messageboxPrefab;
-            }
-
-            var root = new GameObject("Messagebox");
-            var box = root.AddComponent<AtomicMessagebox>();
-            box.TextControl = Label(root.transform);
-            var scrollbar = Control("Scrollbar", root.transform, 0);
-            box.ControlScrollbar = scrollbar.AddComponent<Scrollbar>();
-            box.AtomicScrollbar = scrollbar.AddComponent<AtomicScrollbar>();
-            box.ControlScrollRect = root.AddComponent<ScrollRect>();
-            box.PositiveButtonControl = BoxButton(root, UILocalizationKeys.Button_Yes, 1);
-            box.NegativeButtonControl = BoxButton(root, UILocalizationKeys.Button_No, 2);
-            Resources.Register("Prefabs/UI/Messagebox", root);
-            return messageboxPrefab = box;
-        }
-
-        private static Button BoxButton(GameObject root, UILocalizationKeys key, int x)
-        {
-            var button = Control(key.ToString(), root.transform, 0).AddComponent<Button>();
-            button.transform.localPosition = new Vector3(x, -5, 0);
-            button.GetComponentInChildren<Text>().gameObject.AddComponent<AtomicLocalizeText>().Key = key;
-            return button;
+            menu = UnityEngine.Object.FindObjectOfType<MenuActionsController>();
         }
 
         /// <summary>Joins the clone's buttons to its actions, as the prefab's onClick entries do.</summary>
@@ -294,35 +240,6 @@ namespace Dinocide.Tests
             box.NegativeButtonControl.onClick.AddListener(box.ExecuteNegativeAction);
             GameBoot.RunFrames(2);
             return box;
-        }
-
-        private static GameObject Panel(string name, GameObject canvas, params UnityAction[] clicks)
-        {
-            var panel = new GameObject(name);
-            panel.transform.SetParent(canvas.transform, false);
-            for (var i = 0; i < clicks.Length; i++)
-            {
-                Control(name + i, panel.transform, -i).AddComponent<Button>().onClick.AddListener(clicks[i]);
-            }
-
-            return panel;
-        }
-
-        /// <summary>A control at a row of its panel, with its label in the game's atomic text.</summary>
-        private static GameObject Control(string name, Transform parent, int row)
-        {
-            var control = new GameObject(name);
-            control.transform.SetParent(parent, false);
-            control.transform.localPosition = new Vector3(0, row * 20, 0);
-            Label(control.transform);
-            return control;
-        }
-
-        private static Text Label(Transform parent)
-        {
-            var label = new GameObject("Text", typeof(Text), typeof(Shadow), typeof(AtomicText));
-            label.transform.SetParent(parent, false);
-            return label.GetComponent<Text>();
         }
 
         private static void Click(Button button)

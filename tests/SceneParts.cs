@@ -246,19 +246,24 @@ namespace Dinocide.Tests
             RunRealFramesUntil(() => !GameSceneManager.IsFadeOut);
         }
 
-        /// <summary>Runs the host (the game's program) with HOME there, as its own process; its exit code.</summary>
-        public static int RunHost(string home)
+        /// <summary>Runs the host (the game's program) with HOME there and the system's language (locale) given, as its own
+        /// process, which ends with exit code 0; what it printed.</summary>
+        public static string RunHost(string home, string locale = "en_US.UTF-8")
         {
             var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Dinocide.dll") + "\" 30")
                             {
                                 UseShellExecute = false,
+                                RedirectStandardOutput = true,
                                 WorkingDirectory = AppContext.BaseDirectory
                             };
             start.Environment["HOME"] = home;
+            start.Environment["LC_ALL"] = locale;
             using (var process = Process.Start(start))
             {
+                var output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                return process.ExitCode;
+                Assert.Equal(0, process.ExitCode);
+                return output;
             }
         }
     }

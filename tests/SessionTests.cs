@@ -31,7 +31,7 @@ namespace Dinocide.Tests
     /// </summary>
     public class SessionTests : IDisposable
     {
-        private static readonly string[] SceneNames = { "MainMenu", "Intro", "Map", "CampScreen", "Level1", "FinalScreen", "GameEndScreen" };
+        private static readonly string[] SceneNames = { "Intro", "Map", "CampScreen", "Level1", "FinalScreen", "GameEndScreen" };
 
         public SessionTests()
         {
@@ -69,7 +69,7 @@ namespace Dinocide.Tests
             var slot = LoadMainMenu().First();
             Assert.True(slot.ButtonNewGameControl.gameObject.activeSelf);
             Assert.False(slot.ButtonContinueControl.gameObject.activeSelf);
-            Assert.Equal("Free0", slot.IconControl.sprite.name);
+            Assert.Equal("SlotFree0", slot.IconControl.sprite.name);
 
             slot.OnStartGame();
             Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
@@ -86,7 +86,7 @@ namespace Dinocide.Tests
 
             slot = LoadMainMenu().First();
             Assert.True(slot.ButtonContinueControl.gameObject.activeSelf);
-            Assert.Equal("Used0", slot.IconControl.sprite.name);
+            Assert.Equal("SlotUsed0", slot.IconControl.sprite.name);
             slot.OnStartGame();
             Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
             WaitForScene("Map");
@@ -118,7 +118,7 @@ namespace Dinocide.Tests
             Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
             Assert.False(SaveGameUtility.IsSaveExists(1));
             Assert.False(slots[1].IsSlotUsed);
-            Assert.Equal("Free1", slots[1].IconControl.sprite.name);
+            Assert.Equal("SlotFree1", slots[1].IconControl.sprite.name);
             Assert.Equal(0, SaveGameDataContainer.Gems);
         }
 
@@ -343,43 +343,14 @@ namespace Dinocide.Tests
             }
         }
 
+        /// <summary>The main menu scene (the host's first scene) with its start game menu open; the slots it shows.</summary>
         private static SlotControl[] LoadMainMenu()
         {
-            SlotsListControl list = null;
-            LoadScene(
-                "MainMenu",
-                () =>
-                {
-                    BuildControls();
-                    new GameObject("SaveGameManager").AddComponent<SaveGameManager>();
-                    var root = new GameObject("Menu");
-                    root.SetActive(false);
-                    var actions = root.AddComponent<MenuActionsController>();
-                    actions.VersionText = Child<Text>(root, "Version");
-                    actions.MenuObjects = new[] { "Main", "Options", "Extras", "StartGame" }
-                        .Select(name => Child<Button>(Child<Transform>(root, name).gameObject, "Button").transform.parent.gameObject)
-                        .ToArray();
-
-                    var slot = Prefab<SlotControl>("Slot");
-                    slot.IconControl = Child<Image>(slot.gameObject, "Icon");
-                    slot.SelectorControl = Child<Image>(slot.gameObject, "Selector");
-                    slot.ButtonContinueControl = Child<Button>(slot.gameObject, "Continue");
-                    slot.ButtonDeleteGameControl = Child<Button>(slot.gameObject, "Delete");
-                    slot.ButtonNewGameControl = Child<Button>(slot.gameObject, "NewGame");
-                    Child<Text>(slot.ButtonContinueControl.gameObject, "Text");
-                    Child<Text>(slot.ButtonDeleteGameControl.gameObject, "Text");
-                    Register(slot);
-
-                    list = Child<SlotsListControl>(actions.MenuObjects[3], "Slots");
-                    list.MenuActionsController = actions;
-                    list.SlotControlPrefab = slot;
-                    list.SlotFreeSprites = Enumerable.Range(0, 3).Select(i => new Sprite { name = "Free" + i }).ToArray();
-                    list.SlotUsedSprites = Enumerable.Range(0, 3).Select(i => new Sprite { name = "Used" + i }).ToArray();
-                    root.SetActive(true);
-                });
-            list.MenuActionsController.ShowStartGameMenu();
+            SceneManager.LoadScene("MainMenu");
             GameBoot.RunFrames(1);
-            return list.GetComponentsInChildren<SlotControl>();
+            Object.FindObjectOfType<MenuActionsController>().ShowStartGameMenu();
+            GameBoot.RunFrames(1);
+            return Object.FindObjectOfType<SlotsListControl>().GetComponentsInChildren<SlotControl>();
         }
 
         private static WorldMapControl LoadMap()
@@ -468,7 +439,11 @@ namespace Dinocide.Tests
         /// <summary>The game's switch to the scene (its builder, when given, is what it holds), and a frame there.</summary>
         private static void WaitForScene(string name, Action build = null)
         {
-            SceneManager.RegisterSceneBuilder(name, build ?? BuildControls);
+            if (build != null)
+            {
+                SceneManager.RegisterSceneBuilder(name, build);
+            }
+
             RunRealFramesUntil(() => Application.loadedLevelName == name);
             Assert.Equal(name, Application.loadedLevelName);
             GameBoot.RunFrames(1);

@@ -44,7 +44,6 @@ namespace Dinocide.Tests
             SceneManager.RegisterSceneBuilder(LevelName, BuildLevel);
             SceneManager.RegisterSceneBuilder("Shop", BuildShop);
             SceneManager.RegisterSceneBuilder("SpeedrunFinalScreen", BuildFinalScreen);
-            SceneManager.RegisterSceneBuilder("MainMenu", () => new GameObject("MainMenu"));
         }
 
         private static PlayerModel Player => GameSessionModel.PlayerModel;
