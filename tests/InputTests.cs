@@ -83,7 +83,7 @@ namespace Dinocide.Tests
         [Fact]
         public void ControlsMenuRebindsAKeyThroughTheDialogSavesItAndANewStartLoadsIt()
         {
-            LoadScene("InputTests.Controls", BuildControlsScene);
+            LoadMainMenu();
             var menu = InputSettingsMenu.ShowMenu();
             GameBoot.RunFrames(1);
             var entry = Entry(menu, GameKey.Ability_A);
@@ -122,7 +122,7 @@ namespace Dinocide.Tests
         [Fact]
         public void KeybinderDialogCancelsOnEscapeWarnsOnAKeyInUseAndTheSecondPressTakesItFromTheMenusSave()
         {
-            LoadScene("InputTests.Controls", BuildControlsScene);
+            LoadMainMenu();
             var menu = InputSettingsMenu.ShowMenu();
             GameBoot.RunFrames(1);
             var entry = Entry(menu, GameKey.Jump_C);
@@ -172,7 +172,7 @@ namespace Dinocide.Tests
         public void GamepadRebinderMapsTheStickAndButtonsWritesTheMapAndTheWatcherLoadsItForTheNextGamepad()
         {
             var pad = this.Connect();
-            LoadScene("InputTests.Gamepad", BuildControlsScene);
+            LoadMainMenu();
             var rebinder = GamepadMenu.ShowMenu();
             GameBoot.RunFrames(1);
             Assert.Equal("Left Stick", rebinder.MapItems[0].ItemButtonText.text);
@@ -249,7 +249,7 @@ namespace Dinocide.Tests
                 "InputTests.Screenshot",
                 () =>
                 {
-                    BuildControlsScene();
+                    BuildScreenshotScene();
                     new GameObject("ScreenshotWatcher").AddComponent<ScreenshotWatcher>();
                 });
             var before = Directory.Exists(PathHelper.ScreenshotsFolder) ? Directory.GetFiles(PathHelper.ScreenshotsFolder) : new string[0];
@@ -270,50 +270,21 @@ namespace Dinocide.Tests
             Assert.Null(ScreenshotCapturedMessage.Instance);
         }
 
-        /// <summary>The menu scene's event system and prefabs (as ControlsPrefabs holds them).</summary>
-        private static void BuildControlsScene()
+        /// <summary>The main menu scene (the host's first scene), whose prefabs holder holds the input menus.</summary>
+        private static void LoadMainMenu()
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
+            GameBoot.RunFrames(1);
+        }
+
+        /// <summary>A scene's event system and the screenshot message prefab (as ControlsPrefabs holds it).</summary>
+        private static void BuildScreenshotScene()
         {
             new GameObject("EventSystem").AddComponent<EventSystem>();
             var prefabs = new GameObject("ControlsPrefabs").AddComponent<ControlsPrefabs>();
-
-            var entry = Prefab<InputSettingsEntry>("InputSettingsEntry");
-            entry.TextTitle = Child<Text>(entry.gameObject, "Title");
-            entry.TextKey = Child<Text>(entry.gameObject, "Key");
-            entry.TextKeyAlt = Child<Text>(entry.gameObject, "KeyAlt");
-            Child<Button>(entry.gameObject, "ButtonKey");
-
-            var menu = prefabs.InputSettingsMenu = Prefab<InputSettingsMenu>("InputSettingsMenu");
-            menu.InputSettingsEntryPrefab = entry;
-            menu.ScrollRect = menu.gameObject.AddComponent<ScrollRect>();
-            menu.ParentForControlsEntries = new GameObject("Entries").transform;
-            menu.ParentForControlsEntries.SetParent(menu.transform, false);
-            menu.ButtonCancel = Child<Button>(menu.gameObject, "Cancel");
-            menu.ButtonSave = Child<Button>(menu.gameObject, "Save");
-
-            var dialog = prefabs.InputKeybinderDialog = Prefab<InputKeybinderDialog>("InputKeybinderDialog");
-            dialog.Text = Child<Text>(dialog.gameObject, "Text");
-            Child<Button>(dialog.gameObject, "Cancel");
-
-            var rebinder = prefabs.GamepadRebinder = Prefab<GamepadRebinder>("GamepadRebinder");
-            rebinder.FocusedButton = Child<Button>(rebinder.gameObject, "Rebind");
-            rebinder.NoticeText = Child<Text>(rebinder.gameObject, "Notice");
-            rebinder.MapItems = new[] { GameKey.Up, GameKey.Start, GameKey.Ability_A, GameKey.Attack_B, GameKey.Jump_C }
-                .Select(
-                    key =>
-                    {
-                        var item = Child<GamepadMapItem>(rebinder.gameObject, key.ToString());
-                        item.ActionGameKey = key;
-                        item.ItemButtonText = Child<Text>(item.gameObject, "Button");
-                        return item;
-                    })
-                .ToArray();
-
             prefabs.ScreenshotCapturedMessagePrefab = Prefab<ScreenshotCapturedMessage>("ScreenshotCapturedMessage");
-            foreach (var prefab in new Component[] { entry, menu, dialog, rebinder, prefabs.ScreenshotCapturedMessagePrefab })
-            {
-                Resources.Register("Prefabs/InputTests/" + prefab.name, prefab.gameObject);
-                prefab.gameObject.SetActive(true);
-            }
+            Resources.Register("Prefabs/InputTests/ScreenshotCapturedMessage", prefabs.ScreenshotCapturedMessagePrefab.gameObject);
+            prefabs.ScreenshotCapturedMessagePrefab.gameObject.SetActive(true);
         }
 
         private static InputSettingsEntry Entry(InputSettingsMenu menu, GameKey gameKey)

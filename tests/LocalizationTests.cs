@@ -11,7 +11,6 @@ using Assets.BelnoFen.Scripts.Enums;
 using Assets.BelnoFen.Scripts.Enums.Config;
 using Assets.BelnoFen.Scripts.Helpers;
 using Assets.BelnoFen.Scripts.UI;
-using Assets.BelnoFen.Scripts.UI.Controls;
 using Assets.BelnoFen.Scripts.UI.LanguageSelection;
 using Assets.BelnoFen.Scripts.UI.Localization;
 using Assets.BelnoFen.Scripts.Utilities;
@@ -79,6 +78,12 @@ namespace Dinocide.Tests
                 Object.FindObjectOfType<MenuActionsController>().ShowOptionsMenu();
                 GameBoot.RunFrames(1);
                 Assert.Equal("РУССКИЙ", GameObject.Find("CurrentLanguage").GetComponent<Text>().text);
+
+                // the options' language item opens the language menu in its own scene, with the current language focused
+                GameObject.Find("OptionsMenu_Language_Title").GetComponent<Button>().onClick.Invoke();
+                WaitForScene("LanguageSelection");
+                GameBoot.RunFrames(1);
+                Assert.Same(LanguageSelectionMenu.Instance.GridFlags.GetChild(1).gameObject, EventSystem.current.currentSelectedGameObject);
             }
             finally
             {
