@@ -9,7 +9,6 @@ using System;
 using System.Linq;
 using Assets.BelnoFen.GameEngine.Common.Extensions;
 using Assets.BelnoFen.Scripts.Enums;
-using Assets.BelnoFen.Scripts.Helpers;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.UI.Controls;
 using Assets.BelnoFen.Scripts.UI.GamepadRemapMenu;
@@ -103,7 +102,7 @@ namespace Dinocide.Host
             Item(optionsPanel, UILocalizationKeys.OptionsMenu_GamepadRebind_Title, options.ShowGamepadRemapperScene, typeof(Button), typeof(MenuGamepadObserver));
             options.LanguageSelector = Item(optionsPanel, UILocalizationKeys.OptionsMenu_Language_Title, options.ShowLanguageSelectionMenu);
             Child(options.LanguageSelector.transform, "CurrentLanguage").AddComponent<CurrentLanguageDisplay>();
-            Item(optionsPanel, UILocalizationKeys.Button_Return, null);
+            Item(optionsPanel, UILocalizationKeys.Button_Return, null); // MenuActionsController joins the options' last button to Return
 
             var extrasPanel = Child(canvas.transform, "Extras");
             Item(extrasPanel, UILocalizationKeys.ExtrasMenu_Button_Credits, extras.OpenCredits);
@@ -125,7 +124,7 @@ namespace Dinocide.Host
         }
 
         /// <summary>What the menu scenes hold: the text styles, the event system, the focus manager and the prefabs holder.</summary>
-        private static ControlsPrefabs BuildControls()
+        private static void BuildControls()
         {
             var stylesObject = new GameObject("AtomicTextStyles");
             stylesObject.SetActive(false);
@@ -140,7 +139,7 @@ namespace Dinocide.Host
 
             new GameObject("EventSystem", typeof(EventSystem), typeof(StandaloneInputModule));
             new GameObject("FocusManager", typeof(FocusManager));
-            return Object.Instantiate(prefabs);
+            Object.Instantiate(prefabs);
         }
 
         private static void BuildPrefabs()

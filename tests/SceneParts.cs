@@ -250,7 +250,7 @@ namespace Dinocide.Tests
         /// process, which ends with exit code 0; what it printed.</summary>
         public static string RunHost(string home, string locale = "en_US.UTF-8")
         {
-            var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Dinocide.dll") + "\" 30")
+            var start = new ProcessStartInfo("dotnet", "exec \"" + Path.Combine(AppContext.BaseDirectory, "Dinocide.dll") + "\" 120")
                             {
                                 UseShellExecute = false,
                                 RedirectStandardOutput = true,
