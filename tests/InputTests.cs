@@ -79,7 +79,7 @@ namespace Dinocide.Tests
         [Fact]
         public void ControlsMenuRebindsAKeyThroughTheDialogSavesItAndANewStartLoadsIt()
         {
-            LoadScene("InputTests.Controls", BuildControlsScene);
+            LoadMainMenu();
             var menu = InputSettingsMenu.ShowMenu();
             GameBoot.RunFrames(1);
             var entry = Entry(menu, GameKey.Ability_A);
@@ -118,7 +118,7 @@ namespace Dinocide.Tests
         [Fact]
         public void KeybinderDialogCancelsOnEscapeWarnsOnAKeyInUseAndTheSecondPressTakesItFromTheMenusSave()
         {
-            LoadScene("InputTests.Controls", BuildControlsScene);
+            LoadMainMenu();
             var menu = InputSettingsMenu.ShowMenu();
             GameBoot.RunFrames(1);
             var entry = Entry(menu, GameKey.Jump_C);
@@ -168,7 +168,7 @@ namespace Dinocide.Tests
         public void GamepadRebinderMapsTheStickAndButtonsWritesTheMapAndTheWatcherLoadsItForTheNextGamepad()
         {
             var pad = this.Connect();
-            LoadScene("InputTests.Gamepad", BuildControlsScene);
+            LoadMainMenu();
             var rebinder = GamepadMenu.ShowMenu();
             GameBoot.RunFrames(1);
             Assert.Equal("Left Stick", rebinder.MapItems[0].ItemButtonText.text);
@@ -245,7 +245,7 @@ namespace Dinocide.Tests
                 "InputTests.Screenshot",
                 () =>
                 {
-                    BuildControlsScene();
+                    BuildScreenshotScene();
                     new GameObject("ScreenshotWatcher").AddComponent<ScreenshotWatcher>();
                 });
             var before = Directory.Exists(PathHelper.ScreenshotsFolder) ? Directory.GetFiles(PathHelper.ScreenshotsFolder) : new string[0];
@@ -266,49 +266,19 @@ namespace Dinocide.Tests
             Assert.Null(ScreenshotCapturedMessage.Instance);
         }
 
-        private static void BuildControlsScene()
+        private static void LoadMainMenu()
+        {
+            UnityEngine.SceneManagement.SceneManager.LoadScene("MainMenu");
+            GameBoot.RunFrames(1);
+        }
+
+        private static void BuildScreenshotScene()
         {
             new GameObject("EventSystem").AddComponent<EventSystem>();
             var prefabs = new GameObject("ControlsPrefabs").AddComponent<ControlsPrefabs>();
-
-            var entry = Prefab<InputSettingsEntry>("InputSettingsEntry");
-            entry.TextTitle = Child<Text>(entry.gameObject, "Title");
-            entry.TextKey = Child<Text>(entry.gameObject, "Key");
-            entry.TextKeyAlt = Child<Text>(entry.gameObject, "KeyAlt");
-            Child<Button>(entry.gameObject, "ButtonKey");
-
-            var menu = prefabs.InputSettingsMenu = Prefab<InputSettingsMenu>("InputSettingsMenu");
-            menu.InputSettingsEntryPrefab = entry;
-            menu.ScrollRect = menu.gameObject.AddComponent<ScrollRect>();
-            menu.ParentForControlsEntries = new GameObject("Entries").transform;
-            menu.ParentForControlsEntries.SetParent(menu.transform, false);
-            menu.ButtonCancel = Child<Button>(menu.gameObject, "Cancel");
-            menu.ButtonSave = Child<Button>(menu.gameObject, "Save");
-
-            var dialog = prefabs.InputKeybinderDialog = Prefab<InputKeybinderDialog>("InputKeybinderDialog");
-            dialog.Text = Child<Text>(dialog.gameObject, "Text");
-            Child<Button>(dialog.gameObject, "Cancel");
-
-            var rebinder = prefabs.GamepadRebinder = Prefab<GamepadRebinder>("GamepadRebinder");
-            rebinder.FocusedButton = Child<Button>(rebinder.gameObject, "Rebind");
-            rebinder.NoticeText = Child<Text>(rebinder.gameObject, "Notice");
-            rebinder.MapItems = new[] { GameKey.Up, GameKey.Start, GameKey.Ability_A, GameKey.Attack_B, GameKey.Jump_C }
-                .Select(
-                    key =>
-                    {
-                        var item = Child<GamepadMapItem>(rebinder.gameObject, key.ToString());
-                        item.ActionGameKey = key;
-                        item.ItemButtonText = Child<Text>(item.gameObject, "Button");
-                        return item;
-                    })
-                .ToArray();
-
             prefabs.ScreenshotCapturedMessagePrefab = Prefab<ScreenshotCapturedMessage>("ScreenshotCapturedMessage");
-            foreach (var prefab in new Component[] { entry, menu, dialog, rebinder, prefabs.ScreenshotCapturedMessagePrefab })
-            {
-                Resources.Register("Prefabs/InputTests/" + prefab.name, prefab.gameObject);
-                prefab.gameObject.SetActive(true);
-            }
+            Resources.Register("Prefabs/InputTests/ScreenshotCapturedMessage", prefabs.ScreenshotCapturedMessagePrefab.gameObject);
+            prefabs.ScreenshotCapturedMessagePrefab.gameObject.SetActive(true);
         }
 
         private static InputSettingsEntry Entry(InputSettingsMenu menu, GameKey gameKey)
