@@ -98,7 +98,7 @@ namespace Dinocide.Tests
         public void OnIceThePlayerKeepsSlidingAfterTheKeyIsReleased()
         {
             var ice = this.level.Surface("Ice", typeof(EffectSlidingController));
-            var contact = new Collision2D(this.Player.GetComponent<BoxCollider2D>(), ice.GetComponent<Collider2D>(), Vector2.zero);
+            var contact = new Collision2D(this.Player.GetComponent<BoxCollider2D>());
             Action onIce = () => ice.SendMessage("OnCollisionStay2D", contact);
 
             Hold(KeyCode.D, true);
@@ -162,7 +162,7 @@ namespace Dinocide.Tests
             platform.GetComponent<Rigidbody2D>().gravityScale = 0f;
             platform.GetComponent<PlatformMovementController>().Distance = 2f;
             var through = this.level.Surface("Through", typeof(ThroughPlatformController));
-            var contact = new Collision2D(this.Player.GetComponent<BoxCollider2D>(), through.GetComponent<Collider2D>(), Vector2.zero);
+            var contact = new Collision2D(this.Player.GetComponent<BoxCollider2D>());
             var body = this.Player.MovementController.PlayerRigidbody2D;
             var startY = platform.transform.position.y;
 

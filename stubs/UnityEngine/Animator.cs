@@ -23,13 +23,6 @@ namespace UnityEngine
 
         private int[] definedStateLayers = new int[0];
 
-        public Animator()
-        {
-            this.speed = 1f;
-        }
-
-        public float speed { get; set; }
-
         public int layerCount
         {
             get
@@ -76,13 +69,8 @@ namespace UnityEngine
 
         public void Play(string stateName)
         {
-            this.Play(stateName, -1);
-        }
-
-        public void Play(string stateName, int layer)
-        {
             this.SyncStates();
-            var index = layer >= 0 ? layer : this.FindLayerOf(stateName);
+            var index = this.FindLayerOf(stateName);
             if (index < 0 || index >= this.layers.Count)
             {
                 index = 0;
@@ -102,7 +90,7 @@ namespace UnityEngine
         {
             this.SyncStates();
             var layer = this.layers[layerIndex];
-            return new AnimatorStateInfo(layer.Name, layer.Current, 1f, (Time.time - layer.EnteredAt) * this.speed);
+            return new AnimatorStateInfo(layer.Name, layer.Current, 1f, Time.time - layer.EnteredAt);
         }
 
         public void SetLayerWeight(int layerIndex, float weight)

@@ -8,15 +8,12 @@ namespace UnityEngine
         {
             this.shortNameHash = stateName == null ? 0 : Animator.StringToHash(stateName);
             this.fullPathHash = stateName == null ? 0 : Animator.StringToHash(layerName + "." + stateName);
-            this.length = length;
             this.normalizedTime = length > 0f ? timeInState / length : 0f;
         }
 
-        public int shortNameHash { get; }
+        private int shortNameHash { get; }
 
-        public int fullPathHash { get; }
-
-        public float length { get; }
+        private int fullPathHash { get; }
 
         public float normalizedTime { get; }
 

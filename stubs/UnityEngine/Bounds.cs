@@ -53,10 +53,5 @@ namespace UnityEngine
         {
             return HashCode.Combine(this.centerValue, this.sizeValue);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", this.centerValue, this.sizeValue * 0.5f);
-        }
     }
 }

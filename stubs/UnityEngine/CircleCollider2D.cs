@@ -34,9 +34,8 @@ namespace UnityEngine
             return Math.Max(0f, (point - this.WorldCenter).magnitude - this.WorldRadius);
         }
 
-        internal override float? RayEntry(Vector2 origin, Vector2 direction, out Vector2 normal)
+        internal override float? RayEntry(Vector2 origin, Vector2 direction)
         {
-            normal = Vector2.zero;
             var center = this.WorldCenter;
             var r = this.WorldRadius;
             var toOrigin = origin - center;
@@ -59,7 +58,6 @@ namespace UnityEngine
                 return null;
             }
 
-            normal = ((origin + (direction * t)) - center).normalized;
             return t;
         }
     }

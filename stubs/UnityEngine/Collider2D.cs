@@ -58,14 +58,13 @@ namespace UnityEngine
         }
 
         /// <summary>Distance along the unit direction at which the ray enters the shape, or null.</summary>
-        internal virtual float? RayEntry(Vector2 origin, Vector2 direction, out Vector2 normal)
+        internal virtual float? RayEntry(Vector2 origin, Vector2 direction)
         {
             var box = this.WorldBox();
             var tMin = 0f;
             var tMax = float.MaxValue;
-            normal = Vector2.zero;
-            if (!Slab(origin.x, direction.x, box.xMin, box.xMax, new Vector2(-1f, 0f), ref tMin, ref tMax, ref normal)
-                || !Slab(origin.y, direction.y, box.yMin, box.yMax, new Vector2(0f, -1f), ref tMin, ref tMax, ref normal))
+            if (!Slab(origin.x, direction.x, box.xMin, box.xMax, ref tMin, ref tMax)
+                || !Slab(origin.y, direction.y, box.yMin, box.yMax, ref tMin, ref tMax))
             {
                 return null;
             }
@@ -73,8 +72,7 @@ namespace UnityEngine
             return tMin;
         }
 
-        private static bool Slab(float origin, float direction, float min, float max, Vector2 minNormal,
-                                 ref float tMin, ref float tMax, ref Vector2 normal)
+        private static bool Slab(float origin, float direction, float min, float max, ref float tMin, ref float tMax)
         {
             if (Math.Abs(direction) < 1e-8f)
             {
@@ -83,19 +81,16 @@ namespace UnityEngine
 
             var t1 = (min - origin) / direction;
             var t2 = (max - origin) / direction;
-            var entryNormal = minNormal;
             if (t1 > t2)
             {
                 var swap = t1;
                 t1 = t2;
                 t2 = swap;
-                entryNormal = -minNormal;
             }
 
             if (t1 > tMin)
             {
                 tMin = t1;
-                normal = entryNormal;
             }
 
             tMax = Math.Min(tMax, t2);

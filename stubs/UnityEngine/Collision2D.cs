@@ -4,40 +4,17 @@ namespace UnityEngine
 {
     public class Collision2D
     {
-        /// <summary>A contact of <paramref name="otherCollider"/> (the receiver's) with <paramref name="collider"/>.</summary>
-        public Collision2D(Collider2D collider, Collider2D otherCollider, Vector2 relativeVelocity)
+        public Collision2D(Collider2D collider)
         {
             this.collider = collider;
-            this.otherCollider = otherCollider;
-            this.relativeVelocity = relativeVelocity;
-        }
-
-        public Collision2D(Collider2D collider)
-            : this(collider, null, Vector2.zero)
-        {
         }
 
         /// <summary>The incoming collider (the other object's).</summary>
-        public Collider2D collider { get; }
-
-        /// <summary>The receiver's own collider.</summary>
-        public Collider2D otherCollider { get; }
-
-        public Vector2 relativeVelocity { get; }
+        private Collider2D collider { get; }
 
         public GameObject gameObject
         {
             get { return this.collider != null ? this.collider.gameObject : null; }
-        }
-
-        public Transform transform
-        {
-            get { return this.collider != null ? this.collider.transform : null; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return this.collider != null ? this.collider.attachedRigidbody : null; }
         }
     }
 }

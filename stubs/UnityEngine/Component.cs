@@ -35,7 +35,7 @@ namespace UnityEngine
             set { this.gameObject.tag = value; }
         }
 
-        public bool CompareTag(string tag)
+        internal bool CompareTag(string tag)
         {
             return this.gameObject.CompareTag(tag);
         }
@@ -43,16 +43,6 @@ namespace UnityEngine
         public T GetComponent<T>()
         {
             return this.gameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return this.gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return this.gameObject.GetComponents<T>();
         }
 
         public T GetComponentInChildren<T>()
@@ -68,11 +58,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             return this.gameObject.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return this.gameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         public T GetComponentInParent<T>()

@@ -8,12 +8,6 @@ namespace UnityEngine
     {
         private Vector2[] pointsValue = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
 
-        public Vector2[] points
-        {
-            get { return (Vector2[])this.pointsValue.Clone(); }
-            set { this.pointsValue = value == null ? new Vector2[0] : (Vector2[])value.Clone(); }
-        }
-
         internal Vector2[] WorldPoints()
         {
             var world = new Vector2[this.pointsValue.Length];
@@ -29,11 +23,6 @@ namespace UnityEngine
         internal override Box WorldBox()
         {
             var world = this.WorldPoints();
-            if (world.Length == 0)
-            {
-                return base.WorldBox();
-            }
-
             float xMin = float.MaxValue, yMin = float.MaxValue, xMax = float.MinValue, yMax = float.MinValue;
             foreach (var p in world)
             {
@@ -49,11 +38,6 @@ namespace UnityEngine
         internal override float DistanceTo(Vector2 point)
         {
             var world = this.WorldPoints();
-            if (world.Length < 2)
-            {
-                return base.DistanceTo(point);
-            }
-
             var best = float.MaxValue;
             for (var i = 0; i + 1 < world.Length; i++)
             {
@@ -67,9 +51,8 @@ namespace UnityEngine
             return best;
         }
 
-        internal override float? RayEntry(Vector2 origin, Vector2 direction, out Vector2 normal)
+        internal override float? RayEntry(Vector2 origin, Vector2 direction)
         {
-            normal = Vector2.zero;
             var world = this.WorldPoints();
             float? best = null;
             for (var i = 0; i + 1 < world.Length; i++)
@@ -88,8 +71,6 @@ namespace UnityEngine
                 if (t >= 0f && u >= 0f && u <= 1f && (best == null || t < best.Value))
                 {
                     best = t;
-                    var n = new Vector2(-segment.y, segment.x).normalized;
-                    normal = (n.x * direction.x) + (n.y * direction.y) > 0f ? -n : n;
                 }
             }
 

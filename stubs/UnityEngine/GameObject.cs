@@ -19,7 +19,7 @@ namespace UnityEngine
 
         private bool isAsset;
 
-        public GameObject()
+        internal GameObject()
             : this("New Game Object")
         {
         }
@@ -96,7 +96,7 @@ namespace UnityEngine
             return All.FirstOrDefault(o => o.activeInHierarchy && o.tag == tag);
         }
 
-        public bool CompareTag(string tag)
+        internal bool CompareTag(string tag)
         {
             return this.tag == tag;
         }
@@ -152,7 +152,7 @@ namespace UnityEngine
             return this.Components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.IsDestroyed);
         }
 
-        public T[] GetComponents<T>()
+        internal T[] GetComponents<T>()
         {
             return this.Components.Where(c => c is T && !c.IsDestroyed).Cast<T>().ToArray();
         }
@@ -162,7 +162,7 @@ namespace UnityEngine
             return this.GetComponentInChildren<T>(false);
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive)
+        internal T GetComponentInChildren<T>(bool includeInactive)
         {
             return this.GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         }

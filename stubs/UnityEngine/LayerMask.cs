@@ -40,10 +40,5 @@ namespace UnityEngine
         {
             return this.mask;
         }
-
-        public override string ToString()
-        {
-            return this.mask.ToString();
-        }
     }
 }

@@ -18,26 +18,5 @@ namespace UnityEngine
 
             this.positions[index] = position;
         }
-
-        public override Bounds bounds
-        {
-            get
-            {
-                if (this.positions.Count == 0)
-                {
-                    return new Bounds(this.transform.position, Vector3.zero);
-                }
-
-                var min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
-                var max = new Vector3(float.MinValue, float.MinValue, float.MinValue);
-                foreach (var p in this.positions)
-                {
-                    min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
-                    max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
-                }
-
-                return new Bounds((min + max) * 0.5f, max - min);
-            }
-        }
     }
 }

@@ -27,7 +27,7 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID()
+        internal int GetInstanceID()
         {
             return this.instanceId;
         }
@@ -112,7 +112,7 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
-        public static Object FindObjectOfType(Type type)
+        private static Object FindObjectOfType(Type type)
         {
             return FindObjectsOfType(type).FirstOrDefault();
         }
@@ -123,7 +123,7 @@ namespace UnityEngine
             return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
         }
 
-        public static Object[] FindObjectsOfType(Type type)
+        private static Object[] FindObjectsOfType(Type type)
         {
             var found = new List<Object>();
             foreach (var gameObject in GameObject.All.ToArray())
@@ -148,54 +148,13 @@ namespace UnityEngine
         public static T Instantiate<T>(T original)
             where T : Object
         {
-            return (T)Clone(original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent)
-            where T : Object
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace)
-            where T : Object
-        {
-            var clone = (T)Clone(original, parent);
-            if (instantiateInWorldSpace)
-            {
-                var source = SourceTransform(original);
-                RootOf(clone).transform.position = source.position;
-            }
-
-            return clone;
+            return (T)Clone(original);
         }
 
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation)
             where T : Object
         {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent)
-            where T : Object
-        {
-            var clone = (T)Clone(original, parent, position, rotation);
-            return clone;
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, null, position, rotation);
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return Clone(original, null);
-        }
-
-        private static Transform SourceTransform(Object original)
-        {
-            return (original as GameObject)?.transform ?? ((Component)original).transform;
+            return (T)Clone(original, position, rotation);
         }
 
         private static GameObject RootOf(Object clone)
@@ -203,7 +162,7 @@ namespace UnityEngine
             return clone as GameObject ?? ((Component)clone).gameObject;
         }
 
-        private static Object Clone(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)
+        private static Object Clone(Object original, Vector3? position = null, Quaternion? rotation = null)
         {
             if (IsNull(original))
             {
@@ -230,11 +189,6 @@ namespace UnityEngine
             }
 
             cloneObject.name = sourceObject.name + "(Clone)";
-            if (parent != null)
-            {
-                cloneObject.transform.SetParent(parent, false);
-            }
-
             if (position.HasValue)
             {
                 cloneObject.transform.position = position.Value;

@@ -8,10 +8,6 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-
         private static readonly HashSet<long> IgnoredPairs = new HashSet<long>();
 
         static Physics2D()
@@ -19,26 +15,11 @@ namespace UnityEngine
             gravity = new Vector2(0f, -9.81f);
         }
 
-        public static Vector2 gravity { get; set; }
-
-        public static Collider2D OverlapCircle(Vector2 point, float radius)
-        {
-            return OverlapCircle(point, radius, DefaultRaycastLayers);
-        }
+        internal static Vector2 gravity { get; set; }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
         {
             return LiveColliders(layerMask).FirstOrDefault(c => c.DistanceTo(point) <= radius);
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction)
-        {
-            return Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance)
-        {
-            return Raycast(origin, direction, distance, DefaultRaycastLayers);
         }
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask)
@@ -52,14 +33,14 @@ namespace UnityEngine
             var unit = direction.normalized;
             foreach (var collider in LiveColliders(layerMask))
             {
-                var entry = collider.RayEntry(origin, unit, out var normal);
+                var entry = collider.RayEntry(origin, unit);
                 if (entry == null || entry.Value > distance || (hit.collider != null && entry.Value >= hit.distance))
                 {
                     continue;
                 }
 
                 var point = origin + (unit * entry.Value);
-                hit = new RaycastHit2D(collider, point, normal, entry.Value);
+                hit = new RaycastHit2D(collider, point, entry.Value);
             }
 
             return hit;
@@ -67,25 +48,12 @@ namespace UnityEngine
 
         public static void IgnoreCollision(Collider2D collider1, Collider2D collider2)
         {
-            IgnoreCollision(collider1, collider2, true);
-        }
-
-        public static void IgnoreCollision(Collider2D collider1, Collider2D collider2, bool ignore)
-        {
             if (collider1 == null || collider2 == null)
             {
                 return;
             }
 
-            var key = PairKey(collider1, collider2);
-            if (ignore)
-            {
-                IgnoredPairs.Add(key);
-            }
-            else
-            {
-                IgnoredPairs.Remove(key);
-            }
+            IgnoredPairs.Add(PairKey(collider1, collider2));
         }
 
         public static bool GetIgnoreCollision(Collider2D collider1, Collider2D collider2)

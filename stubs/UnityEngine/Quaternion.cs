@@ -187,16 +187,5 @@ namespace UnityEngine
         {
             return HashCode.Combine(this.x, this.y, this.z, this.w);
         }
-
-        public override string ToString()
-        {
-            return string.Format(
-                CultureInfo.InvariantCulture,
-                "({0:F1}, {1:F1}, {2:F1}, {3:F1})",
-                this.x,
-                this.y,
-                this.z,
-                this.w);
-        }
     }
 }

@@ -4,35 +4,19 @@ namespace UnityEngine
 {
     public struct RaycastHit2D
     {
-        internal RaycastHit2D(Collider2D collider, Vector2 point, Vector2 normal, float distance)
+        internal RaycastHit2D(Collider2D collider, Vector2 point, float distance)
         {
             this.collider = collider;
-            this.point = point;
             this.centroid = point;
-            this.normal = normal;
             this.distance = distance;
         }
 
-        public Collider2D collider { get; }
-
-        public Vector2 point { get; }
+        internal Collider2D collider { get; }
 
         /// <summary>For a ray the centroid is the hit point.</summary>
         public Vector2 centroid { get; }
 
-        public Vector2 normal { get; }
-
-        public float distance { get; }
-
-        public Transform transform
-        {
-            get { return this.collider != null ? this.collider.transform : null; }
-        }
-
-        public Rigidbody2D rigidbody
-        {
-            get { return this.collider != null ? this.collider.attachedRigidbody : null; }
-        }
+        internal float distance { get; }
 
         public static implicit operator bool(RaycastHit2D hit)
         {

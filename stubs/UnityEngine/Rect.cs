@@ -84,16 +84,5 @@ namespace UnityEngine
         {
             return HashCode.Combine(this.xValue, this.yValue, this.widthValue, this.heightValue);
         }
-
-        public override string ToString()
-        {
-            return string.Format(
-                CultureInfo.InvariantCulture,
-                "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})",
-                this.xValue,
-                this.yValue,
-                this.widthValue,
-                this.heightValue);
-        }
     }
 }

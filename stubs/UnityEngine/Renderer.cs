@@ -53,7 +53,7 @@ namespace UnityEngine
 
         public Material sharedMaterial { get; set; }
 
-        public virtual Bounds bounds
+        public Bounds bounds
         {
             get
             {

@@ -12,11 +12,6 @@ namespace UnityEngine
             this.Types = new[] { requiredComponent };
         }
 
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            this.Types = new[] { requiredComponent, requiredComponent2 };
-        }
-
         internal Type[] Types { get; private set; }
     }
 }

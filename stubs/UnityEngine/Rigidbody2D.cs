@@ -21,7 +21,7 @@ namespace UnityEngine
             FrameLoop.PhysicsStep += Step;
         }
 
-        public Rigidbody2D()
+        internal Rigidbody2D()
         {
             this.gravityScale = 1f;
             Bodies.Add(this);
@@ -38,15 +38,10 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
 
         /// <summary>Degrees around the z axis, as the body's transform shows it.</summary>
-        public float rotation
+        private float rotation
         {
             get { return this.transform.rotation.eulerAngles.z; }
             set { this.transform.rotation = Quaternion.Euler(0f, 0f, value); }
-        }
-
-        public void AddForce(Vector2 force)
-        {
-            this.AddForce(force, ForceMode2D.Force);
         }
 
         public void AddForce(Vector2 force, ForceMode2D mode)

@@ -141,10 +141,5 @@ namespace UnityEngine
         {
             return HashCode.Combine(this.x, this.y);
         }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", this.x, this.y);
-        }
     }
 }
