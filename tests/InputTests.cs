@@ -331,7 +331,7 @@ namespace Dinocide.Tests
 
         private Joystick Connect()
         {
-            var pad = ReInput.controllers.ConnectJoystick("Test Pad", PadElements);
+            var pad = ReInput.controllers.ConnectJoystick(PadElements);
             this.pads.Add(pad);
             return pad;
         }

@@ -24,23 +24,15 @@ namespace Rewired
 
         private int sampledFrame = -1;
 
-        protected Controller(
+        internal Controller(
             int id,
-            string name,
-            ControllerType type,
             IEnumerable<ControllerElementIdentifier> elementIdentifiers)
         {
             this.id = id;
-            this.name = name;
-            this.type = type;
             this.elementIdentifiers = new ReadOnlyCollection<ControllerElementIdentifier>(elementIdentifiers.ToList());
         }
 
         public int id { get; private set; }
-
-        public string name { get; private set; }
-
-        public ControllerType type { get; private set; }
 
         public IList<ControllerElementIdentifier> ElementIdentifiers
         {
@@ -66,7 +58,7 @@ namespace Rewired
         }
 
         /// <summary>Sets an element's value now (the device moved); frames from the next one on see it.</summary>
-        protected void SetElementValue(int elementIdentifierId, float value)
+        internal void SetElementValue(int elementIdentifierId, float value)
         {
             this.SampleFrame();
             this.values[elementIdentifierId] = value;

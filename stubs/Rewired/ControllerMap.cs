@@ -23,7 +23,7 @@ namespace Rewired
             this.Controller = controller;
         }
 
-        public ControllerType controllerType { get; private set; }
+        internal ControllerType controllerType { get; private set; }
 
         public IEnumerable<ActionElementMap> AllMaps
         {

@@ -1,20 +1,8 @@
 // Stand-in for Rewired.ControllerStatusChangedEventArgs (the Rewired input plug-in), written for this project; not Rewired's code.
-// What ReInput's ControllerConnectedEvent / ControllerDisconnectedEvent tell: which controller came or went.
+// What ReInput's ControllerConnectedEvent / ControllerDisconnectedEvent pass; the game's handlers read nothing of it.
 namespace Rewired
 {
     public sealed class ControllerStatusChangedEventArgs
     {
-        public ControllerStatusChangedEventArgs(string name, int controllerId, ControllerType controllerType)
-        {
-            this.name = name;
-            this.controllerId = controllerId;
-            this.controllerType = controllerType;
-        }
-
-        public string name { get; private set; }
-
-        public int controllerId { get; private set; }
-
-        public ControllerType controllerType { get; private set; }
     }
 }

@@ -3,9 +3,6 @@ namespace Rewired
 {
     public enum ControllerType
     {
-        Keyboard = 0,
-        Mouse = 1,
-        Joystick = 2,
-        Custom = 20
+        Joystick = 2
     }
 }

@@ -6,8 +6,8 @@ namespace Rewired
 {
     public sealed class Joystick : Controller
     {
-        internal Joystick(int id, string name, IEnumerable<ControllerElementIdentifier> elementIdentifiers)
-            : base(id, name, ControllerType.Joystick, elementIdentifiers)
+        internal Joystick(int id, IEnumerable<ControllerElementIdentifier> elementIdentifiers)
+            : base(id, elementIdentifiers)
         {
         }
 

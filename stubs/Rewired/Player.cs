@@ -14,9 +14,9 @@ namespace Rewired
             this.controllers = new ControllerHelper();
         }
 
-        public int id { get; private set; }
+        internal int id { get; private set; }
 
-        public string name { get; private set; }
+        internal string name { get; private set; }
 
         public ControllerHelper controllers { get; private set; }
 

@@ -24,9 +24,9 @@ namespace Rewired
             }
 
             /// <summary>Connects a joystick with the elements (host or test).</summary>
-            public Joystick ConnectJoystick(string name, IEnumerable<ControllerElementIdentifier> elementIdentifiers)
+            public Joystick ConnectJoystick(IEnumerable<ControllerElementIdentifier> elementIdentifiers)
             {
-                var joystick = new Joystick(this.nextJoystickId++, name, elementIdentifiers);
+                var joystick = new Joystick(this.nextJoystickId++, elementIdentifiers);
                 this.joysticks.Add(joystick);
 
                 var player = players.AllPlayers.FirstOrDefault(p => p.controllers.joystickCount == 0);
@@ -53,12 +53,6 @@ namespace Rewired
                 }
 
                 OnControllerDisconnected(joystick);
-            }
-
-            internal void Clear()
-            {
-                this.joysticks.Clear();
-                this.nextJoystickId = 0;
             }
         }
     }

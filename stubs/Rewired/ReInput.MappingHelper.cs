@@ -39,12 +39,6 @@ namespace Rewired
             {
                 return this.actions.FirstOrDefault(a => a.name == name);
             }
-
-            internal void Clear()
-            {
-                this.actions.Clear();
-                this.DefaultJoystickMap = new ControllerMap(ControllerType.Joystick, null);
-            }
         }
     }
 }

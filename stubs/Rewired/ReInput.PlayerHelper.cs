@@ -40,11 +40,6 @@ namespace Rewired
             {
                 return this.allPlayers.FirstOrDefault(p => p.name == name);
             }
-
-            internal void Clear()
-            {
-                this.allPlayers.Clear();
-            }
         }
     }
 }

@@ -41,27 +41,16 @@ namespace Rewired
             isReady = true;
         }
 
-        /// <summary>Forgets every player, joystick, action and listener, as a new start of the program (host or test).</summary>
-        public static void Reset()
-        {
-            isReady = false;
-            PlayersHelper.Clear();
-            ControllersHelper.Clear();
-            MappingHelperInstance.Clear();
-            ControllerConnectedEvent = null;
-            ControllerDisconnectedEvent = null;
-        }
-
         internal static void OnControllerConnected(Controller controller)
         {
             ControllerConnectedEvent?.Invoke(
-                new ControllerStatusChangedEventArgs(controller.name, controller.id, controller.type));
+                new ControllerStatusChangedEventArgs());
         }
 
         internal static void OnControllerDisconnected(Controller controller)
         {
             ControllerDisconnectedEvent?.Invoke(
-                new ControllerStatusChangedEventArgs(controller.name, controller.id, controller.type));
+                new ControllerStatusChangedEventArgs());
         }
     }
 }
