@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.AudioSource, written for this project (Dinocide scripts on .NET); not Unity's code.
 // Plays its clip by time (the real time the frame loop advances): playing until the clip's length has passed
 // (or forever when looped), paused, stopped (also when disabled, deactivated or destroyed); holds volume, pitch,
-// mute, priority. Nothing goes to a sound card.
+// priority. Nothing goes to a sound card.
 namespace UnityEngine
 {
     public class AudioSource : Behaviour
@@ -55,8 +55,6 @@ namespace UnityEngine
         }
 
         public bool loop { get; set; }
-
-        public bool mute { get; set; }
 
         public float pitch
         {

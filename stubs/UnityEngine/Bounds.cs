@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Bounds, written for this project (Dinocide scripts on .NET); not Unity's code.
 // An axis-aligned box given by its center and its size.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -11,7 +10,7 @@ namespace UnityEngine
 
         private Vector3 sizeValue;
 
-        public Bounds(Vector3 center, Vector3 size)
+        internal Bounds(Vector3 center, Vector3 size)
         {
             this.centerValue = center;
             this.sizeValue = size;

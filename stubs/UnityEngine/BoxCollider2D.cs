@@ -4,7 +4,7 @@ namespace UnityEngine
 {
     public class BoxCollider2D : Collider2D
     {
-        public BoxCollider2D()
+        internal BoxCollider2D()
         {
             this.size = new Vector2(1f, 1f);
         }

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public class CircleCollider2D : Collider2D
     {
-        public CircleCollider2D()
+        internal CircleCollider2D()
         {
             this.radius = 0.5f;
         }

@@ -1,16 +1,15 @@
 // Stand-in for UnityEngine.Color, written for this project (Dinocide scripts on .NET); not Unity's code.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     public struct Color : IEquatable<Color>
     {
-        public float r;
+        internal float r;
 
-        public float g;
+        internal float g;
 
-        public float b;
+        internal float b;
 
         public float a;
 

@@ -1,7 +1,5 @@
 // Stand-in for UnityEngine.Component, written for this project (Dinocide scripts on .NET); not Unity's code.
 // A part of a GameObject; the lookups go to its GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object

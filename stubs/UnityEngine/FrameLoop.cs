@@ -37,7 +37,6 @@ namespace UnityEngine
             {
                 fixedTimeAccumulator -= Time.fixedDeltaTime;
                 Time.deltaTime = Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 Broadcast("FixedUpdate");
                 PhysicsStep?.Invoke(Time.fixedDeltaTime);
                 ResumeCoroutines(Coroutine.Phase.FixedUpdate);
@@ -65,7 +64,7 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys at once every object of the scene: what is not DontDestroyOnLoad nor DontSave.</summary>
-        public static void DestroySceneObjects()
+        internal static void DestroySceneObjects()
         {
             foreach (var gameObject in GameObject.All.ToArray())
             {
@@ -75,25 +74,6 @@ namespace UnityEngine
                     DestroyNow(gameObject);
                 }
             }
-        }
-
-        /// <summary>Forgets every object and resets the clock, as a new start of the program.</summary>
-        public static void Reset()
-        {
-            foreach (var gameObject in GameObject.All.ToArray())
-            {
-                gameObject.IsDestroyed = true;
-            }
-
-            GameObject.All.Clear();
-            Behaviours.Clear();
-            Coroutines.Clear();
-            Invokes.Clear();
-            PendingDestroys.Clear();
-            fixedTimeAccumulator = 0f;
-            IsQuitting = false;
-            SceneManagement.SceneManager.ForgetPendingScene();
-            Time.Reset();
         }
 
         internal static void ScheduleDestroy(Object obj, float time)

@@ -24,7 +24,7 @@ namespace UnityEngine
             return frameKeys.Contains(key);
         }
 
-        public static bool GetKeyDown(KeyCode key)
+        internal static bool GetKeyDown(KeyCode key)
         {
             SampleFrame();
             return frameKeys.Contains(key) && !previousFrameKeys.Contains(key);

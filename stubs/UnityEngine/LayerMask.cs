@@ -8,12 +8,6 @@ namespace UnityEngine
     {
         private int mask;
 
-        public int value
-        {
-            get { return this.mask; }
-            set { this.mask = value; }
-        }
-
         public static implicit operator int(LayerMask layerMask)
         {
             return layerMask.mask;

@@ -4,15 +4,9 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Material()
+        internal Material()
         {
             this.color = Color.white;
-        }
-
-        public Material(Material source)
-        {
-            this.color = source.color;
-            this.name = source.name;
         }
 
         public Color color { get; set; }

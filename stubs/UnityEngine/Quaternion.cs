@@ -2,7 +2,6 @@
 // Rotations as unit quaternions (x, y, z, w). Euler angles are in degrees and follow Unity's order:
 // a rotation by z first, then by x, then by y.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -12,13 +11,13 @@ namespace UnityEngine
 
         private const float RadToDeg = (float)(180.0 / Math.PI);
 
-        public float x;
+        internal float x;
 
-        public float y;
+        internal float y;
 
         public float z;
 
-        public float w;
+        internal float w;
 
         public Quaternion(float x, float y, float z, float w)
         {
@@ -34,7 +33,7 @@ namespace UnityEngine
         }
 
         /// <summary>The rotation as Euler angles in degrees, each in [0, 360).</summary>
-        public Vector3 eulerAngles
+        internal Vector3 eulerAngles
         {
             get
             {
@@ -99,7 +98,7 @@ namespace UnityEngine
         }
 
         /// <summary>The rotation that undoes this one.</summary>
-        public static Quaternion Inverse(Quaternion rotation)
+        internal static Quaternion Inverse(Quaternion rotation)
         {
             var normSq = rotation.NormSquared();
             if (normSq < 1e-12f)

@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Rect, written for this project (Dinocide scripts on .NET); not Unity's code.
 // A rectangle given by its corner (x, y) and its size. As in Unity, yMin is y and yMax is y + height.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -28,19 +27,19 @@ namespace UnityEngine
         {
         }
 
-        public float x
+        internal float x
         {
             get { return this.xValue; }
             set { this.xValue = value; }
         }
 
-        public float y
+        internal float y
         {
             get { return this.yValue; }
             set { this.yValue = value; }
         }
 
-        public float width
+        internal float width
         {
             get { return this.widthValue; }
             set { this.widthValue = value; }

@@ -11,7 +11,7 @@ namespace UnityEngine
         [System.NonSerialized]
         private Material materialValue;
 
-        public Renderer()
+        internal Renderer()
         {
             this.sortingLayerName = "Default";
             this.localBounds = new Bounds(Vector3.zero, new Vector3(1f, 1f, 0f));
@@ -27,18 +27,17 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
 
-        /// <summary>The drawn box in local units (art is engine data: a 1x1 unit placeholder unless set).</summary>
-        public Bounds localBounds { get; set; }
+        /// <summary>The drawn box in local units (art is engine data: a 1x1 unit placeholder).</summary>
+        private Bounds localBounds { get; set; }
 
-        /// <summary>The renderer's own material instance, made from the shared one on first use.</summary>
+        /// <summary>The renderer's own material instance, made on first use.</summary>
         public Material material
         {
             get
             {
                 if (this.materialValue == null)
                 {
-                    this.materialValue = this.sharedMaterial != null ? new Material(this.sharedMaterial) : new Material();
-                    this.sharedMaterial = this.materialValue;
+                    this.materialValue = new Material();
                 }
 
                 return this.materialValue;
@@ -47,11 +46,8 @@ namespace UnityEngine
             set
             {
                 this.materialValue = value;
-                this.sharedMaterial = value;
             }
         }
-
-        public Material sharedMaterial { get; set; }
 
         public Bounds bounds
         {

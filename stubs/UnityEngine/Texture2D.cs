@@ -4,7 +4,7 @@ namespace UnityEngine
 {
     public class Texture2D : Object
     {
-        public Texture2D(int width, int height)
+        internal Texture2D(int width, int height)
         {
             this.width = width;
             this.height = height;
@@ -12,6 +12,6 @@ namespace UnityEngine
 
         public int width { get; private set; }
 
-        public int height { get; private set; }
+        internal int height { get; private set; }
     }
 }

@@ -15,11 +15,9 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; }
 
-        public static float unscaledDeltaTime { get; private set; }
+        internal static float unscaledDeltaTime { get; private set; }
 
         public static float fixedDeltaTime { get; set; }
-
-        public static float fixedTime { get; internal set; }
 
         public static float timeScale { get; set; }
 
@@ -50,7 +48,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = fixedTime = realtimeSinceStartup = levelLoadTime = 0f;
+            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
             fixedDeltaTime = DefaultFixedDeltaTime;
             timeScale = 1f;
             frameCount = 0;

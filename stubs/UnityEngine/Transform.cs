@@ -69,7 +69,7 @@ namespace UnityEngine
             }
         }
 
-        public Vector3 lossyScale
+        internal Vector3 lossyScale
         {
             get
             {
@@ -90,7 +90,7 @@ namespace UnityEngine
             set { this.SetParent(value, true); }
         }
 
-        public Transform root
+        internal Transform root
         {
             get { return this.parentTransform == null ? this : this.parentTransform.root; }
         }
@@ -162,7 +162,7 @@ namespace UnityEngine
             this.localRotationValue = this.localRotationValue * Quaternion.AngleAxis(angle, axis);
         }
 
-        public Vector3 TransformPoint(Vector3 point)
+        internal Vector3 TransformPoint(Vector3 point)
         {
             return this.position + this.rotation * Multiply(this.lossyScale, point);
         }

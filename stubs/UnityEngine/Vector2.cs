@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.Vector2, written for this project (Dinocide scripts on .NET); not Unity's code.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -31,7 +30,7 @@ namespace UnityEngine
             get { return new Vector2(1f, 0f); }
         }
 
-        public float sqrMagnitude
+        internal float sqrMagnitude
         {
             get { return (this.x * this.x) + (this.y * this.y); }
         }
@@ -42,7 +41,7 @@ namespace UnityEngine
         }
 
         /// <summary>This vector with length 1, or zero when it is (nearly) zero.</summary>
-        public Vector2 normalized
+        internal Vector2 normalized
         {
             get
             {

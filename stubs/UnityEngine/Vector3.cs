@@ -46,7 +46,7 @@ namespace UnityEngine
             get { return new Vector3(0f, -1f, 0f); }
         }
 
-        public static Vector3 right
+        internal static Vector3 right
         {
             get { return new Vector3(1f, 0f, 0f); }
         }

@@ -1,9 +1,8 @@
 // Stand-in for UnityEngine.EventSystems.ICancelHandler, written for this project (Dinocide scripts on .NET); not Unity's code.
-// A control that reacts when the cancel action is sent to it while it is selected.
+// src/ names it only as the base of an interface of its own and calls nothing on it, so it declares nothing.
 namespace UnityEngine.EventSystems
 {
     public interface ICancelHandler
     {
-        void OnCancel(BaseEventData eventData);
     }
 }

@@ -13,16 +13,6 @@ namespace UnityEngine.Events
             this.listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            this.listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            this.listeners.Clear();
-        }
-
         public void Invoke()
         {
             foreach (var listener in this.listeners.ToArray())

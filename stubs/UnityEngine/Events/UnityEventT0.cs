@@ -13,17 +13,12 @@ namespace UnityEngine.Events
             this.listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction<T0> call)
+        internal void RemoveListener(UnityAction<T0> call)
         {
             this.listeners.Remove(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            this.listeners.Clear();
-        }
-
-        public void Invoke(T0 arg0)
+        internal void Invoke(T0 arg0)
         {
             foreach (var listener in this.listeners.ToArray())
             {

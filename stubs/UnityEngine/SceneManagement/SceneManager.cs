@@ -51,10 +51,5 @@ namespace UnityEngine.SceneManagement
 
             FrameLoop.Broadcast("OnLevelWasLoaded", SceneNames.IndexOf(sceneName));
         }
-
-        internal static void ForgetPendingScene()
-        {
-            pendingSceneName = null;
-        }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Serialization.FormerlySerializedAsAttribute, written for this project (Dinocide scripts on .NET);
-// not Unity's code. Marks a field with the name it was saved under before; it holds that name.
+// not Unity's code. src/ imports the namespace but marks no field with it, so the attribute holds nothing.
 using System;
 
 namespace UnityEngine.Serialization
@@ -7,11 +7,5 @@ namespace UnityEngine.Serialization
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class FormerlySerializedAsAttribute : Attribute
     {
-        public FormerlySerializedAsAttribute(string oldName)
-        {
-            this.oldName = oldName;
-        }
-
-        public string oldName { get; private set; }
     }
 }

@@ -6,9 +6,7 @@ namespace UnityEngine.UI
     {
         public enum ScaleMode
         {
-            ConstantPixelSize = 0,
-            ScaleWithScreenSize = 1,
-            ConstantPhysicalSize = 2
+            ConstantPixelSize = 0
         }
 
         public ScaleMode uiScaleMode { get; set; }

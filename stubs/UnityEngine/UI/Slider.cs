@@ -1,15 +1,9 @@
 // Stand-in for UnityEngine.UI.Slider, written for this project (Dinocide scripts on .NET); not Unity's code.
-// A value between a minimum and a maximum (whole numbers if asked); a change calls onValueChanged's listeners.
-using UnityEngine.Events;
-
+// A value between a minimum and a maximum (whole numbers if asked).
 namespace UnityEngine.UI
 {
     public class Slider : Selectable
     {
-        // The listeners added at run time stay with their object: a clone starts with none.
-        [System.NonSerialized]
-        private SliderEvent onValueChangedEvent = new SliderEvent();
-
         private float valueHeld;
 
         private float minValueHeld;
@@ -17,12 +11,6 @@ namespace UnityEngine.UI
         private float maxValueHeld = 1f;
 
         private bool wholeNumbersHeld;
-
-        public SliderEvent onValueChanged
-        {
-            get { return this.onValueChangedEvent; }
-            set { this.onValueChangedEvent = value; }
-        }
 
         public float minValue
         {
@@ -68,17 +56,7 @@ namespace UnityEngine.UI
                 newValue = (float)System.Math.Round(newValue);
             }
 
-            if (newValue == this.valueHeld)
-            {
-                return;
-            }
-
             this.valueHeld = newValue;
-            this.onValueChangedEvent.Invoke(newValue);
-        }
-
-        public class SliderEvent : UnityEvent<float>
-        {
         }
     }
 }
