@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
 
-        public Vector2 offset { get; set; }
+        internal Vector2 offset { get; set; }
 
         public Rigidbody2D attachedRigidbody
         {
