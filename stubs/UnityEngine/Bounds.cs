@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.Bounds, written for this project (Dinocide scripts on .NET); not Unity's code.
 // An axis-aligned box given by its center and its size.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -11,7 +10,7 @@ namespace UnityEngine
 
         private Vector3 sizeValue;
 
-        public Bounds(Vector3 center, Vector3 size)
+        internal Bounds(Vector3 center, Vector3 size)
         {
             this.centerValue = center;
             this.sizeValue = size;
@@ -52,11 +51,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return HashCode.Combine(this.centerValue, this.sizeValue);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", this.centerValue, this.sizeValue * 0.5f);
         }
     }
 }

@@ -1,16 +1,15 @@
 // Stand-in for UnityEngine.Color, written for this project (Dinocide scripts on .NET); not Unity's code.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     public struct Color : IEquatable<Color>
     {
-        public float r;
+        internal float r;
 
-        public float g;
+        internal float g;
 
-        public float b;
+        internal float b;
 
         public float a;
 
@@ -65,17 +64,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return HashCode.Combine(this.r, this.g, this.b, this.a);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(
-                CultureInfo.InvariantCulture,
-                "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})",
-                this.r,
-                this.g,
-                this.b,
-                this.a);
         }
     }
 }

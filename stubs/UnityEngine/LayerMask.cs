@@ -8,12 +8,6 @@ namespace UnityEngine
     {
         private int mask;
 
-        public int value
-        {
-            get { return this.mask; }
-            set { this.mask = value; }
-        }
-
         public static implicit operator int(LayerMask layerMask)
         {
             return layerMask.mask;
@@ -39,11 +33,6 @@ namespace UnityEngine
         public override int GetHashCode()
         {
             return this.mask;
-        }
-
-        public override string ToString()
-        {
-            return this.mask.ToString();
         }
     }
 }
