@@ -8,7 +8,6 @@ using System.Globalization;
 using System.Threading;
 using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
 using Assets.BelnoFen.Scripts;
-using Assets.BelnoFen.Scripts.Audio;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -36,7 +35,7 @@ namespace Dinocide.Host
             var music = MusicSource.Instance.GetComponent<AudioSource>();
             Console.WriteLine("Shown: " + selected.root.name + " with " + selected.name + " selected in language "
                               + Global.Localization.CurrentLanguage + "; music: "
-                              + (music.isPlaying ? DinocideMusicManager.Instance.CurrentMusicId.ToString() : "none"));
+                              + (music.isPlaying ? MusicSource.Instance.CurrentMusicTrack.ToString() : "none"));
             Application.Quit();
             Console.WriteLine("Dinocide ran " + Time.frameCount + " frames and quit.");
             return 0;

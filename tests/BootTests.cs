@@ -15,7 +15,7 @@ namespace Dinocide.Tests
             var home = Path.Combine(Path.GetTempPath(), "dinocide-host-" + Guid.NewGuid().ToString("N"));
             var settingsPath = Path.Combine(home, ".config", "BelnoFenStudio", "Dinocide", "Settings.xml");
 
-            Assert.Contains("Shown: LanguageSelectionMenu(Clone) with LanguageFlag(Clone) selected in language ru_ru; music: MainMenu",
+            Assert.Contains("Shown: LanguageSelectionMenu(Clone) with LanguageFlag(Clone) selected in language ru_ru; music: data/sounds/placeholder.ogg",
                             RunHost(home, "ru_RU.UTF-8"));
             var settings = XDocument.Load(settingsPath);
             Assert.Equal("ru_ru", settings.Descendants("language").Single().Value);
@@ -26,7 +26,7 @@ namespace Dinocide.Tests
 
             settings.Descendants("volume_music").Single().Value = "0.25";
             settings.Save(settingsPath);
-            Assert.Contains("Shown: Canvas with MainMenu_Button_StartGame selected in language ru_ru; music: MainMenu", RunHost(home));
+            Assert.Contains("Shown: Canvas with MainMenu_Button_StartGame selected in language ru_ru; music: data/sounds/placeholder.ogg", RunHost(home));
             Assert.Equal("0.25", XDocument.Load(settingsPath).Descendants("volume_music").Single().Value);
         }
     }

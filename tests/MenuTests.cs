@@ -30,6 +30,7 @@ namespace Dinocide.Tests
             var mainButtons = menu.MenuObjects[0].GetComponentsInChildren<Button>();
             Assert.Same(mainButtons[0].gameObject, FocusManager.Instance.SelectedObject);
             Assert.Equal("v1.0.6 Demo", menu.VersionText.text);
+            AssertMusic(MusicId.MainMenu);
 
             Press(KeyCode.DownArrow);
             Assert.Same(mainButtons[1].gameObject, FocusManager.Instance.SelectedObject);

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Assets.BelnoFen.GameEngine.Common.Unity.Audio;
 using Assets.BelnoFen.Scripts.Camera;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
 using Assets.BelnoFen.Scripts.Controllers.Movements;
@@ -16,6 +17,7 @@ using Assets.BelnoFen.Scripts.Models.Player.Mounts;
 using Assets.BelnoFen.Scripts.Speedrun;
 using Assets.BelnoFen.Scripts.UI;
 using Assets.BelnoFen.Scripts.Utilities;
+using Assets.BelnoFen.Scripts.Xml;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -254,6 +256,13 @@ namespace Dinocide.Tests
             RunRealFramesUntil(() => Application.loadedLevelName == scene);
             Assert.Equal(scene, Application.loadedLevelName);
             RunRealFramesUntil(() => !GameSceneManager.IsFadeOut);
+        }
+
+        /// <summary>The music source plays a track of the music's playlist (all tracks are one placeholder file).</summary>
+        public static void AssertMusic(MusicId musicId)
+        {
+            var tracks = XmlDataProvider.Instance.XmlMusic.FindPlaylist(musicId.ToString()).Playlist;
+            Assert.True(RunRealFramesUntil(() => tracks.Contains(MusicSource.Instance.CurrentMusicTrack?.MusicResource)));
         }
 
         /// <summary>Runs the host (the game's program) with HOME there and the system's language (locale) given, as its own

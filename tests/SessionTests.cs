@@ -518,12 +518,6 @@ namespace Dinocide.Tests
             GameBoot.RunFrames(1);
         }
 
-        private static void AssertMusic(Assets.BelnoFen.Scripts.Enums.MusicId musicId)
-        {
-            var tracks = Assets.BelnoFen.Scripts.Xml.XmlDataProvider.Instance.XmlMusic.FindPlaylist(musicId.ToString()).Playlist;
-            Assert.True(RunRealFramesUntil(() => tracks.Contains(MusicSource.Instance.CurrentMusicTrack?.MusicResource)));
-        }
-
         private static T Register<T>(T prefab)
             where T : Component
         {

@@ -90,7 +90,7 @@ namespace UnityEngine
             set { this.SetParent(value, true); }
         }
 
-        internal Transform root
+        public Transform root
         {
             get { return this.parentTransform == null ? this : this.parentTransform.root; }
         }
