@@ -8,7 +8,8 @@ namespace UnityEngine
 
         static Time()
         {
-            Reset();
+            fixedDeltaTime = DefaultFixedDeltaTime;
+            timeScale = 1f;
         }
 
         public static float time { get; private set; }
@@ -44,14 +45,6 @@ namespace UnityEngine
         internal static void MarkLevelLoaded()
         {
             levelLoadTime = time;
-        }
-
-        internal static void Reset()
-        {
-            time = deltaTime = unscaledDeltaTime = realtimeSinceStartup = levelLoadTime = 0f;
-            fixedDeltaTime = DefaultFixedDeltaTime;
-            timeScale = 1f;
-            frameCount = 0;
         }
     }
 }
