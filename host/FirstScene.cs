@@ -2,9 +2,9 @@
 // languages name and the prefabs its menus show (engine assets: registered with Resources), and the Rewired input
 // manager's data (player "Player0", an action per game key, the default gamepad map: 0 left stick X, 1 left stick Y,
 // buttons 4-7 C, B, A, Start). Built at each load of "MainMenu": Main (a later one drops itself), the text styles
-// manager, the event system, the focus manager, the prefabs holder, the save game manager and the canvas of menus with
-// their controls joined to the controllers' handlers. "LanguageSelection", which the options' language item loads,
-// holds the language menu.
+// manager, the event system, the focus manager, the prefabs holder and the canvas (with the save game manager) of menus
+// with their controls joined to the controllers' handlers, as the prefabs' buttons are to theirs. "LanguageSelection",
+// which the options' language item loads, holds the language menu.
 using System;
 using System.Linq;
 using Assets.BelnoFen.GameEngine.Common.Extensions;
@@ -75,10 +75,10 @@ namespace Dinocide.Host
         {
             BuildControls();
             new GameObject("Main").AddComponent<Main>();
-            new GameObject("SaveGameManager").AddComponent<SaveGameManager>();
 
             var canvas = new GameObject("Canvas");
             canvas.SetActive(false);
+            canvas.AddComponent<SaveGameManager>();
             var menu = canvas.AddComponent<MenuActionsController>();
             var options = canvas.AddComponent<OptionsMenu>();
             var extras = canvas.AddComponent<ExtrasMenuController>();
@@ -151,11 +151,11 @@ namespace Dinocide.Host
             box.ControlScrollRect = box.gameObject.AddComponent<ScrollRect>();
             box.AtomicScrollbar = Child(box.transform, "Scrollbar").AddComponent<AtomicScrollbar>();
             box.ControlScrollbar = box.AtomicScrollbar.GetComponent<Scrollbar>();
-            box.PositiveButtonControl = Item(box.gameObject, UILocalizationKeys.Button_Yes, null).GetComponent<Button>();
-            box.NegativeButtonControl = Item(box.gameObject, UILocalizationKeys.Button_No, null).GetComponent<Button>();
+            box.PositiveButtonControl = Item(box.gameObject, UILocalizationKeys.Button_Yes, box.ExecutePositiveAction).GetComponent<Button>();
+            box.NegativeButtonControl = Item(box.gameObject, UILocalizationKeys.Button_No, box.ExecuteNegativeAction).GetComponent<Button>();
 
             var flag = Prefab<LanguageFlagControl>("LanguageFlag");
-            flag.gameObject.AddComponent<Button>();
+            flag.gameObject.AddComponent<Button>().onClick.AddListener(flag.OnClick);
             flag.FocusBorder = Child(flag.transform, "FocusBorder").AddComponent<Image>();
             flag.ImageFlag = Child(flag.transform, "Flag").AddComponent<Image>();
             var languageMenu = prefabs.LanguageSelectionMenuPrefab = Prefab<LanguageSelectionMenu>("LanguageSelectionMenu");
@@ -165,21 +165,23 @@ namespace Dinocide.Host
             var entry = Prefab<InputSettingsEntry>("InputSettingsEntry");
             entry.TextTitle = Child(entry.transform, "Title").AddComponent<Text>();
             entry.TextKey = Child(entry.transform, "Key").AddComponent<Text>();
+            entry.TextKey.gameObject.AddComponent<Button>().onClick.AddListener(entry.OnEditPrimaryKey);
             entry.TextKeyAlt = Child(entry.transform, "KeyAlt").AddComponent<Text>();
-            Child(entry.transform, "ButtonKey").AddComponent<Button>();
+            entry.TextKeyAlt.gameObject.AddComponent<Button>().onClick.AddListener(entry.OnEditSecondaryKey);
             var inputMenu = prefabs.InputSettingsMenu = Prefab<InputSettingsMenu>("InputSettingsMenu");
             inputMenu.InputSettingsEntryPrefab = entry;
             inputMenu.ScrollRect = inputMenu.gameObject.AddComponent<ScrollRect>();
             inputMenu.ParentForControlsEntries = Child(inputMenu.transform, "Entries").transform;
-            inputMenu.ButtonCancel = Item(inputMenu.gameObject, UILocalizationKeys.ControlsMenu_Cancel, null).GetComponent<Button>();
-            inputMenu.ButtonSave = Item(inputMenu.gameObject, UILocalizationKeys.ControlsMenu_Save, null).GetComponent<Button>();
+            inputMenu.ButtonCancel = Item(inputMenu.gameObject, UILocalizationKeys.ControlsMenu_Cancel, inputMenu.OnCancel).GetComponent<Button>();
+            inputMenu.ButtonSave = Item(inputMenu.gameObject, UILocalizationKeys.ControlsMenu_Save, inputMenu.OnSave).GetComponent<Button>();
 
             var dialog = prefabs.InputKeybinderDialog = Prefab<InputKeybinderDialog>("InputKeybinderDialog");
             dialog.Text = Child(dialog.transform, "Text").AddComponent<Text>();
             Item(dialog.gameObject, UILocalizationKeys.Button_Cancel, null);
 
             var rebinder = prefabs.GamepadRebinder = Prefab<GamepadRebinder>("GamepadRebinder");
-            rebinder.FocusedButton = Item(rebinder.gameObject, UILocalizationKeys.OptionsMenu_GamepadRebind_Rebind, null).GetComponent<Button>();
+            rebinder.gameObject.AddComponent<GamepadMenu>();
+            rebinder.FocusedButton = Item(rebinder.gameObject, UILocalizationKeys.OptionsMenu_GamepadRebind_Rebind, rebinder.OnStartRebinding).GetComponent<Button>();
             rebinder.NoticeText = Child(rebinder.transform, "Notice").AddComponent<Text>();
             rebinder.MapItems = GamepadKeys.Select(
                 key =>
@@ -193,9 +195,9 @@ namespace Dinocide.Host
             slotPrefab = Prefab<SlotControl>("Slot");
             slotPrefab.IconControl = Child(slotPrefab.transform, "Icon").AddComponent<Image>();
             slotPrefab.SelectorControl = Child(slotPrefab.transform, "Selector").AddComponent<Image>();
-            slotPrefab.ButtonContinueControl = Item(slotPrefab.gameObject, UILocalizationKeys.StartGameMenu_Slot_Button_Continue, null).GetComponent<Button>();
-            slotPrefab.ButtonDeleteGameControl = Item(slotPrefab.gameObject, UILocalizationKeys.StartGameMenu_Slot_Button_Delete, null).GetComponent<Button>();
-            slotPrefab.ButtonNewGameControl = Item(slotPrefab.gameObject, UILocalizationKeys.MainMenu_Button_StartGame, null).GetComponent<Button>();
+            slotPrefab.ButtonContinueControl = Item(slotPrefab.gameObject, UILocalizationKeys.StartGameMenu_Slot_Button_Continue, slotPrefab.OnStartGame).GetComponent<Button>();
+            slotPrefab.ButtonDeleteGameControl = Item(slotPrefab.gameObject, UILocalizationKeys.StartGameMenu_Slot_Button_Delete, slotPrefab.OnDeleteGame).GetComponent<Button>();
+            slotPrefab.ButtonNewGameControl = Item(slotPrefab.gameObject, UILocalizationKeys.MainMenu_Button_StartGame, slotPrefab.OnStartGame).GetComponent<Button>();
 
             foreach (var prefab in new Component[] { prefabs, box, flag, languageMenu, entry, inputMenu, dialog, rebinder, slotPrefab })
             {

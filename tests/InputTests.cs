@@ -83,17 +83,17 @@ namespace Dinocide.Tests
             var menu = InputSettingsMenu.ShowMenu();
             GameBoot.RunFrames(1);
             var entry = Entry(menu, GameKey.Ability_A);
-            Assert.Equal("Z", entry.TextKey.text);
+            Assert.Equal("J", entry.TextKeyAlt.text);
 
-            entry.OnEditPrimaryKey();
+            entry.TextKeyAlt.GetComponent<Button>().onClick.Invoke();
             GameBoot.RunFrames(10);
             Assert.NotNull(Object.FindObjectOfType<InputKeybinderDialog>());
             this.Press(KeyCode.V, true);
             this.Press(KeyCode.V, false);
             Assert.Null(Object.FindObjectOfType<InputKeybinderDialog>());
-            Assert.Equal("V", entry.TextKey.text);
+            Assert.Equal("V", entry.TextKeyAlt.text);
 
-            menu.OnSave();
+            menu.ButtonSave.onClick.Invoke();
             GameBoot.RunFrames(1);
             Assert.True(menu == null);
             this.Press(KeyCode.V, true);
@@ -106,8 +106,8 @@ namespace Dinocide.Tests
                 Assert.True(Global.Config.LoadSettings());
                 var input = new GameInput();
                 input.Load();
-                Assert.Equal(KeyCode.V, input.GetKeyBinding(GameKey.Ability_A).Key);
-                Assert.Equal(KeyCode.J, input.GetKeyBinding(GameKey.Ability_A).AltKey);
+                Assert.Equal(KeyCode.Z, input.GetKeyBinding(GameKey.Ability_A).Key);
+                Assert.Equal(KeyCode.V, input.GetKeyBinding(GameKey.Ability_A).AltKey);
             }
             finally
             {
@@ -123,14 +123,15 @@ namespace Dinocide.Tests
             GameBoot.RunFrames(1);
             var entry = Entry(menu, GameKey.Jump_C);
 
-            entry.OnEditPrimaryKey();
+            var key = entry.TextKey.GetComponent<Button>();
+            key.onClick.Invoke();
             GameBoot.RunFrames(10);
             this.Press(KeyCode.Escape, true);
             this.Press(KeyCode.Escape, false);
             Assert.Null(Object.FindObjectOfType<InputKeybinderDialog>());
             Assert.Equal("C", entry.TextKey.text);
 
-            entry.OnEditPrimaryKey();
+            key.onClick.Invoke();
             GameBoot.RunFrames(10);
             this.Press(KeyCode.X, true);
             this.Press(KeyCode.X, false);
@@ -142,7 +143,7 @@ namespace Dinocide.Tests
             Assert.Equal("X", entry.TextKey.text);
 
             // the key stays with the game key bound first; the other keeps its alternative key
-            menu.OnSave();
+            menu.ButtonSave.onClick.Invoke();
             Assert.Equal(KeyCode.X, GameInput.Instance.GetKeyBinding(GameKey.Attack_B).Key);
             Assert.Null(GameInput.Instance.GetKeyBinding(GameKey.Jump_C).Key);
             Assert.Equal(KeyCode.Space, GameInput.Instance.GetKeyBinding(GameKey.Jump_C).AltKey);
@@ -169,12 +170,14 @@ namespace Dinocide.Tests
         {
             var pad = this.Connect();
             LoadMainMenu();
+            var menu = Object.FindObjectOfType<MenuActionsController>();
+            menu.ShowOptionsMenu();
             var rebinder = GamepadMenu.ShowMenu();
             GameBoot.RunFrames(1);
             Assert.Equal("Left Stick", rebinder.MapItems[0].ItemButtonText.text);
             Assert.Equal("Button A", rebinder.MapItems[4].ItemButtonText.text);
 
-            rebinder.OnStartRebinding();
+            rebinder.FocusedButton.onClick.Invoke();
             GameBoot.RunFrames(1);
             foreach (var push in new[] { (1, 1f), (1, -1f), (0, -1f), (0, 1f) })
             {
@@ -196,6 +199,10 @@ namespace Dinocide.Tests
             Assert.Equal("Button X", rebinder.MapItems[4].ItemButtonText.text);
             Assert.Equal(Path.Combine(GameBoot.DynamicDataPath, "GamepadSettings.xml"), GamepadRebinder.MapFilePath);
             Assert.True(File.Exists(GamepadRebinder.MapFilePath));
+            GameBoot.RunSeconds(0.4f); // the input stays captured a while after the remap
+            this.Press(KeyCode.Space, true);
+            Assert.True(rebinder == null);
+            Assert.True(menu.MenuObjects[1].activeSelf);
 
             ReInput.controllers.DisconnectJoystick(pad);
             LoadScene("InputTests.Watcher", () => new GameObject("GamepadWatcher").AddComponent<GamepadWatcher>());

@@ -68,7 +68,7 @@ namespace Dinocide.Tests
                 Assert.Equal("ru_ru", Global.Localization.CurrentLanguage);
                 Assert.Equal("en_us", SavedLanguage(GameBoot.DynamicDataPath));
 
-                flags[1].OnClick();
+                flags[1].GetComponent<Button>().onClick.Invoke();
                 RunRealFramesUntil(() => LanguageSelectionMenu.Instance == null);
                 GameBoot.RunFrames(2);
                 Assert.Equal("ru_ru", SavedLanguage(GameBoot.DynamicDataPath));

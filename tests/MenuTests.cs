@@ -233,11 +233,8 @@ namespace Dinocide.Tests
             menu = UnityEngine.Object.FindObjectOfType<MenuActionsController>();
         }
 
-        /// <summary>Joins the clone's buttons to its actions, as the prefab's onClick entries do.</summary>
         private static AtomicMessagebox Show(AtomicMessagebox box)
         {
-            box.PositiveButtonControl.onClick.AddListener(box.ExecutePositiveAction);
-            box.NegativeButtonControl.onClick.AddListener(box.ExecuteNegativeAction);
             GameBoot.RunFrames(2);
             return box;
         }

@@ -73,8 +73,8 @@ namespace Dinocide.Tests
             Assert.False(slot.ButtonContinueControl.gameObject.activeSelf);
             Assert.Equal("SlotFree0", slot.IconControl.sprite.name);
 
-            slot.OnStartGame();
-            Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
+            slot.ButtonNewGameControl.onClick.Invoke();
+            Object.FindObjectOfType<AtomicMessagebox>().PositiveButtonControl.onClick.Invoke();
             WaitForScene("Intro");
 
             SaveGameDataContainer.CompletedLevels.Add(101);
@@ -89,8 +89,8 @@ namespace Dinocide.Tests
             slot = LoadMainMenu().First();
             Assert.True(slot.ButtonContinueControl.gameObject.activeSelf);
             Assert.Equal("SlotUsed0", slot.IconControl.sprite.name);
-            slot.OnStartGame();
-            Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
+            slot.ButtonContinueControl.onClick.Invoke();
+            Object.FindObjectOfType<AtomicMessagebox>().PositiveButtonControl.onClick.Invoke();
             WaitForScene("Map");
             Assert.Equal(new[] { 101 }, SaveGameDataContainer.CompletedLevels);
             Assert.Equal(102, SaveGameDataContainer.CurrentNodeId);
@@ -108,16 +108,16 @@ namespace Dinocide.Tests
             var slots = LoadMainMenu();
             Assert.Equal(new[] { false, true, false }, slots.Select(s => s.IsSlotUsed));
 
-            slots[1].OnDeleteGame();
+            slots[1].ButtonDeleteGameControl.onClick.Invoke();
             var dialog = Object.FindObjectOfType<AtomicMessagebox>();
             Assert.Equal("Delete this saved game? It cannot be undone.", dialog.Text);
             Assert.Same(dialog.PositiveButtonControl.gameObject, EventSystem.current.currentSelectedGameObject);
-            dialog.ExecuteNegativeAction();
+            dialog.NegativeButtonControl.onClick.Invoke();
             GameBoot.RunFrames(1);
             Assert.True(SaveGameUtility.IsSaveExists(1));
 
-            slots[1].OnDeleteGame();
-            Object.FindObjectOfType<AtomicMessagebox>().ExecutePositiveAction();
+            slots[1].ButtonDeleteGameControl.onClick.Invoke();
+            Object.FindObjectOfType<AtomicMessagebox>().PositiveButtonControl.onClick.Invoke();
             Assert.False(SaveGameUtility.IsSaveExists(1));
             Assert.False(slots[1].IsSlotUsed);
             Assert.Equal("SlotFree1", slots[1].IconControl.sprite.name);
@@ -182,11 +182,13 @@ namespace Dinocide.Tests
             camp.OnStart();
             var message = Object.FindObjectOfType<AtomicMessagebox>();
             Assert.Equal("Please select a mount or a weapon first.", message.Text);
-            message.ExecutePositiveAction();
+            message.PositiveButtonControl.onClick.Invoke();
             items[0].onClick.Invoke();
             items[2].onClick.Invoke();
             Assert.Equal(new[] { "Tyrano taken 0", "Raptor 1", "Axe icon 0" }, items.Select(shown));
 
+            camp.OnStart();
+            GameBoot.RunFrames(1);
             camp.OnStart();
             WaitForScene("Level1", () => { BuildLevel(); MainCamera(); Spawn(stone, player, gui); });
             Assert.IsType<MountTyranoModel>(GameSessionModel.MountModel);
@@ -255,7 +257,7 @@ namespace Dinocide.Tests
             Object.FindObjectOfType<InGameMenu>().OnReturnToWorldMap();
             var dialog = Object.FindObjectOfType<AtomicMessagebox>();
             Assert.Equal("Exit to the world map? The level progress will be lost.", dialog.Text);
-            dialog.ExecutePositiveAction();
+            dialog.PositiveButtonControl.onClick.Invoke();
             WaitForScene("Map");
             Assert.True(SaveGameUtility.IsSaveExists(0));
         }
@@ -272,7 +274,7 @@ namespace Dinocide.Tests
             menu.OnReturnToWorldMap();
             var dialog = Object.FindObjectOfType<AtomicMessagebox>();
             Assert.Equal("Exit the speedrun? The run will be over.", dialog.Text);
-            dialog.ExecutePositiveAction();
+            dialog.PositiveButtonControl.onClick.Invoke();
             WaitForScene("MainMenu");
             Assert.False(SaveGameUtility.IsSaveExists(0));
         }
@@ -488,6 +490,8 @@ namespace Dinocide.Tests
             box.ControlScrollbar = box.AtomicScrollbar.GetComponent<Scrollbar>();
             box.PositiveButtonControl = Child<Button>(box.gameObject, "Yes");
             box.NegativeButtonControl = Child<Button>(box.gameObject, "No");
+            box.PositiveButtonControl.onClick.AddListener(box.ExecutePositiveAction);
+            box.NegativeButtonControl.onClick.AddListener(box.ExecuteNegativeAction);
             Child<AtomicLocalizeText>(box.PositiveButtonControl.gameObject, "Text");
             Child<AtomicLocalizeText>(box.NegativeButtonControl.gameObject, "Text");
             prefabs.MessageboxPrefab = Register(box);

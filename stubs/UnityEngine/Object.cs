@@ -186,6 +186,9 @@ namespace UnityEngine
                 {
                     CopyFields(pair.Key, pair.Value, map);
                 }
+
+                // a button's listeners set on the object being copied (the editor's) call the copy's components
+                (pair.Key as UI.Button)?.onClick.CopyListeners(((UI.Button)pair.Value).onClick, map);
             }
 
             cloneObject.name = sourceObject.name + "(Clone)";

@@ -6,7 +6,7 @@ namespace UnityEngine.UI
 {
     public class Button : Selectable
     {
-        // The listeners added at run time stay with their object: a clone starts with none.
+        // A clone gets only the listeners that call the copied object's components (Instantiate points them at the copies).
         [System.NonSerialized]
         private ButtonClickedEvent onClickEvent = new ButtonClickedEvent();
 

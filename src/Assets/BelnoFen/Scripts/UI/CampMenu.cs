@@ -11,11 +11,6 @@ using UnityEngine.UI;
 
 namespace Assets.BelnoFen.Scripts.UI
 {
-    /// <summary>
-    /// The camp before a level: the saved mounts and weapons with their counts; one mount and one weapon may be picked.
-    /// Start takes the picks out of the camp into the session's items (back to the camp when the level is finished)
-    /// and spawns them with the player in the level.
-    /// </summary>
     public class CampMenu : MonoBehaviour
     {
         public Button ButtonStart;
@@ -34,6 +29,11 @@ namespace Assets.BelnoFen.Scripts.UI
 
         public void OnStart()
         {
+            if (!this.enabled)
+            {
+                return;
+            }
+
             if (this.pickedMount == null && this.pickedWeapon == null && this.itemControls.Keys.Any(item => this.GetCount(item) > 0))
             {
                 AtomicMessagebox.ShowMessage(Localizer.Get(UILocalizationKeys.CampMenu_Messagebox_PleaseSelect));
@@ -50,6 +50,7 @@ namespace Assets.BelnoFen.Scripts.UI
             GameSessionModel.SpawnWeapon = (BaseWeaponModel)this.pickedWeapon;
 
             SceneManager.LoadScene(GameSessionModel.CurrentSceneId);
+            this.enabled = false;
         }
 
         private static Dictionary<string, int> GetCamp(ICampItem item)
