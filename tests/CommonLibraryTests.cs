@@ -317,6 +317,18 @@ namespace Dinocide.Tests
             File.Delete(pack + ".cpk");
         }
 
+        [Fact]
+        public void FileLoggerOnAFullDiskDropsTheMessagesItCannotWrite()
+        {
+            // /dev/full opens like a log file on a full disk: each write fails, each reopening succeeds
+            var failures = 0;
+            var logger = new Assets.BelnoFen.GameEngine.Common.Logging.FileLogger("/dev", "full");
+            logger.OnFail += (sender, args) => failures++;
+            logger.Write("lost", Assets.BelnoFen.GameEngine.Common.Logging.LogSeverity.Error);
+            logger.Dispose();
+            Assert.Equal(0, failures);
+        }
+
         private static void RunFramesUntil(Func<bool> condition, int maxFrames)
         {
             for (var i = 0; i < maxFrames && !condition(); i++)

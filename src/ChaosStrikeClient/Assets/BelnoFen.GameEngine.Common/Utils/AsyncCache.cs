@@ -82,6 +82,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
             if (this.checkCacheTask != null
                 && !this.checkCacheTask.HasEnded)
             {
+                ClientThreading.Static.ExecuteTimed(this.CheckCacheForOldEntries, this.CheckOldEntriesIntervalMilliseconds);
                 return;
             }
 
@@ -139,16 +140,21 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
 
         public TValue FindCached(TKey key)
         {
-            var reference = this.cache.Find(key);
-            if (reference == null)
+            AsyncCacheEntry reference;
+            TValue result;
+            lock (this.cache)
             {
-                return null;
-            }
+                reference = this.cache.Find(key);
+                if (reference == null)
+                {
+                    return null;
+                }
 
-            var result = reference.Value;
-            if (result != null)
-            {
-                return result;
+                result = reference.Value;
+                if (result != null)
+                {
+                    return result;
+                }
             }
 
             lock (this.cache)
@@ -179,12 +185,16 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
 
         public TValue Get(TKey key)
         {
-            if (this.cache.TryGetValue(key, out var reference))
+            AsyncCacheEntry reference;
+            lock (this.cache)
             {
-                var result = reference.Value;
-                if (result != null)
+                if (this.cache.TryGetValue(key, out reference))
                 {
-                    return result;
+                    var result = reference.Value;
+                    if (result != null)
+                    {
+                        return result;
+                    }
                 }
             }
 
@@ -296,11 +306,14 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
 
         public IList<TValue> GetAll()
         {
-            return this.cache.Values
-                           .Where(refence => refence.IsHardReferenceAttached)
-                           .Select(reference => reference.Value)
-                           .Where(value => value != null)
-                           .ToList();
+            lock (this.cache)
+            {
+                return this.cache.Values
+                               .Where(refence => refence.IsHardReferenceAttached)
+                               .Select(reference => reference.Value)
+                               .Where(value => value != null)
+                               .ToList();
+            }
         }
 
         public void Remove(TKey key)

@@ -189,19 +189,24 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
 
             this.isDisposed = true;
             this.stopEvent.Set();
+            this.writeThread.Join();
 
-            foreach (var logEntry in this.logWriteQuery)
+            lock (this.logWriteQuery)
             {
-                try
+                foreach (var logEntry in this.logWriteQuery)
                 {
-                    this.WriteLogEntryToInnerLogger(logEntry);
+                    try
+                    {
+                        this.WriteLogEntryToInnerLogger(logEntry);
+                    }
+                    catch
+                    {
+                    }
                 }
-                catch
-                {
-                }
+
+                this.logWriteQuery.Clear();
             }
 
-            this.logWriteQuery.Clear();
             this.logger.Dispose();
 
             GC.SuppressFinalize(this);
@@ -666,6 +671,8 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
 
         private bool isDisposed;
 
+        private bool isReconnecting;
+
         private FileStream logFile;
 
         public FileLogger(
@@ -701,12 +708,15 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
 
             this.isDisposed = true;
 
-            this.WriteInternal("Log file closed", LogSeverity.Dev);
-            this.flushTimer.Dispose();
-            this.flushTimer = null;
-            this.logFile.Flush();
-            this.logFile.Close();
-            this.logFile = null;
+            lock (this.logFileLock)
+            {
+                this.WriteInternal("Log file closed", LogSeverity.Dev);
+                this.flushTimer.Dispose();
+                this.flushTimer = null;
+                this.logFile.Flush();
+                this.logFile.Close();
+                this.logFile = null;
+            }
 
             GC.SuppressFinalize(this);
         }
@@ -720,21 +730,43 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
             var formattedMessage =
                 this.DefaultFormat(new StringBuilder(message), severity, date, networkConnectionAddress);
             var data = TextConverter.ToBytes(formattedMessage);
-            try
+            lock (this.logFileLock)
             {
-                this.logFile.Write(data, 0, data.Length);
-            }
-            catch (Exception)
-            {
-                // try to resolve this issue
-                if (!this.ReconnectLogFile())
+                if (this.logFile == null)
                 {
-                    // abort message logging
+                    // disposed: the log file is closed
                     return;
                 }
 
-                // try to rewrite the same message
-                WriteInternal(message, date, severity, networkConnectionAddress);
+                try
+                {
+                    this.logFile.Write(data, 0, data.Length);
+                }
+                catch (Exception)
+                {
+                    // try to resolve this issue once: a write failing again while reconnecting aborts
+                    if (this.isReconnecting)
+                    {
+                        return;
+                    }
+
+                    this.isReconnecting = true;
+                    try
+                    {
+                        if (!this.ReconnectLogFile())
+                        {
+                            // abort message logging
+                            return;
+                        }
+
+                        // try to rewrite the same message
+                        WriteInternal(message, date, severity, networkConnectionAddress);
+                    }
+                    finally
+                    {
+                        this.isReconnecting = false;
+                    }
+                }
             }
         }
 
@@ -747,9 +779,12 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
         {
             try
             {
-                if (this.logFile != null)
+                lock (this.logFileLock)
                 {
-                    this.logFile.Flush();
+                    if (this.logFile != null)
+                    {
+                        this.logFile.Flush();
+                    }
                 }
             }
             catch
