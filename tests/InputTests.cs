@@ -218,6 +218,22 @@ namespace Dinocide.Tests
         }
 
         [Fact]
+        public void GamepadRebinderOpenedWithNoGamepadShowsItsWelcomeIgnoresRebindAndCloses()
+        {
+            LoadMainMenu();
+            Object.FindObjectOfType<MenuActionsController>().ShowOptionsMenu();
+            var rebinder = GamepadMenu.ShowMenu();
+            GameBoot.RunFrames(1);
+            Assert.Equal("Press Rebind to set up the buttons of your gamepad.", rebinder.NoticeText.text);
+
+            rebinder.FocusedButton.onClick.Invoke();
+            GameBoot.RunFrames(1);
+            Assert.False(GameInput.Instance.IsInputCaptured);
+            this.Press(KeyCode.Space, true);
+            Assert.True(rebinder == null);
+        }
+
+        [Fact]
         public void MenuGamepadItemFollowsTheGamepadConnectingAndDisconnecting()
         {
             Button button = null;

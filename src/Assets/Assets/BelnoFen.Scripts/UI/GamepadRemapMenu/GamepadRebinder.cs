@@ -80,6 +80,11 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
 
         public void OnStartRebinding()
         {
+            if (this.joystick == null)
+            {
+                return;
+            }
+
             this.axisIndex = 0;
 
             GameInput.Instance.CaptureInput(this);
@@ -110,10 +115,9 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
             string folder = Path.GetDirectoryName(MapFilePath);
             FileHelper.CreateDirectoryIfNotExists(folder);
 
-            FileHelper.DeleteFileIfExists(MapFilePath);
-            
             string tempFile = MapFilePath + ".temp";
             File.WriteAllBytes(tempFile, System.Text.Encoding.Unicode.GetBytes(xmlMapString));
+            FileHelper.DeleteFileIfExists(MapFilePath);
             FileHelper.MoveFile(tempFile, MapFilePath, overwrite: true);
 
             FocusManager.Focus(this.FocusedButton);
@@ -171,7 +175,7 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
         private void Initialize()
         {
             this.rewiredPlayer = ReInput.players.GetPlayer("Player0");
-            this.joystick = this.rewiredPlayer.controllers.Joysticks[0];
+            this.joystick = this.rewiredPlayer.controllers.Joysticks.FirstOrDefault();
         }
         
         private void ProgressBinding()
@@ -203,6 +207,11 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
             this.rightActionId = ReInput.mapping.GetAction("Right").id;
 
             GamepadWatcher.LoadControllersMap();
+
+            if (this.joystick == null)
+            {
+                return;
+            }
 
             this.currentMap = rewiredPlayer.controllers.maps.GetAllMaps().First();
 
@@ -329,6 +338,7 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
 
                 this.currentItem.SetButtonText(this.GetButtonName(button));
                 this.ProgressBinding();
+                return;
             }
         }
 
