@@ -100,6 +100,19 @@ namespace Dinocide.Tests
         }
 
         [Fact]
+        public void ASaveThatCannotWriteItsTemporaryFileKeepsTheSlotsPreviousSave()
+        {
+            SaveGameDataContainer.Gems = 42;
+            SaveGameUtility.Save();
+            Directory.CreateDirectory(Path.Combine(SavesFolder, "GameSave0.sav.temp"));
+            SaveGameDataContainer.Gems = 50;
+            Assert.ThrowsAny<Exception>(SaveGameUtility.Save);
+
+            SaveGameUtility.Load();
+            Assert.Equal(42, SaveGameDataContainer.Gems);
+        }
+
+        [Fact]
         public void DeletingASlotAsksFirstAndOnYesRemovesItsFileAndShowsTheSlotFree()
         {
             GameSessionModel.GameSlotId = 1;

@@ -61,10 +61,10 @@ namespace Assets.BelnoFen.Scripts.UI
             var xDoc1 = new XDocument(new XDeclaration("1.0", "utf-8", "yes"), root);
             var folder = Path.GetDirectoryName(path);
             FileHelper.CreateDirectoryIfNotExists(folder);
-            FileHelper.DeleteFileIfExists(path);
 
             var tempName = path + ".temp";
             xDoc1.Save(tempName);
+            FileHelper.DeleteFileIfExists(path);
             FileHelper.MoveFile(tempName, path, true);
         }
     }
