@@ -93,6 +93,22 @@ namespace Dinocide.Tests
         }
 
         [Fact]
+        public void LanguageMenuOverAPlaceholderFlagLinksItsOwnFlagsToEachOther()
+        {
+            GameBoot.EnsureBooted();
+            LeaveScene();
+            var menu = LanguageSelectionMenu.ShowMenu();
+            Object.Instantiate(menu.FlagControlPrefab).transform.SetParent(menu.GridFlags, false);
+            GameBoot.RunFrames(1);
+
+            var flags = menu.GridFlags.GetComponentsInChildren<Button>();
+            Assert.Equal(2, flags.Length);
+            Assert.Same(flags[1], flags[0].navigation.selectOnLeft);
+            Assert.Same(flags[0], flags[1].navigation.selectOnRight);
+            LeaveScene();
+        }
+
+        [Fact]
         public void BaseLanguageFillsTheKeysALanguageLacksAndAnUnknownSavedLanguageFallsBackAndIsSaved()
         {
             GameBoot.EnsureBooted();

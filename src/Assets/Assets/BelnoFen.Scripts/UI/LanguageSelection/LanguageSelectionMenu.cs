@@ -29,6 +29,8 @@ namespace Assets.BelnoFen.Scripts.UI.LanguageSelection
             for (int childIndex = this.GridFlags.childCount - 1; childIndex >= 0; childIndex--)
             {
                 //because  GridFlags.DestroyAllChildren(); destroy object synchronously and it causes 2 LanguageFlagControl's appears on scene
+                // hidden at once, as Destroy only takes effect at the end of the frame
+                this.GridFlags.GetChild(childIndex).gameObject.SetActive(false);
                 Destroy(this.GridFlags.GetChild(childIndex).gameObject);
             }
 
