@@ -138,6 +138,11 @@ namespace Dinocide.Tests
             Assert.Equal("Two\nlines \"quoted\"", entries["a"].Text);
             Assert.Equal(new[] { "one", "two" }, ((LocalizationTextCollectionEntry)entries["B"]).TextEntries);
             Assert.Equal("last", entries["C"].Text);
+            var listed = LocalizationFileParser.Parse("L: \"one\", \"two\" # the list\nM: next");
+            Assert.Equal(new[] { "one", "two" }, ((LocalizationTextCollectionEntry)listed["L"]).TextEntries);
+            Assert.Equal("next", listed["M"].Text);
+            const string Quoted = "Say \"hi\"";
+            Assert.Equal(Quoted, LocalizationFileParser.Parse("Q: " + LocalizationFileParser.EscapeValueForSaving(Quoted))["Q"].Text);
             var error = Assert.Throws<Exception>(() => LocalizationFileParser.Parse("A: one\nB: two\nA: three\n"));
             Assert.Contains("Key \"A\" is already defined [line: 3;", error.Message);
         }

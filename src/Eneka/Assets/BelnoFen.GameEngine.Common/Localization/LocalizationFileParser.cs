@@ -3,6 +3,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
     using System;
     using System.Collections.Generic;
     using System.Text;
+    using System.Text.RegularExpressions;
 
     using Assets.BelnoFen.GameEngine.Common.Localization.Entries;
 
@@ -365,7 +366,9 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
                             break;
 
                         case '#':
+                            // the comment takes its line break: the list ends there unless a comma awaits a value
                             this.RunReadingCommentRoutine();
+                            finishReading = !valueContinued;
                             break;
 
                         case '\t':
@@ -421,6 +424,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
                 value =
                     value.Replace("\t", string.Empty)
                         .Replace("\r", string.Empty);
+                value = Regex.Replace(value, @"\\(?![\\""])", @"\\");
 
                 var isUnescaped = !value.StartsWith("\"") || !value.EndsWith("\"");
                 if (!isUnescaped)
@@ -453,13 +457,20 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
                 return value;
             }
 
-            if (value.Contains("\\"))
+            if (value.Contains("\\") || value.Contains("\""))
             {
                 // implementation for inline values
 
                 int i;
                 for (i = 0; i < value.Length; i++)
                 {
+                    if (value[i] == '"')
+                    {
+                        value = value.Insert(i, "\\");
+                        i++;
+                        continue;
+                    }
+
                     if (value[i] != '\\')
                     {
                         continue;
