@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
 using Assets.BelnoFen.GameEngine.Common.Localization;
 using Assets.BelnoFen.GameEngine.Common.Localization.Entries;
+using Assets.BelnoFen.GameEngine.Common.VirtualFileSystem;
+using Assets.BelnoFen.GameEngine.Common.Xml;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Enums;
 using Assets.BelnoFen.Scripts.Enums.Config;
@@ -145,6 +148,26 @@ namespace Dinocide.Tests
             Assert.Equal(Quoted, LocalizationFileParser.Parse("Q: " + LocalizationFileParser.EscapeValueForSaving(Quoted))["Q"].Text);
             var error = Assert.Throws<Exception>(() => LocalizationFileParser.Parse("A: one\nB: two\nA: three\n"));
             Assert.Contains("Key \"A\" is already defined [line: 3;", error.Message);
+        }
+
+        [Fact]
+        public void XmlLocalizationReplacesAVariableInEveryElementThatUsesIt()
+        {
+            GameBoot.EnsureBooted();
+            var pack = Path.Combine(Path.GetTempPath(), "dinocide-xmlloc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(pack, "data", "other"));
+            File.WriteAllText(Path.Combine(pack, "data", "other", "items.xml"), "<items><item><name>$STONE</name></item><item><name>$STONE</name></item></items>");
+            File.WriteAllText(Path.Combine(pack, "data", "other", "items.en_us.txt"), "$STONE: Stone");
+            ZipFile.CreateFromDirectory(pack, pack + ".cpk");
+            using (var fileSystem = new VirtualFileSystemProvider(pack + ".cpk", new string[0]))
+            {
+                var xmls = new XmlFilesProvider(fileSystem);
+                XmlLocalizationUtility.LocalizeXmls(Global.Localization.CurrentLanguageXmlDefinition, fileSystem, xmls, new string[0], out _);
+                Assert.Equal(new[] { "Stone", "Stone" }, xmls.GetAllFiles().Single().XDocument.Descendants("name").Select(n => n.Value));
+            }
+
+            Directory.Delete(pack, true);
+            File.Delete(pack + ".cpk");
         }
 
         private static void SwitchLanguage(string language)

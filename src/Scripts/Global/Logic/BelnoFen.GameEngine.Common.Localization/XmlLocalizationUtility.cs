@@ -107,14 +107,14 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
                                              string expression,
                                              BaseLocalizationEntry localizationEntry)
         {
-            var descendants = root.Descendants().Where(d => !d.HasElements && d.Value.Contains(expression));
+            var descendants = root.Descendants().Where(d => !d.HasElements && d.Value.Contains(expression)).ToList();
             foreach (var descendant in descendants)
             {
                 var variableTextEntry = localizationEntry as LocalizationTextEntry;
                 if (variableTextEntry != null)
                 {
                     descendant.Value = localizationEntry.Text;
-                    return true;
+                    continue;
                 }
 
                 if (localizationEntry is LocalizationTextCollectionEntry variablesCollectionEntry)
@@ -122,14 +122,14 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
                     descendant.SetValue(string.Empty);
                     descendant.Add(variablesCollectionEntry.TextEntries
                                                            .Select(text => new XElement("localized", text)));
-                    return true;
+                    continue;
                 }
 
                 throw new Exception("Unknown LocalizationEntry EnemyiesMovementType: "
                                     + localizationEntry.GetType());
             }
 
-            return false;
+            return descendants.Count > 0;
         }
 
         private static void LocalizeXDocument(XmlFilesProvider.XmlFile file,
