@@ -36,6 +36,8 @@ namespace Assets.BelnoFen.Scripts.UI
 
         private int previousMenuIndex;
 
+        private bool isOptionsBackJoined;
+
         public void DeleteGame(byte slotId)
         {
             SaveGameUtility.DeleteSave(slotId);
@@ -86,8 +88,12 @@ namespace Assets.BelnoFen.Scripts.UI
                 var sliders = menu.GetComponentsInChildren<Slider>();
                 focusObject = sliders.First().gameObject;
 
-                var back = menu.GetComponentsInChildren<Button>().Last();
-                back.onClick.AddListener(() => this.Return());
+                if (!this.isOptionsBackJoined)
+                {
+                    var back = menu.GetComponentsInChildren<Button>().Last();
+                    back.onClick.AddListener(() => this.Return());
+                    this.isOptionsBackJoined = true;
+                }
             }
             else
             {

@@ -30,8 +30,11 @@ namespace Assets.BelnoFen.Scripts.UI
             GameInput.Instance.CaptureInput(captureInputObject);
             EnsureSceneObjectExists();
 
-            var fadeEffect = sceneObject.GetComponent<SceneChangeFadeEffect>()
-                             ?? sceneObject.AddComponent<SceneChangeFadeEffect>();
+            var fadeEffect = sceneObject.GetComponent<SceneChangeFadeEffect>();
+            if (fadeEffect == null)
+            {
+                fadeEffect = sceneObject.AddComponent<SceneChangeFadeEffect>();
+            }
 
             if (name == "Intro")
             {
@@ -66,8 +69,11 @@ namespace Assets.BelnoFen.Scripts.UI
             PauseManager.UnpauseGame();
 
             EnsureSceneObjectExists();
-            var fadeEffect = sceneObject.GetComponent<SceneChangeFadeEffect>()
-                             ?? sceneObject.AddComponent<SceneChangeFadeEffect>();
+            var fadeEffect = sceneObject.GetComponent<SceneChangeFadeEffect>();
+            if (fadeEffect == null)
+            {
+                fadeEffect = sceneObject.AddComponent<SceneChangeFadeEffect>();
+            }
 
             if (Application.loadedLevelName == "Intro")
             {

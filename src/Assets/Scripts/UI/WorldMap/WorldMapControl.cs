@@ -155,8 +155,7 @@ namespace Assets.BelnoFen.Scripts.UI.WorldMap
 	        foreach (var node in nodes)
 	        {
 	            bool isCurrentNode = node.Value.Node.NextNodesIds
-	                .Select(id => id == currentNode.Id)
-	                .FirstOrDefault();
+	                .Any(id => id == currentNode.Id);
 	            if (isCurrentNode)
 	            {
 	                nextNodeAnchorPosition = node.Value.GetComponent<RectTransform>().anchoredPosition;

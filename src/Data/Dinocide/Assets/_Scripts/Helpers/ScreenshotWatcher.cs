@@ -29,7 +29,7 @@ namespace Assets.BelnoFen.Scripts.Helpers
                 if (!isAwaitingScreenshot)
                 {
                     isAwaitingScreenshot = true;
-                    Object.Destroy(SceneSingleton<ScreenshotCapturedMessage>.Instance);
+                    Object.Destroy(SceneSingleton<ScreenshotCapturedMessage>.Instance.gameObject);
                 }
 
                 return;

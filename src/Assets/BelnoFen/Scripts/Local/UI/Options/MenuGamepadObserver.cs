@@ -11,6 +11,11 @@ namespace Assets.BelnoFen.Scripts.UI.Options
 
         private void DisableMenu(ControllerStatusChangedEventArgs controllerStatusChangedEventArgs)
         {
+            if (ReInput.players.GetPlayer("Player0").controllers.joystickCount > 0)
+            {
+                return;
+            }
+
             atomicText.StyleId = AtomicTextStyleId.MenuItemInactive;
             GetComponent<Button>().interactable = false;
         }

@@ -49,12 +49,13 @@ namespace Assets.BelnoFen.Scripts.UI.Controls
             {
                 var xmlFont = xmlFontDefinitions[i];
                 Font font;
-                if (!GetFontForXmlDefinition(xmlFont, out font))
+                var index = Array.FindIndex(this.FontStyles, s => s.FontStyleId == xmlFont.StyleId);
+                if (index < 0 || !GetFontForXmlDefinition(xmlFont, out font))
                 {
                     continue;
                 }
 
-                this.FontStyles[i] = new AtomicFontStyleSet
+                this.FontStyles[index] = new AtomicFontStyleSet
                 {
                     FontStyleId = xmlFont.StyleId,
                     Font = font,

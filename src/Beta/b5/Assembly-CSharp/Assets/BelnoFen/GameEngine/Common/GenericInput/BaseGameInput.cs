@@ -267,15 +267,21 @@ namespace Assets.BelnoFen.GameEngine.Common.GenericInput
                 {
                     isChanged = true;
                     this.unityKeysHold.Add(unityKey, unityKey);
-                    this.gameKeysHold.Add(gameKeyValue);
-                    this.gameKeysDown.Add(gameKeyValue);
+                    if (this.gameKeysHold.Add(gameKeyValue))
+                    {
+                        this.gameKeysDown.Add(gameKeyValue);
+                    }
                 }
                 else if (!isKeyDown && isUnityKeyHold)
                 {
                     isChanged = true;
                     this.unityKeysHold.Remove(unityKey);
-                    this.gameKeysHold.Remove(gameKeyValue);
-                    this.gameKeysUp.Add(gameKeyValue);
+                    // the action stays held while another of its keys is
+                    if (!this.unityKeysHold.Keys.Any(k => gameKeyValue.Equals(this.GetGameKey(k))))
+                    {
+                        this.gameKeysHold.Remove(gameKeyValue);
+                        this.gameKeysUp.Add(gameKeyValue);
+                    }
                 }
             }
 
