@@ -1,11 +1,14 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
 using Assets.BelnoFen.GameEngine.Common.Localization;
 using Assets.BelnoFen.GameEngine.Common.Localization.Entries;
+using Assets.BelnoFen.GameEngine.Common.VirtualFileSystem;
+using Assets.BelnoFen.GameEngine.Common.Xml;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Enums;
 using Assets.BelnoFen.Scripts.Enums.Config;
@@ -93,6 +96,22 @@ namespace Dinocide.Tests
         }
 
         [Fact]
+        public void LanguageMenuOverAPlaceholderFlagLinksItsOwnFlagsToEachOther()
+        {
+            GameBoot.EnsureBooted();
+            LeaveScene();
+            var menu = LanguageSelectionMenu.ShowMenu();
+            Object.Instantiate(menu.FlagControlPrefab).transform.SetParent(menu.GridFlags, false);
+            GameBoot.RunFrames(1);
+
+            var flags = menu.GridFlags.GetComponentsInChildren<Button>();
+            Assert.Equal(2, flags.Length);
+            Assert.Same(flags[1], flags[0].navigation.selectOnLeft);
+            Assert.Same(flags[0], flags[1].navigation.selectOnRight);
+            LeaveScene();
+        }
+
+        [Fact]
         public void BaseLanguageFillsTheKeysALanguageLacksAndAnUnknownSavedLanguageFallsBackAndIsSaved()
         {
             GameBoot.EnsureBooted();
@@ -122,8 +141,33 @@ namespace Dinocide.Tests
             Assert.Equal("Two\nlines \"quoted\"", entries["a"].Text);
             Assert.Equal(new[] { "one", "two" }, ((LocalizationTextCollectionEntry)entries["B"]).TextEntries);
             Assert.Equal("last", entries["C"].Text);
+            var listed = LocalizationFileParser.Parse("L: \"one\", \"two\" # the list\nM: next");
+            Assert.Equal(new[] { "one", "two" }, ((LocalizationTextCollectionEntry)listed["L"]).TextEntries);
+            Assert.Equal("next", listed["M"].Text);
+            const string Quoted = "Say \"hi\"";
+            Assert.Equal(Quoted, LocalizationFileParser.Parse("Q: " + LocalizationFileParser.EscapeValueForSaving(Quoted))["Q"].Text);
             var error = Assert.Throws<Exception>(() => LocalizationFileParser.Parse("A: one\nB: two\nA: three\n"));
             Assert.Contains("Key \"A\" is already defined [line: 3;", error.Message);
+        }
+
+        [Fact]
+        public void XmlLocalizationReplacesAVariableInEveryElementThatUsesIt()
+        {
+            GameBoot.EnsureBooted();
+            var pack = Path.Combine(Path.GetTempPath(), "dinocide-xmlloc-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(pack, "data", "other"));
+            File.WriteAllText(Path.Combine(pack, "data", "other", "items.xml"), "<items><item><name>$STONE</name></item><item><name>$STONE</name></item></items>");
+            File.WriteAllText(Path.Combine(pack, "data", "other", "items.en_us.txt"), "$STONE: Stone");
+            ZipFile.CreateFromDirectory(pack, pack + ".cpk");
+            using (var fileSystem = new VirtualFileSystemProvider(pack + ".cpk", new string[0]))
+            {
+                var xmls = new XmlFilesProvider(fileSystem);
+                XmlLocalizationUtility.LocalizeXmls(Global.Localization.CurrentLanguageXmlDefinition, fileSystem, xmls, new string[0], out _);
+                Assert.Equal(new[] { "Stone", "Stone" }, xmls.GetAllFiles().Single().XDocument.Descendants("name").Select(n => n.Value));
+            }
+
+            Directory.Delete(pack, true);
+            File.Delete(pack + ".cpk");
         }
 
         private static void SwitchLanguage(string language)
