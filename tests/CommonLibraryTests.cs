@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
@@ -14,7 +15,9 @@ using Assets.BelnoFen.GameEngine.Common.Utils;
 using Assets.BelnoFen.GameEngine.Common.VirtualFileSystem;
 using Assets.BelnoFen.GameEngine.Common.Xml;
 using Assets.BelnoFen.Scripts;
+using Assets.BelnoFen.Scripts.Enums.Config;
 using Assets.BelnoFen.Scripts.Helpers;
+using Assets.BelnoFen.Scripts.Utilities;
 using BelnoFen.GameEngine.Common.Extensions;
 using Xunit;
 
@@ -315,6 +318,77 @@ namespace Dinocide.Tests
 
             Directory.Delete(pack, true);
             File.Delete(pack + ".cpk");
+        }
+
+        [Fact]
+        public void CoroutineManagerStopsTheCoroutineStartedWithTheSameFactory()
+        {
+            GameBoot.EnsureBooted();
+            var steps = 0;
+            IEnumerator Count()
+            {
+                while (true)
+                {
+                    steps++;
+                    yield return null;
+                }
+            }
+
+            CoroutineManager.Instance.StartUnityCoroutine(Count);
+            GameBoot.RunFrames(2);
+            CoroutineManager.Instance.StopUnityCoroutine(Count);
+            var stoppedAt = steps;
+            GameBoot.RunFrames(2);
+            Assert.True(stoppedAt > 1);
+            Assert.Equal(stoppedAt, steps);
+        }
+
+        [Fact]
+        public void FileHelperMoveWithoutOverwriteKeepsTheExistingTarget()
+        {
+            var root = NewTempFolder();
+            var source = Path.Combine(root, "a.txt");
+            var target = Path.Combine(root, "b.txt");
+            File.WriteAllText(source, "new");
+            File.WriteAllText(target, "old");
+
+            Assert.Throws<IOException>(() => FileHelper.MoveFile(source, target, false));
+            Assert.Equal("old", File.ReadAllText(target));
+            Assert.Equal("new", File.ReadAllText(source));
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
+        public void ConfigKeepsAValueWithMarkupCharactersThroughSaveAndLoad()
+        {
+            GameBoot.EnsureBooted();
+            var config = new ConfigDinocide("MarkupSettings.xml");
+            config.LoadSettings();
+            config.SetSetting(MiscSetting.Language, "Tom & <Jerry>");
+            config.SaveSettings();
+
+            var loaded = new ConfigDinocide("MarkupSettings.xml");
+            Assert.True(loaded.LoadSettings());
+            Assert.Equal("Tom & <Jerry>", loaded.GetSetting(MiscSetting.Language));
+        }
+
+        [Fact]
+        public void BuffersStreamsAndEnumsHandleZeroSizesShortStreamsAndUnnamedValues()
+        {
+            var manager = BufferManager.CreateBufferManager(1024 * 1024, 3000);
+            Assert.Equal(4096, manager.TakeBuffer(3000).Data.Length);
+            Assert.Equal(0, manager.TakeBuffer(0).Length);
+
+            // a known length past the data left: the result holds only the data read
+            var data = Enumerable.Range(0, 100).Select(i => (byte)i).ToArray();
+            Assert.Equal(data.Skip(40), new MemoryStream(data) { Position = 40 }.ReadAllBytes(data.Length));
+            Assert.Equal(data, new BinaryReader(new MemoryStream(data)).ReadAllBytes(data.Length + 20));
+            var copy = new MemoryStream();
+            new MemoryStream(data) { Position = 40 }.CopyTo(copy, (long?)data.Length);
+            Assert.Equal(data.Skip(40), copy.ToArray());
+
+            Assert.Null(((DayOfWeek)9).GetDescription());
+            Assert.Null((AttributeTargets.Class | AttributeTargets.Method).GetDescription());
         }
 
         private static void RunFramesUntil(Func<bool> condition, int maxFrames)

@@ -193,7 +193,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Extensions
             [NotNull] this IEnumerable<T> enumerable,
             T except)
         {
-            return enumerable.Where(item => !item.Equals(except));
+            return enumerable.Where(item => !object.Equals(item, except));
         }
 
         /// <summary>
@@ -572,7 +572,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Extensions
             T key,
             K element)
         {
-            if (dictionary.TryGetValue(key, out var dictionaryValue) && dictionaryValue.Equals(element))
+            if (dictionary.TryGetValue(key, out var dictionaryValue) && object.Equals(dictionaryValue, element))
             {
                 dictionary.Remove(key);
             }

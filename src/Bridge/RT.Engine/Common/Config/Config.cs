@@ -224,7 +224,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Config
                             }
 
                             var setting = Enum.Parse(enumType, xKey, true);
-                            this.SetSetting(setting, xLine.InnerXml);
+                            this.SetSetting(setting, xLine.InnerText);
                             settingFound = true;
                         }
 
@@ -249,6 +249,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Config
                     + "Exception message: " + e.Message,
                     LogSeverity.Normal);
                 this.ResetSettingsToDefaultValues();
+                return false;
             }
 
             this.SetMissedSettings();
@@ -290,7 +291,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Config
                     }
 
                     var xLine = xml.CreateElement(xKey);
-                    xLine.InnerXml = setting.Value;
+                    xLine.InnerText = setting.Value;
                     xGroupNode.AppendChild(xLine);
                 }
 

@@ -32,6 +32,12 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
                 this.max_pool_size = maxBufferPoolSize;
                 this.max_size = maxBufferSize;
                 int bufferCount = 1 + log2((uint)this.max_size);
+                if (this.max_size > 0 && this.NormalizeBufferSize(this.max_size) != this.max_size)
+                {
+                    // sizes are rounded up to a power of two: a maximum between two of them needs the upper one's bucket
+                    bufferCount++;
+                }
+
                 this.buffers = new LockFreeStack<byte[]>[bufferCount];
                 for (int i = 0; i < bufferCount; i++)
                 {
@@ -61,6 +67,11 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
                 if (bufferSize < 0 || (this.max_size >= 0 && bufferSize > this.max_size))
                 {
                     throw new System.ArgumentOutOfRangeException();
+                }
+
+                if (bufferSize == 0)
+                {
+                    return BytesArraySegment.Empty;
                 }
 
                 var requestedSize = bufferSize;

@@ -26,6 +26,12 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
 
         public void Add(TKey key, TValue value)
         {
+            if (this.SortedList.ContainsKey(key))
+            {
+                this.SortedList[key] = value;
+                return;
+            }
+
             if (this.Count < this.Capacity)
             {
                 this.Count++;

@@ -31,6 +31,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Extensions
         {
             var type = value.GetType();
             var memInfo = type.GetMember(value.ToString());
+            if (memInfo.Length == 0)
+            {
+                return null;
+            }
+
             var attributes = memInfo[0].GetCustomAttributes(
                 typeof(T),
                 inherit: false);

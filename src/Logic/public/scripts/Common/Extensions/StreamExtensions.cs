@@ -27,6 +27,11 @@ namespace BelnoFen.GameEngine.Common.Extensions
                 {
                     output.Write(buffer, 0, read);
                 }
+
+                if (knownLength.HasValue)
+                {
+                    output.SetLength(output.Position);
+                }
             }
             finally
             {
@@ -51,7 +56,7 @@ namespace BelnoFen.GameEngine.Common.Extensions
                 {
                     if (knownLength.HasValue)
                     {
-                        memoryStream.SetLength(knownLength.Value);
+                        memoryStream.Capacity = (int)knownLength.Value;
                     }
 
                     var buffer = bytesArraySegment.Data;
@@ -89,7 +94,7 @@ namespace BelnoFen.GameEngine.Common.Extensions
                 {
                     if (knownLength.HasValue)
                     {
-                        memoryStream.SetLength(knownLength.Value);
+                        memoryStream.Capacity = (int)knownLength.Value;
                     }
 
                     var buffer = bytesArraySegment.Data;

@@ -114,13 +114,6 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
                     warningsList.Add(Format(virtualFile, this.tempWarningsList));
                     this.tempWarningsList.Clear();
                 }
-
-                if (dataObject.ID != virtualFile.NameWithoutExtension)
-                {
-                    string idError = $"\"{virtualFile.ModName}\\" + virtualFile.Path + $"\":{Environment.NewLine}"
-                                     + $"    In-file ID ({dataObject.ID}) is not same as filename";
-                    errorsList.Add(idError);
-                }
             }
             catch (BaseXElementException ex)
             {
@@ -146,6 +139,8 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             finally
             {
                 XElementWrapper.LastCheckedElement = null;
+                this.tempErrorsList.Clear();
+                this.tempWarningsList.Clear();
             }
 
             return dataObject;

@@ -119,7 +119,10 @@ namespace Assets.BelnoFen.GameEngine.Common.Helpers
         {
             try
             {
-                DeleteDirectoriesRecursive(new DirectoryInfo(installationDirectoryPathAbsolute));
+                foreach (var subdirectory in new DirectoryInfo(installationDirectoryPathAbsolute).GetDirectories())
+                {
+                    DeleteDirectoriesRecursive(subdirectory);
+                }
             }
             catch (Exception exception)
             {
@@ -218,7 +221,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Helpers
             {
                 var directory = Path.GetDirectoryName(pathTo);
                 CreateDirectoryIfNotExists(directory);
-                DeleteFileIfExists(pathTo);
+                if (overwrite)
+                {
+                    DeleteFileIfExists(pathTo);
+                }
+
                 File.Move(pathFrom, pathTo);
             }
             catch (UnauthorizedAccessException exception)
