@@ -146,6 +146,8 @@ namespace Assets.BelnoFen.GameEngine.Common.Xml
             finally
             {
                 XElementWrapper.LastCheckedElement = null;
+                this.tempErrorsList.Clear();
+                this.tempWarningsList.Clear();
             }
 
             return dataObject;
