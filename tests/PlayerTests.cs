@@ -1,4 +1,8 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Assets.BelnoFen.GameEngine.Common.Logging;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Camera;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
@@ -232,6 +236,7 @@ namespace Dinocide.Tests
         {
             var lava = this.level.Surface("Lava", typeof(EffectLavaDamageController));
             var animator = this.Player.GetComponent<Animator>();
+            Global.Logger.Write("Test: the player goes into lava", LogSeverity.Important);
 
             lava.SendMessage("OnTriggerEnter2D", this.Player.GetComponent<BoxCollider2D>());
             Steps(1);
@@ -242,6 +247,9 @@ namespace Dinocide.Tests
             GameBoot.RunSeconds(3f);
             RunRealFramesUntil(() => Application.loadedLevelName == "Map" && !SceneManager.IsFadeOut, Time.fixedDeltaTime);
             Assert.Equal("Map", Application.loadedLevelName);
+            Global.Logger.Write("Test: the map is shown", LogSeverity.Important);
+            var log = WaitForLog("Test: the map is shown");
+            Assert.DoesNotContain("Ignoring switching scene", log.Substring(log.LastIndexOf("Test: the player goes into lava")));
         }
 
         [Fact]
@@ -310,6 +318,24 @@ namespace Dinocide.Tests
             Assert.True((spawn.transform.position - mount.transform.position).magnitude < 0.1f);
             Assert.Same(mount.transform, CameraMovementController.Instance.Target);
             Assert.NotNull(((Image)Field(gui, "mountWeaponIcon")).sprite);
+        }
+
+        private static string WaitForLog(string text)
+        {
+            var path = Directory.GetFiles(Path.Combine(GameBoot.DynamicDataPath, "Logs")).Single();
+            for (var attempt = 0;; attempt++)
+            {
+                using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    var log = reader.ReadToEnd();
+                    if (log.Contains(text) || attempt == 50)
+                    {
+                        return log;
+                    }
+                }
+
+                Thread.Sleep(50);
+            }
         }
 
         private static void Hold(KeyCode key, bool isDown)

@@ -81,6 +81,11 @@ namespace Assets.BelnoFen.Scripts.UI
         {
             GameObject currentMountWeaponPrefab = GameSessionModel.MountModel.CurrentWeapon.gameObject;
 
+            if (this.currentMountWeaponComponent != null)
+            {
+                Destroy(this.currentMountWeaponComponent.gameObject);
+            }
+
             GameObject mountWeaponPrefab = (GameObject)Instantiate(currentMountWeaponPrefab, new Vector3(-100, -100), Quaternion.identity);
 
             this.currentMountWeaponComponent = mountWeaponPrefab.GetComponent<BaseWeaponModel>();

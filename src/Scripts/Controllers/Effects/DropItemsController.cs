@@ -34,12 +34,12 @@ namespace Assets.BelnoFen.Scripts.Controllers.Effects
                     var droppedItemCloned = Instantiate(droppedItem, new Vector3(this.transform.position.x, this.transform.position.y), Quaternion.identity) as GameObject;
                     var droppedItemCloneRigidbody2D = droppedItemCloned.GetComponent<Rigidbody2D>();
                     
-                    Vector3 droppedItemVelocity = Quaternion.AngleAxis(MathUtilities.RandomFloat(this.droppedItemJumpAngleMin, droppedItemJumpAngleMax), Vector3.up) * 
+                    Vector3 droppedItemVelocity = Quaternion.AngleAxis(MathUtilities.RandomFloat(this.droppedItemJumpAngleMin, droppedItemJumpAngleMax), Vector3.forward) * 
                         new Vector3(Random.Range(-5, 5), Random.Range(1, 5));
 
                     droppedItemCloneRigidbody2D.velocity = droppedItemVelocity * Random.Range(this.droppedItemJumpImpulseMin, this.droppedItemJumpImpulseMax);
 
-                    droppedItemCloneRigidbody2D.AddForce(new Vector2(Random.Range(-1, 1), Random.Range(this.droppedItemJumpImpulseMin, this.droppedItemJumpImpulseMax) * 10), ForceMode2D.Impulse);
+                    droppedItemCloneRigidbody2D.AddForce(new Vector2(Random.Range(-1, 2), Random.Range(this.droppedItemJumpImpulseMin, this.droppedItemJumpImpulseMax) * 10), ForceMode2D.Impulse);
                 }
             }
         }

@@ -10,7 +10,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Effects
         {
             if (collider2D.tag == "Player")
             {
-                var playerModel = collider2D.GetComponent<PlayerModel>() ?? collider2D.transform.parent.GetComponent<PlayerModel>();
+                var playerModel = collider2D.GetComponentInParent<PlayerModel>();
                 if (playerModel != null && playerModel.DataObject.Name != "Raptor")
                 {
                     playerModel.MovementController.EnvironmentMovementController = QuicksandMovementController.Instance;

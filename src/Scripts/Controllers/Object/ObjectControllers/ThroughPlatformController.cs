@@ -46,6 +46,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
             else
             {
                 playerRigidbody2D.gravityScale = 0;
+                playerRigidbody2D = null;
             }
         }
     }

@@ -172,7 +172,7 @@ namespace Assets.BelnoFen.Scripts.Models.Player
 
         public virtual void Respawn()
         {
-            if (!AbstractCharacterPlayerModel.IsDead)
+            if (!AbstractCharacterPlayerModel.IsDead || GetComponent<Animator>().GetBool("Death"))
             {
                 return;
             }
@@ -230,7 +230,7 @@ namespace Assets.BelnoFen.Scripts.Models.Player
                 }
             }
 
-            var damage = SoloStarveDamage;
+            var damage = GameSessionModel.MountModel == this ? CreatureStarveDamage : SoloStarveDamage;
 
             DataObject.TakeDamage(damage);
         }

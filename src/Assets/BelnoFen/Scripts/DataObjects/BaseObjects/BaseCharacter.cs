@@ -49,7 +49,7 @@ namespace Assets.BelnoFen.Scripts.DataObjects.BaseObjects
                     return;
                 }
                 healthMax = value;
-                health = value;
+                Health = value;
             }
         }
         
@@ -78,7 +78,10 @@ namespace Assets.BelnoFen.Scripts.DataObjects.BaseObjects
             }
             set
             {
-                health = 0;
+                if (value)
+                {
+                    Health = 0;
+                }
             }
         }
         

@@ -52,7 +52,7 @@ namespace Assets.BelnoFen.Scripts.UI
 
 		#endregion
 
-		public PlayerModel Player { get { return player; } }
+		public PlayerModel Player { get { return playerModel; } }
 
         protected bool IsHealthbarBlinking
 		{
@@ -97,7 +97,7 @@ namespace Assets.BelnoFen.Scripts.UI
 			player = playerModel.DataObject;
 
 			healthbarSlider.maxValue = player.HealthMax;
-			healthbarSlider.value = player.HealthMax;
+			HealthChangedHandler(player.Health);
 
 			energybarSlider.maxValue = player.EnergyMax;
 			energybarSlider.value = player.Energy;
@@ -193,6 +193,9 @@ namespace Assets.BelnoFen.Scripts.UI
 
 			GameSessionModel.GemsCountChanged += GemsCountChangedHandler;
 			SaveGameDataContainer.GemsCountChanged += GemsCountChangedHandler;
+
+			if (healthBarImageFill != null)
+				RefreshCurrentPlayer();
 		}
 
 		#endregion
@@ -244,7 +247,7 @@ namespace Assets.BelnoFen.Scripts.UI
 			}
 
 		    SetupGUICamera();
-			UpdateGemsCounter(SaveGameDataContainer.Gems);
+			UpdateGemsCounter(SaveGameDataContainer.Gems + GameSessionModel.TempGems);
 
 			if (GameSessionModel.SpeedrunSession != null)
 				Instantiate(SpeedrunGUIPrefab);
@@ -254,6 +257,9 @@ namespace Assets.BelnoFen.Scripts.UI
 
 		private void Update()
 		{
+			if (playerModel == null)
+				return;
+
 			healthbarSlider.value = playerModel.DataObject.Health;
 
 			if (cachedWeaponManager.CurrentPlayerWeapon != null)

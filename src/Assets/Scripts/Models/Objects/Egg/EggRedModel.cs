@@ -3,7 +3,7 @@ using Assets.BelnoFen.Scripts.Models.BaseModels;
 
 namespace Assets.BelnoFen.Scripts.Models.Objects.Egg
 {
-    public class EggRedModel : BaseEggModel<ObjectEggGreen>
+    public class EggRedModel : BaseEggModel<ObjectEggRed>
     {
 
     }

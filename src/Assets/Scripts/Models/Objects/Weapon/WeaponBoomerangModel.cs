@@ -150,7 +150,7 @@ namespace Assets.BelnoFen.Scripts.Models.Objects.Weapon
                 return;
             }
 
-            Destroy(gameObject);
+            Destroy(projectile.gameObject);
         }
 
         void ProjectileFlyAroundPlayer()

@@ -10,7 +10,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.Environment
 
         public void Apply(PlayerMovementController movementController)
         {
-            movementController.JumpPowerMultiplier = 50;
+            movementController.JumpVelocityMultiplier = 50;
             movementController.PlayerRigidbody2D.drag = 0;
         }
 

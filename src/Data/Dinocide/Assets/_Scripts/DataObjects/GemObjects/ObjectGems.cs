@@ -57,7 +57,7 @@ namespace Assets.BelnoFen.Scripts.DataObjects.GemObjects
     {
         public GemYellowBig()
         {
-            Name = "Yellow Big Game";
+            Name = "Yellow Big Gem";
             GemValue = 10;
         }
     }
