@@ -185,6 +185,23 @@ namespace Dinocide.Tests
         }
 
         [Fact]
+        public void AReturningBoomerangThatTouchesThePlayerIsCaughtAndTheWeaponKept()
+        {
+            PickUp(boomerangPrefab);
+            var weapon = WeaponManager.Instance.CurrentPlayerWeapon;
+            Press(KeyCode.X, 2);
+            var boomerang = Projectiles<WeaponBoomerangModel>().Single();
+            GameBoot.RunFrames(40);
+
+            weapon.gameObject.SendMessage("OnTriggerEnter2D", Player.GetComponent<BoxCollider2D>());
+            GameBoot.RunFrames(1);
+
+            Assert.True(boomerang == null);
+            Assert.Same(weapon, WeaponManager.Instance.CurrentPlayerWeapon);
+            Assert.False(weapon == null);
+        }
+
+        [Fact]
         public void GemsAddTheirValueAndFoodRestoresHealth()
         {
             var counted = -1;

@@ -177,6 +177,14 @@ namespace Dinocide.Tests
             Assert.InRange(startY - lowest, 1.9f, 2.5f);
             Assert.Equal(1f, standing);
             Assert.Equal(0f, body.gravityScale);
+
+            var next = this.level.Surface("Through next", typeof(ThroughPlatformController));
+            next.SendMessage("OnCollisionEnter2D", contact);
+            Steps(1);
+            next.SendMessage("OnCollisionExit2D", contact);
+            through.SendMessage("OnCollisionEnter2D", contact);
+            Steps(2);
+            Assert.Equal(1f, body.gravityScale);
         }
 
         [Fact]
@@ -229,6 +237,20 @@ namespace Dinocide.Tests
             Assert.Equal(100f, this.Player.DataObject.Energy);
             Assert.Equal(100f, energyBar.value);
             GameSessionModel.TempGems = 0;
+        }
+
+        [Fact]
+        public void TheHudHiddenAndShownAgainShowsThePlayersHealth()
+        {
+            var gui = PlayerGUIController.Instance;
+            var enemy = this.level.Enemy(30);
+            gui.gameObject.SetActive(false);
+            Steps(1);
+            gui.gameObject.SetActive(true);
+            this.Player.SendMessage("OnTriggerEnter2D", enemy);
+            Steps(1);
+
+            Assert.Equal(70f, ((Slider)Field(gui, "healthbarSlider")).value);
         }
 
         [Fact]

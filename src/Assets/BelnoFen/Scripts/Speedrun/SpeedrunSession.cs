@@ -103,7 +103,7 @@ namespace Assets.BelnoFen.Scripts.Speedrun
             return deaths <= 2 ? deaths : deaths <= 4 ? 3 : 4;
         }
 
-        /// <summary>Once a try: a dead player calls OnDeath every frame until the level is loaded again.</summary>
+        /// <summary>Once a try: a level's timer is recorded once, however often the try's end is reported.</summary>
         private bool RecordTry()
         {
             var timer = SceneSingleton<LevelSpeedrunTimer>.Instance;
