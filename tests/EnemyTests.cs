@@ -49,11 +49,20 @@ namespace Dinocide.Tests
             movement.MovingDistance = 20f;
             movement.WhatIsLet = 1 << WallLayer;
             enemy.gameObject.SetActive(true);
+            Block("FarGround", new Vector3(-30f, -1f), new Vector2(20f, 1f), GroundLayer); // from -40 to -20
+            var far = Monster<EnemyCaterpillarModel>("FarCaterpillar", new Vector3(-30f, 0f));
+            var farMovement = far.gameObject.AddComponent<EnemyMovementController>();
+            farMovement.Speed = 2f;
+            farMovement.MovingDistance = 2f;
+            far.gameObject.SetActive(true);
 
             var (minX, maxX) = Track(() => enemy.transform.position.x, 10f);
 
             Assert.InRange(maxX, 4.1f, 4.4f);   // its ground check leaves the ground past the ledge
             Assert.InRange(minX, -1.4f, -1.2f); // its detector (0.7 ahead, radius 0.5) meets the wall at -2.5
+            (minX, maxX) = Track(() => far.transform.position.x, 6f);
+            Assert.InRange(minX, -32.2f, -31.9f); // it turns back at its patrol distance, left of x = 0 too
+            Assert.InRange(maxX, -28.1f, -27.8f);
         }
 
         [Fact]
@@ -215,7 +224,7 @@ namespace Dinocide.Tests
         public void DinoGodAttacksByTurnsAndItsPipkaClosesAfterTakingDamage()
         {
             Level();
-            UnityEngine.Random.seed = 5;
+            UnityEngine.Random.seed = 1;
             Player(new Vector3(-10f, 0f));
             new GameObject("Camera", typeof(Camera)) { tag = "MainCamera" };
             var god = Inactive("DinoGod", new Vector3(10f, 0f), "Boss", EnemyLayer);
@@ -243,6 +252,7 @@ namespace Dinocide.Tests
             stalactites.Stalaktite.GetComponent<Rigidbody2D>().gravityScale = 1f;
             stalactites.StalaktiteArea = Block("Area", new Vector3(0f, 10f), new Vector2(1f, 1f), 0);
             Child(stalactites.StalaktiteArea, "Point", -2f);
+            Child(stalactites.StalaktiteArea, "Point", 2f);
             god.SetActive(true);
 
             var attacks = new HashSet<string>();
@@ -258,7 +268,7 @@ namespace Dinocide.Tests
 
             // The fists shake the cave (the clip's event): its stalactites drop, then grow again.
             var hanging = Object.FindObjectsOfType<StalaktiteProjectile>();
-            Assert.Equal(2, hanging.Length); // at the area and its point
+            Assert.Equal(2, hanging.Length); // at the area's two points, none at the area itself
             stalactites.SendMessage("DropStalaktites");
             GameBoot.RunSeconds(2f);
             Assert.All(hanging, h => Assert.True(h.transform.position.y < 9f));
@@ -273,6 +283,12 @@ namespace Dinocide.Tests
             Assert.False(pipka.GetComponent<Collider2D>().enabled);
             Assert.False(pipka.GetComponent<Animator>().GetBool("Opened"));
             Assert.Equal(1f, pipka.GetComponent<Animator>().GetLayerWeight(1)); // its first wounded stage
+            GameBoot.RunSeconds(5.5f);
+            Assert.True(pipka.GetComponent<Animator>().GetBool("Opened")); // it opens again after five seconds
+            pipka.SendMessage("ResetDamageCounter"); // its opening clip's event
+            level.OnBossHit(10);
+            GameBoot.RunSeconds(1f);
+            Assert.False(pipka.GetComponent<Animator>().GetBool("Opened")); // closed again for five seconds
         }
 
         [Fact]
@@ -280,7 +296,8 @@ namespace Dinocide.Tests
         {
             Level();
             UnityEngine.Random.seed = 3;
-            Player(Vector3.zero);
+            Player(Vector3.zero).gameObject.AddComponent<PlayerMovementController>().enabled = false; // for the level's end
+            DestroyEffects();
             var template = Monster<SandWormBoss>("SandWorm", new Vector3(0f, -50f), health: 10, tag: "Boss");
             template.gameObject.SetActive(true);
             var level = new GameObject("BossLevelManager").AddComponent<BossLevelManager>();
@@ -307,6 +324,13 @@ namespace Dinocide.Tests
             level.OnBossHit(3);
             GameBoot.RunSeconds(3f);
             Assert.Equal(Color.magenta, worms[0].GetComponent<Renderer>().material.color);
+            level.OnBossHit(2); // the boss dies: after the worms' last round no worm comes out any more
+            GameBoot.RunSeconds(2f);
+            worms = Object.FindObjectsOfType<SandWormBoss>();
+            Assert.NotEmpty(worms);
+            Array.ForEach(worms, w => w.ResetTriggers());
+            GameBoot.RunSeconds(3f);
+            Assert.DoesNotContain(worms, w => w.GetComponent<Animator>().IsTriggerSet("ShowAndStay") || w.GetComponent<Animator>().IsTriggerSet("ShowAndHide"));
         }
 
         [Fact]

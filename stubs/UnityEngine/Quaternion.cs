@@ -33,7 +33,7 @@ namespace UnityEngine
         }
 
         /// <summary>The rotation as Euler angles in degrees, each in [0, 360).</summary>
-        internal Vector3 eulerAngles
+        public Vector3 eulerAngles
         {
             get
             {

@@ -40,6 +40,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
         {
             yield return new WaitForSeconds(StartDelayTime);
             CreateProjectile();
+            ThrowProjectile();
         }
 
         private IEnumerator NextSpawnDelay()

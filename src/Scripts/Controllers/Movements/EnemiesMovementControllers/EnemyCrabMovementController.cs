@@ -26,8 +26,12 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
             this.EnemyRigidbody2D.AddForce(
                 new Vector2(force.x * directionModifier, force.y * this.MovingDistance) * this.Speed * Time.fixedDeltaTime,
                 ForceMode2D.Impulse);
+            if (!this.EnemyAnimator.GetBool("Moving"))
+            {
+                this.StartCoroutine(this.WaitForMoving());
+            }
+
             this.EnemyAnimator.SetBool("Moving", true);
-            this.StartCoroutine(this.WaitForMoving());
         }
 
         IEnumerator WaitForMoving()

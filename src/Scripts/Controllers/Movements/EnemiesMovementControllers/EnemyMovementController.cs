@@ -160,7 +160,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
             }
             else if (!this.FollowPlayer && !this.FollowThenWait)
             {
-                this.Distance = new Vector2(this.startPosition.x + this.MovingDistance, 0);
+                this.Distance = Vector2.right;
 
                 if (this.transform.position.x >= this.startPosition.x + this.MovingDistance || !this.EnemyModel.IsGrounded)
                 {

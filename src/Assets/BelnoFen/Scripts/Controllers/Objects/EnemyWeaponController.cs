@@ -26,12 +26,18 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
 
         private void OnCollisionEnter2D(Collision2D collision2D)
         {
-            DestroyProjectile();
+            if (DestroyOnCollision)
+            {
+                DestroyProjectile();
+            }
         }
 
         private void OnTriggerEnter2D()
         {
-            DestroyProjectile();
+            if (DestroyOnCollision)
+            {
+                DestroyProjectile();
+            }
         }
     }
 }

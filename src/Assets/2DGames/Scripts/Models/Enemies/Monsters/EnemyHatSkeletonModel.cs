@@ -77,7 +77,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
             DetectPlayer(headThrowDistance);
             if (playerDetector && hasHead && canThrowHead)
             {
-                float playerAquisitionGfxDistance = playerDetector.transform.position.x + hatThrowDistance;
+                float playerAquisitionGfxDistance = playerDetector.transform.position.x + headThrowDistance;
                 if (playerAquisitionGfxDistance >= transform.position.x)
                 {
                     skeletonAnimator.SetTrigger("ThrowHead");

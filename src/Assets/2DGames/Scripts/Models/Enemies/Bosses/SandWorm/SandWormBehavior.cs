@@ -172,7 +172,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm
         {
             _pauseActivity = true;
             float effectSpawnDelay = _spawnAll ? 2.5f : 0.5f;
-            while (_stage == 3)
+            while (_stage == 3 && SceneSingleton<BossLevelManager>.Instance.BossHp > 0)
             {
                 yield return new WaitForSeconds(0.5f);
 

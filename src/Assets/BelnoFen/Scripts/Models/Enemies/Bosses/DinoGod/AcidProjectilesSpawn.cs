@@ -12,6 +12,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
         public GameObject BossHead;
         private Vector3 startPoint;
         private readonly int maxProjectilesCount = 10;
+        private Coroutine projectilesCoroutine;
 
         // Use this for initialization
         private void Start()
@@ -21,12 +22,16 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
 
         public void SpawnAcidProjectiles()
         {
-            StartCoroutine(CreateProjectile());
+            projectilesCoroutine = StartCoroutine(CreateProjectile());
         }
 
         public void DisableAttack()
         {
-            StopCoroutine(CreateProjectile());
+            if (projectilesCoroutine != null)
+            {
+                StopCoroutine(projectilesCoroutine);
+                projectilesCoroutine = null;
+            }
         }
 
         private IEnumerator CreateProjectile()

@@ -43,7 +43,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
         private void Update()
         {
             SwitchStageAnimation();
-            if (takenDamage >= damageToClose)
+            if (takenDamage >= damageToClose && collider2D.enabled)
             {
                 collider2D.enabled = false;
                 animator.SetBool("Opened", false);

@@ -66,7 +66,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
                 x *= magnitude * damper;
                 y *= magnitude * damper;
 
-                UnityEngine.Camera.main.transform.rotation = Quaternion.Euler(new Vector3(x, y, originalCamPos.z));
+                UnityEngine.Camera.main.transform.rotation = Quaternion.Euler(new Vector3(x, y, originalCamPos.eulerAngles.z));
                 yield return null;
             }
 
@@ -86,6 +86,11 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
 
             foreach (var spawnPoint in stalaktitesSpawnPoints)
             {
+                if (spawnPoint == StalaktiteArea.transform)
+                {
+                    continue;
+                }
+
                 var stalaktite =
                     Instantiate(Stalaktite, spawnPoint.transform.position,
                         Quaternion.identity) as GameObject;
