@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Assets.BelnoFen.GameEngine.Common.Unity.Threading;
 using Assets.BelnoFen.Scripts.UI;
@@ -53,6 +54,24 @@ namespace Dinocide.Tests
         public static void RunSeconds(float seconds)
         {
             RunFrames((int)Math.Ceiling(seconds / FrameSeconds));
+        }
+
+        public static string WaitForLog(string text)
+        {
+            var path = Directory.GetFiles(Path.Combine(DynamicDataPath, "Logs")).Single();
+            for (var attempt = 0;; attempt++)
+            {
+                using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    var log = reader.ReadToEnd();
+                    if (log.Contains(text) || attempt == 50)
+                    {
+                        return log;
+                    }
+                }
+
+                Thread.Sleep(50);
+            }
         }
     }
 }

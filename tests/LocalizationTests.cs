@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Threading;
 using System.Xml.Linq;
 using Assets.BelnoFen.GameEngine.Common.Localization;
 using Assets.BelnoFen.GameEngine.Common.Localization.Entries;
@@ -45,7 +44,7 @@ namespace Dinocide.Tests
                                           new Dictionary<string, string> { { "ScreenMode", "windowed" }, { "RenderMode", "smooth" } }));
 
             Assert.Equal("UNLOCALIZED__ui.NoSuchKey", Global.Localization.Get("ui.NoSuchKey"));
-            Assert.Contains("No localization text for \"ui.NoSuchKey\" available", WaitForLog("ui.NoSuchKey"));
+            Assert.Contains("No localization text for \"ui.NoSuchKey\" available", GameBoot.WaitForLog("ui.NoSuchKey"));
             LeaveScene();
         }
 
@@ -180,24 +179,6 @@ namespace Dinocide.Tests
         private static string SavedLanguage(string dataPath)
         {
             return XDocument.Load(Path.Combine(dataPath, "Settings.xml")).Descendants("language").Single().Value;
-        }
-
-        private static string WaitForLog(string text)
-        {
-            var path = Directory.GetFiles(Path.Combine(GameBoot.DynamicDataPath, "Logs")).Single();
-            for (var attempt = 0;; attempt++)
-            {
-                using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                {
-                    var log = reader.ReadToEnd();
-                    if (log.Contains(text) || attempt == 50)
-                    {
-                        return log;
-                    }
-                }
-
-                Thread.Sleep(50);
-            }
         }
 
         /// <summary>Leaves the scene for the main menu, which holds the text styles the languages' fonts go to.</summary>

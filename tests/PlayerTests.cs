@@ -1,7 +1,4 @@
 using System;
-using System.IO;
-using System.Linq;
-using System.Threading;
 using Assets.BelnoFen.GameEngine.Common.Logging;
 using Assets.BelnoFen.Scripts;
 using Assets.BelnoFen.Scripts.Camera;
@@ -270,7 +267,7 @@ namespace Dinocide.Tests
             RunRealFramesUntil(() => Application.loadedLevelName == "Map" && !SceneManager.IsFadeOut, Time.fixedDeltaTime);
             Assert.Equal("Map", Application.loadedLevelName);
             Global.Logger.Write("Test: the map is shown", LogSeverity.Important);
-            var log = WaitForLog("Test: the map is shown");
+            var log = GameBoot.WaitForLog("Test: the map is shown");
             Assert.DoesNotContain("Ignoring switching scene", log.Substring(log.LastIndexOf("Test: the player goes into lava")));
         }
 
@@ -340,24 +337,6 @@ namespace Dinocide.Tests
             Assert.True((spawn.transform.position - mount.transform.position).magnitude < 0.1f);
             Assert.Same(mount.transform, CameraMovementController.Instance.Target);
             Assert.NotNull(((Image)Field(gui, "mountWeaponIcon")).sprite);
-        }
-
-        private static string WaitForLog(string text)
-        {
-            var path = Directory.GetFiles(Path.Combine(GameBoot.DynamicDataPath, "Logs")).Single();
-            for (var attempt = 0;; attempt++)
-            {
-                using (var reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
-                {
-                    var log = reader.ReadToEnd();
-                    if (log.Contains(text) || attempt == 50)
-                    {
-                        return log;
-                    }
-                }
-
-                Thread.Sleep(50);
-            }
         }
 
         private static void Hold(KeyCode key, bool isDown)
