@@ -11,6 +11,7 @@ using Assets.BelnoFen.GameEngine.Common.DataStructures;
 using Assets.BelnoFen.GameEngine.Common.Extensions;
 using Assets.BelnoFen.GameEngine.Common.Helpers;
 using Assets.BelnoFen.GameEngine.Common.Localization;
+using Assets.BelnoFen.GameEngine.Common.Logging;
 using Assets.BelnoFen.GameEngine.Common.Utils;
 using Assets.BelnoFen.GameEngine.Common.VirtualFileSystem;
 using Assets.BelnoFen.GameEngine.Common.Xml;
@@ -325,9 +326,9 @@ namespace Dinocide.Tests
         {
             // /dev/full opens like a log file on a full disk: each write fails, each reopening succeeds
             var failures = 0;
-            var logger = new Assets.BelnoFen.GameEngine.Common.Logging.FileLogger("/dev", "full");
+            var logger = new FileLogger("/dev", "full");
             logger.OnFail += (sender, args) => failures++;
-            logger.Write("lost", Assets.BelnoFen.GameEngine.Common.Logging.LogSeverity.Error);
+            logger.Write("lost", LogSeverity.Error);
             logger.Dispose();
             Assert.Equal(0, failures);
         }
