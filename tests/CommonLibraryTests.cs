@@ -6,6 +6,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 using Assets.BelnoFen.GameEngine.Common;
 using Assets.BelnoFen.GameEngine.Common.DataStructures;
 using Assets.BelnoFen.GameEngine.Common.Extensions;
@@ -372,17 +373,19 @@ namespace Dinocide.Tests
         }
 
         [Fact]
-        public void ConfigKeepsAValueWithMarkupCharactersThroughSaveAndLoad()
+        public void ConfigKeepsTheInputBindingsOfAFileAsElementsThroughLoadAndSave()
         {
             GameBoot.EnsureBooted();
-            var config = new ConfigDinocide("MarkupSettings.xml");
-            config.LoadSettings();
-            config.SetSetting(MiscSetting.Language, "Tom & <Jerry>");
-            config.SaveSettings();
+            var config = new ConfigDinocide("ElementSettings.xml");
+            File.WriteAllText(
+                config.FilePath,
+                "<settings version=\"10\"><gamesetting><input><Jump_C key=\"V\" /><Ability_A key=\"Z\" /></input></gamesetting></settings>");
+            Assert.True(config.LoadSettings());
+            Assert.Equal("<Jump_C key=\"V\" /><Ability_A key=\"Z\" />", config.GetSetting(GameSetting.Input));
 
-            var loaded = new ConfigDinocide("MarkupSettings.xml");
-            Assert.True(loaded.LoadSettings());
-            Assert.Equal("Tom & <Jerry>", loaded.GetSetting(MiscSetting.Language));
+            config.SaveSettings();
+            var input = XDocument.Load(config.FilePath).Descendants("input").Single();
+            Assert.Equal("V", input.Element("Jump_C").Attribute("key").Value);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Assets.BelnoFen.GameEngine.Common.GenericInput;
 using Assets.BelnoFen.GameEngine.Common.Helpers;
 using Assets.BelnoFen.Scripts;
@@ -98,6 +99,8 @@ namespace Dinocide.Tests
             Assert.True(menu == null);
             this.Press(KeyCode.V, true);
             Assert.True(GameInput.IsGameKeyDown(GameKey.Ability_A));
+            var saved = XDocument.Load(Path.Combine(GameBoot.DynamicDataPath, "Settings.xml"));
+            Assert.Equal("V", saved.Descendants("input").Single().Element("Ability_A").Attribute("alt_key").Value);
 
             var bootConfig = Global.Config;
             try

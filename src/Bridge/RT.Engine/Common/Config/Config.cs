@@ -224,7 +224,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Config
                             }
 
                             var setting = Enum.Parse(enumType, xKey, true);
-                            this.SetSetting(setting, xLine.InnerText);
+                            this.SetSetting(setting, xLine.InnerXml);
                             settingFound = true;
                         }
 
@@ -291,7 +291,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Config
                     }
 
                     var xLine = xml.CreateElement(xKey);
-                    xLine.InnerText = setting.Value;
+                    xLine.InnerXml = setting.Value;
                     xGroupNode.AppendChild(xLine);
                 }
 
