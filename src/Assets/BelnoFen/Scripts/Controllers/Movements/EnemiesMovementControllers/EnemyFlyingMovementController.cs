@@ -36,8 +36,8 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
         {
             if (this.playerDetector)
             {
-                var vector3 = this.transform.position - this.playerDetector.transform.position;
-                this.canDive = vector3.x > 0 && vector3.x <= this.diveDistance;
+                var distanceToPlayer = this.transform.position - this.playerDetector.transform.position;
+                this.canDive = distanceToPlayer.x > 0 && distanceToPlayer.x <= this.diveDistance;
             }
 
             if (this.canDive)
@@ -68,7 +68,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
                 return;
             }
 
-            PlayAnimation("Moving", 0);
+            PlayAnimation("Moving", TriggerState);
             this.DetectPlayer();
 
             switch (this.MovementType)
@@ -87,7 +87,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
                         return;
                     }
 
-                    this.PlayAnimation("Moving", 1);
+                    this.PlayAnimation("Moving", BoolState);
 
                     this.IsMoving = true;
                     this.CalculateDistance();
@@ -117,14 +117,14 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
 
         public void SineMove()
         {
-            var value = 1;
+            var directionModifier = 1;
             if (this.playerDetector)
             {
                 CalculateDistance();
-                value = this.EnemyModel.IsFacingRight ? -1 : 1;
+                directionModifier = this.EnemyModel.IsFacingRight ? -1 : 1;
             }
 
-            this.startPosition += value * this.transform.right * Time.deltaTime * this.Speed;
+            this.startPosition += directionModifier * this.transform.right * Time.deltaTime * this.Speed;
             this.transform.position = this.startPosition +
                                       Vector3.up * Mathf.Sin(Time.time * this.frequency) * this.magnitude;
         }

@@ -21,7 +21,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
 
             if (this.playerDetector != null)
             {
-                this.PlayAnimation("Moving", 1);
+                this.PlayAnimation("Moving", BoolState);
                 this.EnemyRigidbody2D.velocity = new Vector2(-1f * Speed, 35f);
             }
         }

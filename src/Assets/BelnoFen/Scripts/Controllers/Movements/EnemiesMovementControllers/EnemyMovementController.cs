@@ -202,7 +202,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
 
         protected void GroundCheck()
         {
-            this.EnemyModel.IsGrounded = (bool)Physics2D.OverlapCircle(
+            this.EnemyModel.IsGrounded = Physics2D.OverlapCircle(
                 this.EnemyModel.GroundCheck.position, this.EnemyModel.GroundRadius, this.EnemyModel.WhatIsGround);
         }
 

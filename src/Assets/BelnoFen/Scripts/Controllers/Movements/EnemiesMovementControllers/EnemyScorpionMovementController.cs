@@ -17,7 +17,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
                 StopAnimation("Moving");
                 return;
             }
-            PlayAnimation("Moving", 1);
+            PlayAnimation("Moving", BoolState);
             IsMoving = true;
             if (playerDetector != null)
                 if (canJump)

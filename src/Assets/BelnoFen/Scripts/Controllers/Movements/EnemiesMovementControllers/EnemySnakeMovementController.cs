@@ -29,7 +29,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControlle
                     StopAnimation("Moving");
                     return;
                 }
-                PlayAnimation("Moving", 1);
+                PlayAnimation("Moving", BoolState);
                 IsMoving = true;
                 DetectLet();
                 if (letDetector)
