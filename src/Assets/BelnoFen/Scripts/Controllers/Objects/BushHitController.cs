@@ -12,7 +12,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
         private bool isHarvested = false;
         private float offset = 3F;
 
-        private void DroppFood()
+        private void DropFood()
         {
             if (DropItem)
             {
@@ -34,7 +34,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
                 if (!isHarvested)
                 {
                     AudioSystem.PlaySound(SoundAction.d_generic_interaction_01);
-                    DroppFood();
+                    DropFood();
                     gameObject.layer = 15;
                 }
             }

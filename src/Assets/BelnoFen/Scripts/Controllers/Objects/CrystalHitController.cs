@@ -12,7 +12,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
         private int hitCounter = 0;
         private DropItemsController dropItemsController;
         private EffectBlinkController blinkController;
-        private bool breaked = false;
+        private bool broken = false;
 
         private void Start()
         {
@@ -38,12 +38,12 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
                 BaseWeaponModel baseWeaponModel = collisionObject.GetComponent<BaseWeaponModel>();
                 
 
-                if (baseWeaponModel != null && !breaked)
+                if (baseWeaponModel != null && !broken)
                 {
                     if (hitCounter > HitQty)
                     {
                         hitCounter = HitQty;
-                        breaked = true;
+                        broken = true;
                     }
                     StartCoroutine(blinkController.CharacterBlink());
                     if (hitCounter == HitQty)

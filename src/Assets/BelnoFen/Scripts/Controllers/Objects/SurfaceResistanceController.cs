@@ -14,11 +14,11 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
             originSpeed = GameSessionModel.PlayerModel.MovementController.MovementSpeed;
         }
 
-        private void OnTriggerExit2D(Collider2D collision2D)
+        private void OnTriggerExit2D(Collider2D collider2D)
         {
-            if (collision2D.tag == "Player")
+            if (collider2D.tag == "Player")
             {
-                var player = collision2D.gameObject.GetComponent<PlayerModel>();
+                var player = collider2D.gameObject.GetComponent<PlayerModel>();
                 if (player != null)
                 {
                     player.MovementController.MovementSpeed = originSpeed;
@@ -26,11 +26,11 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
             }
         }
 
-        private void OnTriggerEnter2D(Collider2D collision2D)
+        private void OnTriggerEnter2D(Collider2D collider2D)
         {
-            if (collision2D.tag == "Player")
+            if (collider2D.tag == "Player")
             {
-                var player = collision2D.gameObject.GetComponent<PlayerModel>();
+                var player = collider2D.gameObject.GetComponent<PlayerModel>();
                 if (player != null)
                 {
                     player.MovementController.MovementSpeed = SpeedInWater;

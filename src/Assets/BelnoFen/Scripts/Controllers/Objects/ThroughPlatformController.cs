@@ -8,7 +8,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
         private PlayerModel playerModel;
         private GameObject player;
         private Rigidbody2D playerRigidbody2D;
-        private bool addGravityWhileStaing;
+        private bool addGravityWhileStaying;
 
         private void OnCollisionEnter2D(Collision2D collision2D)
         {
@@ -19,7 +19,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
                 if (!ReferenceEquals(playerModel, null))
                 {
                     playerRigidbody2D = playerModel.MovementController.PlayerRigidbody2D;
-                    addGravityWhileStaing = true;
+                    addGravityWhileStaying = true;
                 }
             }
         }
@@ -28,7 +28,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
         {
             if (collision2D.gameObject.tag == "Player")
             {
-                addGravityWhileStaing = false;
+                addGravityWhileStaying = false;
             }
         }
 
@@ -39,7 +39,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
                 return;
             }
 
-            if (addGravityWhileStaing)
+            if (addGravityWhileStaying)
             {
                 playerRigidbody2D.gravityScale = 1;
             }
