@@ -31,7 +31,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Effects
             {
                 foreach (var droppedItem in DroppedItems)
                 {
-                    var droppedItemCloned = Instantiate(droppedItem, new Vector3(this.transform.position.x, this.transform.position.y), Quaternion.identity) as GameObject;
+                    var droppedItemCloned = Instantiate(droppedItem, new Vector3(this.transform.position.x, this.transform.position.y), Quaternion.identity);
                     var droppedItemCloneRigidbody2D = droppedItemCloned.GetComponent<Rigidbody2D>();
                     
                     Vector3 droppedItemVelocity = Quaternion.AngleAxis(MathUtilities.RandomFloat(this.droppedItemJumpAngleMin, droppedItemJumpAngleMax), Vector3.forward) * 

@@ -150,7 +150,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Movements
             EnvironmentMovementController =
                 isInWater
                     ? UnderwaterMovementController.Instance
-                    : (IEnvironmentMovementController)DefaultMovementController.Instance;
+                    : DefaultMovementController.Instance;
             if (GameInput.IsGameKeyHold(GameKey.Down) && isInWater)
             {
                 environmentMovementController.MoveDown(this);

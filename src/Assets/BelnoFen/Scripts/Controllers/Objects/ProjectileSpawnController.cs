@@ -24,7 +24,7 @@ namespace Assets.BelnoFen.Scripts.Controllers.Objects
         private void CreateProjectile()
         {
             projectilesClone = Instantiate(ProjectileObject, transform.position,
-                Quaternion.AngleAxis(90, Vector3.forward)) as GameObject;
+                Quaternion.AngleAxis(90, Vector3.forward));
             projectilesController = projectilesClone.GetComponent<EnvironmentProjectilesController>();
             StartCoroutine(NextSpawnDelay());
         }
