@@ -37,7 +37,7 @@ public class AutoHideScrollbarArrows : MonoBehaviour
         this.Refresh();
     }
 
-    private void ValueChanged(float arg0)
+    private void ValueChanged(float value)
     {
         this.Refresh();
     }

@@ -90,16 +90,16 @@ namespace Assets.BelnoFen.Scripts.UI
 
             VirtualFileSystemHelper.LoadOnlyCoreMod(out var isAnyModLoaded);
 
-            CreateGlobalSingletone<CoroutineManager>();
-            CreateGlobalSingletone<GameInputUpdater>();
-            CreateGlobalSingletone<DinocideMusicManager>();
+            CreateGlobalSingleton<CoroutineManager>();
+            CreateGlobalSingleton<GameInputUpdater>();
+            CreateGlobalSingleton<DinocideMusicManager>();
         }
 
-        private static void CreateGlobalSingletone<TSingletone>()
-            where TSingletone : Component
+        private static void CreateGlobalSingleton<TSingleton>()
+            where TSingleton : Component
         {
-            var singletone = new GameObject(typeof(TSingletone).Name).AddComponent<TSingletone>();
-            singletone.gameObject.hideFlags = HideFlags.HideAndDontSave;
+            var singleton = new GameObject(typeof(TSingleton).Name).AddComponent<TSingleton>();
+            singleton.gameObject.hideFlags = HideFlags.HideAndDontSave;
         }
     }
 }

@@ -62,9 +62,9 @@ namespace Assets.BelnoFen.Scripts.UI
             SaveLoadGameObserver.SaveGameData(GetSaveFilePath(GameSessionModel.GameSlotId));
         }
 
-        private static string GetSaveFilePath(int sloId)
+        private static string GetSaveFilePath(int slotId)
         {
-            var saveFileName = string.Format("GameSave{0}.sav", sloId);
+            var saveFileName = string.Format("GameSave{0}.sav", slotId);
             return Path.Combine(PathHelper.GetAbsolutePathAtDynamicData("Saves"), saveFileName);
         }
     }

@@ -58,12 +58,12 @@ namespace Assets.BelnoFen.Scripts.UI
                                                                                            new XElement("Name", m.Key),
                                                                                            new XElement("Count", m.Value)))),
                                     new XElement("gems", SaveGameDataContainer.Gems));
-            var xDoc1 = new XDocument(new XDeclaration("1.0", "utf-8", "yes"), root);
+            var xDoc = new XDocument(new XDeclaration("1.0", "utf-8", "yes"), root);
             var folder = Path.GetDirectoryName(path);
             FileHelper.CreateDirectoryIfNotExists(folder);
 
             var tempName = path + ".temp";
-            xDoc1.Save(tempName);
+            xDoc.Save(tempName);
             FileHelper.DeleteFileIfExists(path);
             FileHelper.MoveFile(tempName, path, true);
         }

@@ -130,7 +130,7 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
             GameInput.Instance.ClearInputCaptured();
         }
 
-        private static string GetBeatifulAxisButtonName(string buttonName)
+        private static string GetBeautifulAxisButtonName(string buttonName)
         {
             buttonName = buttonName.TrimEnd('+', '-', ' ');
 
@@ -169,7 +169,7 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
         
         private string GetButtonName(ControllerElementIdentifier button)
         {
-            return this.IsAxisBinding ? GetBeatifulAxisButtonName(button.name) : button.name;
+            return this.IsAxisBinding ? GetBeautifulAxisButtonName(button.name) : button.name;
         }
 
         private void Initialize()
@@ -233,7 +233,7 @@ namespace Assets.BelnoFen.Scripts.UI.GamepadRemapMenu
 
                 if (id == this.upActionId || id == this.downActionId || id == this.leftActionId || id == this.rightActionId)
                 {
-                    buttonName = GetBeatifulAxisButtonName(buttonName);
+                    buttonName = GetBeautifulAxisButtonName(buttonName);
                 }
                 item.SetButtonText(buttonName);
             }

@@ -47,10 +47,10 @@ namespace Assets.BelnoFen.Scripts.UI.WorldMap
             }
 	        for (int i = 0; i < completedLevelsIds.Count; i++)
 	        {
-	            int comletedNodeId = completedLevelsIds[i];
+	            int completedNodeId = completedLevelsIds[i];
                 // checking ids of nodes - from history we get only one id of a node, not of its neighbours
-	            if(!Array.Exists(xmlNodes, node => node.Id == comletedNodeId)) continue;
-	            else xmlNodesForBuildingMap.Add(xmlNodes.First(item => item.Id == comletedNodeId), false);
+	            if(!Array.Exists(xmlNodes, node => node.Id == completedNodeId)) continue;
+	            else xmlNodesForBuildingMap.Add(xmlNodes.First(item => item.Id == completedNodeId), false);
 	        }
 	    }
 
