@@ -49,13 +49,10 @@ public class ScrollViewAutoScrollToFocused : MonoBehaviour
 
         var viewportAnchoredPosition = viewportRectTransform.anchoredPosition;
 
-        var calculatedRect = new Rect(
+        return new Rect(
             viewportAnchoredPosition,
             viewportRect.size
             );
-
-
-        return calculatedRect;
     }
 
     private bool IsRectInsideByYAxis(Rect who, Rect container)

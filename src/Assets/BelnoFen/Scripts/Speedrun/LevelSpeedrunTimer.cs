@@ -33,7 +33,7 @@ namespace Assets.BelnoFen.Scripts.Speedrun
 
         public void FixedUpdate()
         {
-            var playerModel = (PlayerModel)GameSessionModel.MountModel ?? GameSessionModel.PlayerModel;
+            var playerModel = GameSessionModel.MountModel ?? GameSessionModel.PlayerModel;
             if (playerModel.UpdateEnabled)
             {
                 this.fixedFramesElapsed++;

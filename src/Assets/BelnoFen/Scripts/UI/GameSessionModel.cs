@@ -145,7 +145,7 @@ namespace Assets.BelnoFen.Scripts.UI
 
         public static void FinishLevel()
         {
-            var playerModel = (PlayerModel)GameSessionModel.MountModel ?? PlayerModel;
+            var playerModel = GameSessionModel.MountModel ?? PlayerModel;
 
             if (playerModel.DataObject.IsDead)
             {

@@ -22,7 +22,7 @@ namespace Assets.BelnoFen.Scripts.UI
                         FindObjectOfType<InGameMenu>().OnMenuKey();
                     else
                         //"Opening the menu"
-                        currentMenu = (InGameMenu.ShowMenu());
+                        currentMenu = InGameMenu.ShowMenu();
             }
         }
     }

@@ -15,7 +15,7 @@ namespace Assets.BelnoFen.Scripts.UI
 
         public void OnEnable()
         {
-            this.instance = Instantiate(this.Prefab) as GameObject;
+            this.instance = Instantiate(this.Prefab);
 
             var instanceTransform = this.instance.transform;
             instanceTransform.parent = this.transform;

@@ -75,7 +75,7 @@ namespace Assets.BelnoFen.Scripts.UI
         private void SetCampMount()
         {
             playerModel.gameObject.SetActive(false);
-            var mountModel = (GameObject) Instantiate(GameSessionModel.SpawnMount, playerModel.gameObject.transform.position, Quaternion.identity);
+            var mountModel = Instantiate(GameSessionModel.SpawnMount, playerModel.gameObject.transform.position, Quaternion.identity);
 
             mountModel.transform.SetParent(transform);
             mountModel.layer = playerModel.gameObject.layer;

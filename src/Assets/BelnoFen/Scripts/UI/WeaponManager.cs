@@ -86,7 +86,7 @@ namespace Assets.BelnoFen.Scripts.UI
                 Destroy(this.currentMountWeaponComponent.gameObject);
             }
 
-            GameObject mountWeaponPrefab = (GameObject)Instantiate(currentMountWeaponPrefab, new Vector3(-100, -100), Quaternion.identity);
+            GameObject mountWeaponPrefab = Instantiate(currentMountWeaponPrefab, new Vector3(-100, -100), Quaternion.identity);
 
             this.currentMountWeaponComponent = mountWeaponPrefab.GetComponent<BaseWeaponModel>();
 
@@ -98,7 +98,7 @@ namespace Assets.BelnoFen.Scripts.UI
             var prefab =
                 Instantiate(Resources.Load<GameObject>(weaponPrefabsPath + weapon.PrefabName.Replace("(Clone)",String.Empty)),
                             new Vector3(-100, -100),
-                            Quaternion.identity) as GameObject;
+                            Quaternion.identity);
 
             this.weaponPrefab = prefab.GetComponent<BaseWeaponModel>();
         }

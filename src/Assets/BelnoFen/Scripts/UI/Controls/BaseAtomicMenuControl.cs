@@ -14,7 +14,7 @@ namespace Assets.BelnoFen.Scripts.UI.Controls
 
         protected virtual void Start()
         {
-            this.menuController = base.gameObject.GetComponentInParent<MenuActionsController>();
+            this.menuController = this.gameObject.GetComponentInParent<MenuActionsController>();
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Assets.BelnoFen.Scripts.UI.Options
             rendererModeButton.interactable = VideoSettingsManager.ScreenMode == GameScreenMode.Fullscreen;
 
             SelectionIndex = VideoSettingsManager.ScreenMode != GameScreenMode.Fullscreen
-                                 ? 1
+                                 ? (int)GameRenderMode.Normal
                                  : SelectionIndex;
 
             foreach (var atomicTextItem in atomicText)
