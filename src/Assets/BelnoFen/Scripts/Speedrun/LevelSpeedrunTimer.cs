@@ -1,7 +1,6 @@
 using System;
 
 using Assets.BelnoFen.GameEngine.Common.Unity.MonoBehaviours;
-using Assets.BelnoFen.Scripts.Models.Player;
 using Assets.BelnoFen.Scripts.Models.Player.Mounts;
 using Assets.BelnoFen.Scripts.UI;
 
