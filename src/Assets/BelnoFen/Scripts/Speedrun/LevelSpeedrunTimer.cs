@@ -1,7 +1,6 @@
 using System;
 
 using Assets.BelnoFen.GameEngine.Common.Unity.MonoBehaviours;
-using Assets.BelnoFen.Scripts.Models.Player;
 using Assets.BelnoFen.Scripts.Models.Player.Mounts;
 using Assets.BelnoFen.Scripts.UI;
 
@@ -33,7 +32,7 @@ namespace Assets.BelnoFen.Scripts.Speedrun
 
         public void FixedUpdate()
         {
-            var playerModel = (PlayerModel)GameSessionModel.MountModel ?? GameSessionModel.PlayerModel;
+            var playerModel = GameSessionModel.MountModel ?? GameSessionModel.PlayerModel;
             if (playerModel.UpdateEnabled)
             {
                 this.fixedFramesElapsed++;
