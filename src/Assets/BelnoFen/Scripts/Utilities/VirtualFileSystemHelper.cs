@@ -6,6 +6,7 @@ using Assets.BelnoFen.GameEngine.Common.Logging;
 using Assets.BelnoFen.GameEngine.Common.VirtualFileSystem;
 using Assets.BelnoFen.GameEngine.Common.Xml;
 using Assets.BelnoFen.Scripts.Enums.Config;
+using Assets.BelnoFen.Scripts.Helpers;
 using Assets.BelnoFen.Scripts.Xml;
 using UnityEngine;
 
@@ -26,7 +27,7 @@ namespace Assets.BelnoFen.Scripts.Utilities
                 fileSystem,
                 xmlFilesProvider,
                 Global.XmlLanguagesProvider.Languages.Values,
-                "data/languages/",
+                VirtualDataPaths.LanguagesPath,
                 // optional channels
                 new string[0],
                 out fallbackLanguage);
@@ -48,7 +49,7 @@ namespace Assets.BelnoFen.Scripts.Utilities
             var newXmlFilesProvider = new XmlFilesProvider(fileSystem);
 
             // create and load xml language provider
-            var newXmlLanguagesProvider = new XmlLanguagesProvider("data/languages/", newXmlFilesProvider);
+            var newXmlLanguagesProvider = new XmlLanguagesProvider(VirtualDataPaths.LanguagesPath, newXmlFilesProvider);
             if (newXmlLanguagesProvider.IsLoadedWithoutErrors || Global.XmlLanguagesProvider == null)
             {
                 Global.XmlLanguagesProvider = newXmlLanguagesProvider;

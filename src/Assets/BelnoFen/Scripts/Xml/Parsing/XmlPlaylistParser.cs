@@ -1,5 +1,6 @@
 using Assets.BelnoFen.GameEngine.Common.Xml;
 using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects;
+using Assets.BelnoFen.Scripts.Helpers;
 
 namespace Assets.BelnoFen.Scripts.Xml.Parsing
 {
@@ -12,7 +13,7 @@ namespace Assets.BelnoFen.Scripts.Xml.Parsing
 
         protected override string DataFolder
         {
-            get { return "data/music/"; }
+            get { return VirtualDataPaths.MusicPath; }
         }
 
         protected override XmlPlaylist ParseXml(XElementWrapper el)

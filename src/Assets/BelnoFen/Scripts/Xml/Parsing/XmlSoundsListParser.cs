@@ -1,4 +1,5 @@
 using Assets.BelnoFen.GameEngine.Common.Xml;
+using Assets.BelnoFen.Scripts.Helpers;
 using Assets.BelnoFen.Scripts.Xml.Sounds;
 
 namespace Assets.BelnoFen.Scripts.Xml.Parsing
@@ -12,7 +13,7 @@ namespace Assets.BelnoFen.Scripts.Xml.Parsing
 
         protected override string DataFolder
         {
-            get { return "data/sounds/"; }
+            get { return VirtualDataPaths.SoundsPath; }
         }
 
         protected override XmlSoundsList ParseXml(XElementWrapper el)
