@@ -9,9 +9,9 @@ namespace Assets.BelnoFen.Scripts.Utilities {
         {
             return dictionary.ContainsKey(itemName);
         }
-        public void Add(string name, GameObject weapon)
+        public void Add(string name, GameObject item)
         {
-            dictionary.Add(name, weapon);
+            dictionary.Add(name, item);
         }
 
         public int Count()

@@ -11,8 +11,7 @@ namespace Assets.BelnoFen.Scripts.Xml.Sounds
             this.Sounds = new Dictionary<Type, Dictionary<int, XmlSoundResource>>();
             foreach (var soundsList in soundsLists)
             {
-                IXmlSoundsList list = soundsList;
-                this.Sounds[soundsList.EnumType] = list.GetGenericDictionary();
+                this.Sounds[soundsList.EnumType] = soundsList.GetGenericDictionary();
             }
         }
 
