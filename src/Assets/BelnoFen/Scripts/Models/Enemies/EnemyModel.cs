@@ -53,11 +53,10 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies
 
         public void TakeHit(GameObject weaponGameObject)
         {
-            var currentWeapon = weaponGameObject.gameObject;
-            var weatonController = currentWeapon.GetComponent<Interfaces.BaseWeaponModel>();
-            if (weatonController != null)
+            var weaponModel = weaponGameObject.GetComponent<Interfaces.BaseWeaponModel>();
+            if (weaponModel != null)
             {
-                TakeDamage(weatonController.AbstractWeaponDataObject.Damage);
+                TakeDamage(weaponModel.AbstractWeaponDataObject.Damage);
                 if (effects)
                 {
                     StartCoroutine(effects.CharacterBlink());

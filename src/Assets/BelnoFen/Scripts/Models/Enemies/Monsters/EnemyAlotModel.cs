@@ -20,7 +20,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
                 new Vector3(transform.position.x + 2.6f * direction, transform.position.y), rotation) as GameObject;
             var rb = projectile.GetComponent<Rigidbody2D>();
             rb.AddForce(direction*Vector2.right, ForceMode2D.Impulse);
-            StartCoroutine(WaitForAttak());
+            StartCoroutine(WaitForAttack());
         }
 
         private bool CheckAttackDirection()
@@ -30,7 +30,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
             return playerDetector.transform.position.x > transform.position.x;
         }
 
-        private IEnumerator WaitForAttak()
+        private IEnumerator WaitForAttack()
         {
             yield return new WaitForSeconds(1.5f);
             CanAttack = true;

@@ -29,7 +29,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
             return playerDetector.transform.position.x >= transform.position.x;
         }
 
-        private IEnumerator WaitForAttak()
+        private IEnumerator WaitForAttack()
         {
             CanAttack = false;
             yield return new WaitForSeconds(3f);
@@ -43,7 +43,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
             if (playerDetector && CheckAttackDirection() && CanAttack)
             {
                 animator.SetTrigger("Attack");
-                StartCoroutine(WaitForAttak());
+                StartCoroutine(WaitForAttack());
             }
         }
     }

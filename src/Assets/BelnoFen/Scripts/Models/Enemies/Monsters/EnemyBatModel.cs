@@ -5,15 +5,15 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyBatModel : EnemyModel
     {
-        private bool playerCollideed;
+        private bool playerCollided;
 
         protected void OnTriggerEnter2D(Collider2D collider2D)
         {
             if (collider2D.gameObject.tag != "Player") return;
-            if (!playerCollideed)
+            if (!playerCollided)
             {
                 Explode();
-                playerCollideed = true;
+                playerCollided = true;
             }
         }
     }

@@ -6,18 +6,18 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
     public class EnemyDoveModel : EnemyModel
     {
         public GameObject DoveBomb;
-        private bool droped;
+        private bool dropped;
         private int bombsCount = 7;
 
         protected override void Update()
         {
             base.Update();
-            if (droped) return;
+            if (dropped) return;
             var doveDetector = Physics2D.OverlapCircle(transform.position, 20, 256);
             if (doveDetector)
             {
                 StartCoroutine(DropBomb());
-                droped = true;
+                dropped = true;
             }
         }
 

@@ -5,12 +5,12 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyHatSkeletonModel : EnemyModel
     {
-        private float activityRdius = 15;
+        private float activityRadius = 15;
         [HideInInspector] public bool animationFinished = true;
 
         private bool canThrowHead;
 
-        private float greetingsRdius = 30;
+        private float greetingsRadius = 30;
         private bool detected;
 
         [Header("Skeleton Weapons")] [Space(10)] public GameObject HatGameObject;
@@ -24,7 +24,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 
         public void GreetPlayer()
         {
-            DetectPlayer(greetingsRdius);
+            DetectPlayer(greetingsRadius);
             if (playerDetector && !detected)
             {
                 skeletonAnimator.SetTrigger("Greetings");
@@ -39,9 +39,9 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 
         public void ThrowHat()
         {
-            var throwedHat =
+            var thrownHat =
                 Instantiate(HatGameObject, transform.position, Quaternion.identity) as GameObject;
-            var rb = throwedHat.GetComponent<Rigidbody2D>();
+            var rb = thrownHat.GetComponent<Rigidbody2D>();
             rb.velocity = new Vector2(-1.5f + rb.velocity.x, 1f)*10;
             rb.AddForce(new Vector2(0.0f, 1.0f) + -Vector2.right*10, ForceMode2D.Impulse);
             canThrowHead = true;
@@ -63,9 +63,9 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 
         public void ThrowHead()
         {
-            var throwedHead =
+            var thrownHead =
                 Instantiate(HeadGameObject, transform.position, Quaternion.identity) as GameObject;
-            var rb = throwedHead.GetComponent<Rigidbody2D>();
+            var rb = thrownHead.GetComponent<Rigidbody2D>();
             rb.velocity = new Vector2(-1.5f + rb.velocity.x, 1f)*10;
             rb.AddForce(new Vector2(0.0f, 1.0f) + -Vector2.right*10, ForceMode2D.Impulse);
             skeletonAnimator.SetTrigger("NoHeadToIdle");
