@@ -154,7 +154,7 @@ namespace Assets.BelnoFen.Scripts.Models.BaseModels
             DataObject.Health = 0;
         }
 
-        public void DownThoughPlatform(Collision2D collision2D)
+        public void DownThroughPlatform(Collision2D collision2D)
         {
         }
     }

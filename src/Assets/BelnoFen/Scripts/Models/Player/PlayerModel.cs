@@ -153,17 +153,17 @@ namespace Assets.BelnoFen.Scripts.Models.Player
 
         public void EffectsByDamageTaken()
         {
-            StartCoroutine(EnableControll(0.5f));
+            StartCoroutine(EnableControl(0.5f));
             Immortality();
             StartCoroutine(blinkController.CharacterBlink());
         }
 
         public void Immortality()
         {
-            StartCoroutine(ImmortalityCoroutin(1.5f));
+            StartCoroutine(ImmortalityCoroutine(1.5f));
         }
 
-        public IEnumerator ImmortalityCoroutin(float timer)
+        public IEnumerator ImmortalityCoroutine(float timer)
         {
             DataObject.Immortal = true;
             yield return new WaitForSeconds(timer);
@@ -235,7 +235,7 @@ namespace Assets.BelnoFen.Scripts.Models.Player
             DataObject.TakeDamage(damage);
         }
 
-        protected IEnumerator EnableControll(float timer)
+        protected IEnumerator EnableControl(float timer)
         {
             yield return new WaitForSeconds(timer);
             CanMove = true;
@@ -244,7 +244,7 @@ namespace Assets.BelnoFen.Scripts.Models.Player
         protected override void OnCollisionExit2D(Collision2D collision2D)
         {
             IsCollidingWall = false;
-            DownThoughPlatform(collision2D);
+            DownThroughPlatform(collision2D);
         }
 
         protected virtual void OnEnable()

@@ -19,7 +19,7 @@ namespace Assets.BelnoFen.Scripts.Models.Objects.Weapon {
     {
         public readonly BaseWeapon DataObject = new ObjectWeaponClaws();
 
-        private Collider2D attacktriggerCollider2D;
+        private Collider2D attackTriggerCollider2D;
         private float attackDelayTime = 0.5f;
         private int direction;
         private EnemyModel enemy;
@@ -73,7 +73,7 @@ namespace Assets.BelnoFen.Scripts.Models.Objects.Weapon {
         {
             mount = player.GetComponent<MountModel>();
             characterPlayer = mount.DataObject;
-            attacktriggerCollider2D = player.GetComponent<MountRaptorModel>().AttackTriggerCollider;
+            attackTriggerCollider2D = player.GetComponent<MountRaptorModel>().AttackTriggerCollider;
             mountRigidbody2D = player.GetComponent<Rigidbody2D>();
             mountBlinkController = player.GetComponent<EffectBlinkController>();
         }
@@ -82,13 +82,13 @@ namespace Assets.BelnoFen.Scripts.Models.Objects.Weapon {
         {
             GameSessionModel.MountModel.CanAttack = false;
             mount.CanMove = false;
-            attacktriggerCollider2D.enabled = true;
+            attackTriggerCollider2D.enabled = true;
             mountBlinkController.Enabled = false;
             mount.DataObject.Immortal = true;
             yield return new WaitForSeconds(time);
             mount.CanMove = true;
             GameSessionModel.MountModel.CanAttack = true;
-            attacktriggerCollider2D.enabled = false;
+            attackTriggerCollider2D.enabled = false;
             mount.DataObject.Immortal = false;
             mountBlinkController.Enabled = true;
         }

@@ -24,7 +24,7 @@ namespace Assets.BelnoFen.Scripts.Models.Player.Mounts
         private bool canAttackAgain = true;
         private Animator mountAnimator;
         protected float mountAttackDelay = 0.4f;
-        private Sprite mountweaponIcon;
+        private Sprite mountWeaponIcon;
 
         // Properties
 
@@ -37,9 +37,9 @@ namespace Assets.BelnoFen.Scripts.Models.Player.Mounts
         {
             get
             {
-                mountweaponIcon =
+                mountWeaponIcon =
                     CurrentWeapon.GetComponent<BaseWeaponModel>().AbstractWeaponDataObjectIcon;
-                return mountweaponIcon;
+                return mountWeaponIcon;
             }
         }
 
@@ -120,7 +120,7 @@ namespace Assets.BelnoFen.Scripts.Models.Player.Mounts
             playerModel.DataObject.Health = playerModel.DataObject.HealthMax * 0.5f;
             playerSpawn.SetActive(true);
 
-            GlobalSingleton<CoroutineManager>.Instance.StartUnityCoroutine(() => playerModel.ImmortalityCoroutin(1.5f));
+            GlobalSingleton<CoroutineManager>.Instance.StartUnityCoroutine(() => playerModel.ImmortalityCoroutine(1.5f));
 
             playerModel.MovementController.IsInWater = MovementController.IsInWater;
             playerSpawn.transform.position = transform.position;
