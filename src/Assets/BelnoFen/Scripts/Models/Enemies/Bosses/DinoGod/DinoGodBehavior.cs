@@ -59,8 +59,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
 
         private void AttackTypeSelection()
         {
-            var attackType = 0;
-            attackType = SelectAttackType();
+            var attackType = SelectAttackType();
 
             StopAllAttacks();
             switch (attackType)

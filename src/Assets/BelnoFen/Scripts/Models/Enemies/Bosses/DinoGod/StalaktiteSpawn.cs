@@ -16,7 +16,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
         private Transform[] stalaktitesSpawnPoints;
 
         private readonly float cameraShakeDuration = 1;
-        private readonly int groundImpactdamage = 30;
+        private readonly int groundImpactDamage = 30;
         public void PlayGroundShakeSound()
         {
             AudioSystem.PlaySound(SoundMonster.final_boss_quake);
@@ -105,9 +105,9 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
         private void GroundImpact()
         {
             if (GameSessionModel.MountModel && GameSessionModel.MountModel.IsGrounded)
-                GameSessionModel.MountModel.TakeDamage(groundImpactdamage, gameObject);
+                GameSessionModel.MountModel.TakeDamage(groundImpactDamage, gameObject);
             else if (GameSessionModel.PlayerModel.IsGrounded)
-                GameSessionModel.PlayerModel.TakeDamage(groundImpactdamage, gameObject);
+                GameSessionModel.PlayerModel.TakeDamage(groundImpactDamage, gameObject);
         }
 
         // Use this for initialization

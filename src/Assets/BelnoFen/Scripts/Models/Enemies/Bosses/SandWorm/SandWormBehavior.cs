@@ -25,7 +25,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm
 
         private bool _pauseActivity;
         private bool _rightIsActive;
-        private Direction _spawDirection;
+        private Direction _spawnDirection;
         private bool _spawnAll;
 
         private int _stage = 1;
