@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControllers;
 using Assets.BelnoFen.Scripts.Models.Enemies;
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyAlotModel : EnemyModel

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Assets.BelnoFen.Scripts.Enums.Characters;
 using Assets.BelnoFen.Scripts.Models.Enemies;
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyCaterpillarModel : EnemyModel

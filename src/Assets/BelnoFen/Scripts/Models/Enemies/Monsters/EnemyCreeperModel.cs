@@ -1,6 +1,5 @@
 using UnityEngine;
 using Assets.BelnoFen.Scripts.Interfaces;
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 using Assets.BelnoFen.Scripts.Utilities;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {

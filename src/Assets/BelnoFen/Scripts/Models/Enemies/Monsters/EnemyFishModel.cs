@@ -1,4 +1,3 @@
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyFishModel : EnemyModel

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyHatSkeletonModel : EnemyModel

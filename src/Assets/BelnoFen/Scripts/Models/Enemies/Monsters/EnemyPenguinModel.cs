@@ -2,7 +2,6 @@ using UnityEngine;
 using Assets.BelnoFen.Scripts.Controllers.Movements;
 using Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControllers;
 using Assets.BelnoFen.Scripts.Enums.Characters;
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyPenguinModel : EnemyModel

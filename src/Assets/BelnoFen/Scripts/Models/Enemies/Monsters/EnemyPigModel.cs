@@ -1,5 +1,4 @@
 using UnityEngine;
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyPigModel : EnemyModel

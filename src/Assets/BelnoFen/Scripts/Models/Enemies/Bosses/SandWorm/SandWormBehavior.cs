@@ -5,7 +5,6 @@ using Assets.BelnoFen.GameEngine.Common.Unity.MonoBehaviours;
 using Assets.BelnoFen.GameEngine.Common.Utils;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
 using Assets.BelnoFen.Scripts.Enums.Characters;
-using Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm;
 using Assets.BelnoFen.Scripts.SceneManagers;
 using Random = Assets.BelnoFen.GameEngine.Common.Utils.Random;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm
