@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Assets.BelnoFen.Scripts.Controllers.Movements.EnemiesMovementControllers;
 using Assets.BelnoFen.Scripts.Models.Enemies;
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyAlotModel : EnemyModel
@@ -20,7 +19,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
                 new Vector3(transform.position.x + 2.6f * direction, transform.position.y), rotation) as GameObject;
             var rb = projectile.GetComponent<Rigidbody2D>();
             rb.AddForce(direction*Vector2.right, ForceMode2D.Impulse);
-            StartCoroutine(WaitForAttak());
+            StartCoroutine(WaitForAttack());
         }
 
         private bool CheckAttackDirection()
@@ -30,7 +29,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
             return playerDetector.transform.position.x > transform.position.x;
         }
 
-        private IEnumerator WaitForAttak()
+        private IEnumerator WaitForAttack()
         {
             yield return new WaitForSeconds(1.5f);
             CanAttack = true;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using Assets.BelnoFen.Scripts.Models.Enemies;
-using Assets.BelnoFen.Scripts.Models.Enemies.Monsters;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
 {
     public class EnemyBansheeModel : EnemyModel
@@ -29,7 +28,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
             return playerDetector.transform.position.x >= transform.position.x;
         }
 
-        private IEnumerator WaitForAttak()
+        private IEnumerator WaitForAttack()
         {
             CanAttack = false;
             yield return new WaitForSeconds(3f);
@@ -43,7 +42,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
             if (playerDetector && CheckAttackDirection() && CanAttack)
             {
                 animator.SetTrigger("Attack");
-                StartCoroutine(WaitForAttak());
+                StartCoroutine(WaitForAttack());
             }
         }
     }

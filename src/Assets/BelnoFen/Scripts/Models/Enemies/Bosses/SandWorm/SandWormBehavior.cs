@@ -5,7 +5,6 @@ using Assets.BelnoFen.GameEngine.Common.Unity.MonoBehaviours;
 using Assets.BelnoFen.GameEngine.Common.Utils;
 using Assets.BelnoFen.Scripts.Controllers.Effects;
 using Assets.BelnoFen.Scripts.Enums.Characters;
-using Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm;
 using Assets.BelnoFen.Scripts.SceneManagers;
 using Random = Assets.BelnoFen.GameEngine.Common.Utils.Random;
 namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm
@@ -25,7 +24,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm
 
         private bool _pauseActivity;
         private bool _rightIsActive;
-        private Direction _spawDirection;
+        private Direction _spawnDirection;
         private bool _spawnAll;
 
         private int _stage = 1;
