@@ -194,8 +194,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Config
                         continue;
                     }
 
-                    List<Type> groupEnumTypes;
-                    groupEnumTypes = this.SettingsEnumTypes.Where(
+                    var groupEnumTypes = this.SettingsEnumTypes.Where(
                         t => t.Name.ToLowerInvariant().Replace("settings", string.Empty)
                                 .Equals(xGroup.Name))
                             .ToList();
@@ -356,19 +355,19 @@ namespace Assets.BelnoFen.GameEngine.Common.Config
             }
         }
 
-        public void SetSettingToDefault(object eval)
+        public void SetSettingToDefault(object settingName)
         {
-            if (!this.DefaultSettings.ContainsKey(eval))
+            if (!this.DefaultSettings.ContainsKey(settingName))
             {
                 return;
             }
 
-            if (this.Settings.ContainsKey(eval))
+            if (this.Settings.ContainsKey(settingName))
             {
-                this.Settings.Remove(eval);
+                this.Settings.Remove(settingName);
             }
 
-            this.Settings.Add(eval, this.DefaultSettings[eval]);
+            this.Settings.Add(settingName, this.DefaultSettings[settingName]);
         }
 
         public void SetupSettingsEnumTypes(params Type[] settingsEnumTypes)
