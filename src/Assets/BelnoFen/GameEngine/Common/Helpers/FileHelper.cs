@@ -349,15 +349,15 @@ namespace Assets.BelnoFen.GameEngine.Common.Helpers
 
         private static bool DeleteDirectoriesRecursive(DirectoryInfo d)
         {
-            var deletedAllSubno = true;
+            var deletedAllSubdirectories = true;
 
             var subdirectories = d.GetDirectories();
             foreach (var subdirectory in subdirectories)
             {
-                deletedAllSubno &= DeleteDirectoriesRecursive(subdirectory);
+                deletedAllSubdirectories &= DeleteDirectoriesRecursive(subdirectory);
             }
 
-            if (deletedAllSubno && (d.GetFiles().Length == 0))
+            if (deletedAllSubdirectories && (d.GetFiles().Length == 0))
             {
                 d.Delete();
                 return true;

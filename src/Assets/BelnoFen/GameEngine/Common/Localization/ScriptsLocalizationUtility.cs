@@ -15,7 +15,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
             string scriptFilePath)
         {
             string currentLanguage = languageDefinition.LanguageID;
-            var _localizationEntries = new Dictionary<string, BaseLocalizationEntry>();
+            var localizationEntries = new Dictionary<string, BaseLocalizationEntry>();
             
             string xmlFolderPath = scriptFilePath.Remove(
                 scriptFilePath.Length - Path.GetFileName(scriptFilePath).Length);
@@ -29,7 +29,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
                         scriptFilePath,
                         baseLanguage,
                         xmlFolderPath,
-                        _localizationEntries);
+                        localizationEntries);
                 }
             }
 
@@ -38,9 +38,9 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
                 scriptFilePath,
                 currentLanguage,
                 xmlFolderPath,
-                _localizationEntries);
+                localizationEntries);
 
-            return _localizationEntries;
+            return localizationEntries;
         }
 
         private static void LoadLocalizationIfAvailable(

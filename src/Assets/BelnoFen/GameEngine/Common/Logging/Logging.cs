@@ -134,7 +134,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
     {
         private readonly List<LogEntry> logWriteNow = new List<LogEntry>();
 
-        private readonly Queue<LogEntry> logWriteQuery = new Queue<LogEntry>();
+        private readonly Queue<LogEntry> logWriteQueue = new Queue<LogEntry>();
 
         private readonly ILogger logger;
 
@@ -191,9 +191,9 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
             this.stopEvent.Set();
             this.writeThread.Join();
 
-            lock (this.logWriteQuery)
+            lock (this.logWriteQueue)
             {
-                foreach (var logEntry in this.logWriteQuery)
+                foreach (var logEntry in this.logWriteQueue)
                 {
                     try
                     {
@@ -204,7 +204,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
                     }
                 }
 
-                this.logWriteQuery.Clear();
+                this.logWriteQueue.Clear();
             }
 
             this.logger.Dispose();
@@ -257,9 +257,9 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
                 return;
             }
 
-            lock (this.logWriteQuery)
+            lock (this.logWriteQueue)
             {
-                this.logWriteQuery.Enqueue(logEntry);
+                this.logWriteQueue.Enqueue(logEntry);
             }
 
             this.signalEvent.Set();
@@ -305,10 +305,10 @@ namespace Assets.BelnoFen.GameEngine.Common.Logging
                         return;
                     }
 
-                    lock (this.logWriteQuery)
+                    lock (this.logWriteQueue)
                     {
-                        this.logWriteNow.AddRange(this.logWriteQuery);
-                        this.logWriteQuery.Clear();
+                        this.logWriteNow.AddRange(this.logWriteQueue);
+                        this.logWriteQueue.Clear();
                     }
 
                     foreach (var logEntry in this.logWriteNow)

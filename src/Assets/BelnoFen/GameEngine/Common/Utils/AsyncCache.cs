@@ -309,7 +309,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
             lock (this.cache)
             {
                 return this.cache.Values
-                               .Where(refence => refence.IsHardReferenceAttached)
+                               .Where(reference => reference.IsHardReferenceAttached)
                                .Select(reference => reference.Value)
                                .Where(value => value != null)
                                .ToList();
