@@ -82,14 +82,12 @@ namespace Assets.BelnoFen.GameEngine.Common.DataStructures
                 if (pooledBuffer != null)
                 {
                     ++this.hits;
-                    var buffer = new BytesArraySegment(pooledBuffer, requestedSize);
-                    return buffer;
+                    return new BytesArraySegment(pooledBuffer, requestedSize);
                 }
                 else
                 {
                     ++this.miss;
-                    var buffer = new BytesArraySegment(new byte[bufferSize], requestedSize);
-                    return buffer;
+                    return new BytesArraySegment(new byte[bufferSize], requestedSize);
                 }
             }
 

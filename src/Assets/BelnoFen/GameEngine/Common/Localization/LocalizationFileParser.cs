@@ -324,8 +324,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
 
                         case '"':
                             {
-                                var temp = this.CleanupReadText(readBuffer.ToString());
-                                entries.Add(temp);
+                                entries.Add(this.CleanupReadText(readBuffer.ToString()));
                                 readBuffer.Length = 0;
                                 readingStringValue = false;
                                 continue;

@@ -219,13 +219,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
         private static VirtualFile[] GetLocalizationFiles(string currentLanguage, VirtualFile[] filesInLocalizationFolder)
         {
             string fileEnding = $".{currentLanguage}.txt";
-            var intermediateResult = filesInLocalizationFolder.Where(
-                                                                  f => f.Name.EndsWith(fileEnding,
-                                                                                       StringComparison
-                                                                                           .InvariantCultureIgnoreCase))
-                                                              .ToArray();
-
-            return intermediateResult;
+            return filesInLocalizationFolder.Where(
+                                                f => f.Name.EndsWith(fileEnding,
+                                                                     StringComparison
+                                                                         .InvariantCultureIgnoreCase))
+                                            .ToArray();
         }
 
         private static void PopulateDictionary(

@@ -23,12 +23,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
 
         protected override List<BaseXmlObject> ReloadData(out IList<string> err, out IList<string> warns)
         {
-            var allXmls = this.xmlFilesProvider;
             err = new List<string>();
             warns = new List<string>();
 
             this.Languages = new XmlLanguagesDefinitionsParser(this, this.localizationDataFolderPath)
-                             .Parse(allXmls, err, warns);
+                             .Parse(this.xmlFilesProvider, err, warns);
 
             return this.Languages.Values.Cast<BaseXmlObject>()
                        .ToList();

@@ -246,8 +246,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
 
             if (!isMainTask)
             {
-                var result = task.Await();
-                return result;
+                return task.Await();
             }
 
             task.DoInternal();

@@ -20,14 +20,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
             var type = typeof(T);
             lock (type)
             {
-                T result;
-                result = Stack.Count > 0
-                             ? Stack.Pop()
-                             : default(T) != null
-                                   ? default(T)
-                                   : new T();
-
-                return result;
+                return Stack.Count > 0
+                           ? Stack.Pop()
+                           : default(T) != null
+                                 ? default(T)
+                                 : new T();
             }
         }
 

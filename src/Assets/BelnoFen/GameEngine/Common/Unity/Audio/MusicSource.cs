@@ -58,8 +58,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
                     return null;
                 }
 
-                var result = this.loadTask.Result;
-                return result;
+                return this.loadTask.Result;
             }
         }
 
