@@ -4,7 +4,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
     using System.Collections;
     using System.Collections.Generic;
 
-    using BelnoFen.GameEngine.Common.Extensions;
+    using Assets.BelnoFen.GameEngine.Common.Extensions;
     using Assets.BelnoFen.GameEngine.Common.Logging;
     using Assets.BelnoFen.GameEngine.Common.Threading;
     using Assets.BelnoFen.GameEngine.Common.Unity.Audio.Translations;

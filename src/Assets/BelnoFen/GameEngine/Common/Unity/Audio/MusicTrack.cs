@@ -2,7 +2,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Unity.Audio
 {
     using System;
 
-    using BelnoFen.GameEngine.Common.Extensions;
+    using Assets.BelnoFen.GameEngine.Common.Extensions;
     using Assets.BelnoFen.GameEngine.Common.Logging;
     using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects;
     using Assets.BelnoFen.GameEngine.Common.Xml.XmlDataObjects.Resources;
