@@ -318,12 +318,10 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
         private XmlLanguageDefinition FindLanguageDefinitionFileInternal(string currentLanguage)
         {
             string fileId = "language." + currentLanguage;
-            var file = this.languageDefinitions
-                           .FirstOrDefault(
-                               f => f.ID.Equals(fileId,
-                                                StringComparison.InvariantCultureIgnoreCase));
-
-            return file;
+            return this.languageDefinitions
+                       .FirstOrDefault(
+                           f => f.ID.Equals(fileId,
+                                            StringComparison.InvariantCultureIgnoreCase));
         }
 
         private string Get(Dictionary<string, BaseLocalizationEntry> dictionary, string key)
