@@ -219,13 +219,11 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
         private static VirtualFile[] GetLocalizationFiles(string currentLanguage, VirtualFile[] filesInLocalizationFolder)
         {
             string fileEnding = $".{currentLanguage}.txt";
-            var intermediateResult = filesInLocalizationFolder.Where(
-                                                                  f => f.Name.EndsWith(fileEnding,
-                                                                                       StringComparison
-                                                                                           .InvariantCultureIgnoreCase))
-                                                              .ToArray();
-
-            return intermediateResult;
+            return filesInLocalizationFolder.Where(
+                                                f => f.Name.EndsWith(fileEnding,
+                                                                     StringComparison
+                                                                         .InvariantCultureIgnoreCase))
+                                            .ToArray();
         }
 
         private static void PopulateDictionary(
@@ -320,12 +318,10 @@ namespace Assets.BelnoFen.GameEngine.Common.Localization
         private XmlLanguageDefinition FindLanguageDefinitionFileInternal(string currentLanguage)
         {
             string fileId = "language." + currentLanguage;
-            var file = this.languageDefinitions
-                           .FirstOrDefault(
-                               f => f.ID.Equals(fileId,
-                                                StringComparison.InvariantCultureIgnoreCase));
-
-            return file;
+            return this.languageDefinitions
+                       .FirstOrDefault(
+                           f => f.ID.Equals(fileId,
+                                            StringComparison.InvariantCultureIgnoreCase));
         }
 
         private string Get(Dictionary<string, BaseLocalizationEntry> dictionary, string key)

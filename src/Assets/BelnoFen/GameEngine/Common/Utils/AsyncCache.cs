@@ -246,8 +246,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
 
             if (!isMainTask)
             {
-                var result = task.Await();
-                return result;
+                return task.Await();
             }
 
             task.DoInternal();
@@ -309,7 +308,7 @@ namespace Assets.BelnoFen.GameEngine.Common.Utils
             lock (this.cache)
             {
                 return this.cache.Values
-                               .Where(refence => refence.IsHardReferenceAttached)
+                               .Where(reference => reference.IsHardReferenceAttached)
                                .Select(reference => reference.Value)
                                .Where(value => value != null)
                                .ToList();
