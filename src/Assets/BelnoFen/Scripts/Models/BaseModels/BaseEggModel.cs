@@ -36,7 +36,7 @@ namespace Assets.BelnoFen.Scripts.Models.BaseModels
             collision.gameObject.SetActive(false);
 
             var mount =
-                (GameObject) Instantiate(MauntGameObject, collision.transform.position, Quaternion.identity);
+                Instantiate(MauntGameObject, collision.transform.position, Quaternion.identity);
             mount.transform.SetParent(player.transform.parent);
             mount.layer = collision.gameObject.layer;
             mount.GetComponent<Renderer>().sortingLayerName = gameObject.GetComponent<Renderer>().sortingLayerName;

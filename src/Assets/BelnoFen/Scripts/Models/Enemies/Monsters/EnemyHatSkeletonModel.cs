@@ -39,7 +39,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
         public void ThrowHat()
         {
             var thrownHat =
-                Instantiate(HatGameObject, transform.position, Quaternion.identity) as GameObject;
+                Instantiate(HatGameObject, transform.position, Quaternion.identity);
             var rb = thrownHat.GetComponent<Rigidbody2D>();
             rb.velocity = new Vector2(-1.5f + rb.velocity.x, 1f)*10;
             rb.AddForce(new Vector2(0.0f, 1.0f) + -Vector2.right*10, ForceMode2D.Impulse);
@@ -63,7 +63,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
         public void ThrowHead()
         {
             var thrownHead =
-                Instantiate(HeadGameObject, transform.position, Quaternion.identity) as GameObject;
+                Instantiate(HeadGameObject, transform.position, Quaternion.identity);
             var rb = thrownHead.GetComponent<Rigidbody2D>();
             rb.velocity = new Vector2(-1.5f + rb.velocity.x, 1f)*10;
             rb.AddForce(new Vector2(0.0f, 1.0f) + -Vector2.right*10, ForceMode2D.Impulse);

@@ -46,7 +46,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
         {
             Vector3 playerDirection = playerDetector.transform.position;
 
-            var instance = Instantiate(PolypWeapon, transform.position, Quaternion.identity) as GameObject;
+            var instance = Instantiate(PolypWeapon, transform.position, Quaternion.identity);
 
             polypProjectile = polypProjectile ?? instance.GetComponent<WeaponPolypProjectile>();
 

@@ -14,7 +14,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Monsters
         {
             base.Start();
 
-            webClone = Instantiate(WebContainer, transform.position, Quaternion.identity) as GameObject;
+            webClone = Instantiate(WebContainer, transform.position, Quaternion.identity);
             startPosition = transform.position;
             webRenderer = webClone.GetComponent<LineRenderer>();
             webRenderer.sortingLayerName = "C4";

@@ -131,7 +131,7 @@ namespace Assets.BelnoFen.Scripts.Models.Objects.Weapon
 
         GameObject CreateProjectile(GameObject parent, Vector3 startPosition)
         {
-            var instance = Instantiate(parent, startPosition, Quaternion.identity) as GameObject;
+            var instance = Instantiate(parent, startPosition, Quaternion.identity);
             instance.GetComponent<BaseWeaponModel>().AbstractWeaponDataObject.IsPicked = true;
 
             return instance;

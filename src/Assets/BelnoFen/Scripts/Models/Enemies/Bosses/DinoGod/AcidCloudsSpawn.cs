@@ -42,7 +42,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
             for (int i = 0; i < CloudsCount; i++)
             {
                 yield return new WaitForSeconds(.3f);
-                var cloud = (GameObject)Instantiate(AcidCloud, startPoint, Quaternion.identity);
+                var cloud = Instantiate(AcidCloud, startPoint, Quaternion.identity);
                 AudioSystem.PlaySound(SoundMonster.final_boss_shoot);
                 if (cloud != null)
                 {

@@ -43,7 +43,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.DinoGod
                     ? GameSessionModel.MountModel.transform.position
                     : GameSessionModel.PlayerModel.transform.position;
                 var projectile =
-                    Instantiate(AcidProjectileObject, startPoint, Quaternion.Euler(0, 0, 90)) as GameObject;
+                    Instantiate(AcidProjectileObject, startPoint, Quaternion.Euler(0, 0, 90));
                 if (projectile)
                 {
                     var projectileObject = projectile.GetComponent<AcidProjectileBehaviour>();

@@ -20,7 +20,7 @@ namespace Assets.BelnoFen.Scripts.Models.Enemies.Bosses.SandWorm
 
         private void SpawnWorm(GameObject spawnPoint, Quaternion rotation)
         {
-            var spawned = Instantiate(bossGameObject, spawnPoint.transform.position, rotation) as GameObject;
+            var spawned = Instantiate(bossGameObject, spawnPoint.transform.position, rotation);
             var position = new Vector3();
             switch (Direction)
             {
